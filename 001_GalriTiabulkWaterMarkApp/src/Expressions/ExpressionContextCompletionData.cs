@@ -1,0 +1,38 @@
+using System;
+using System.Windows.Media;
+using ICSharpCode.AvalonEdit.CodeCompletion;
+using ICSharpCode.AvalonEdit.Document;
+using ICSharpCode.AvalonEdit.Editing;
+using GalriTia.Common.Base;
+using GalriTia.Common.PlugIn;
+using GalriTia.GrfX.Framework.Expressions;
+
+namespace GalriTia.bulkWaterMark.App.Expressions
+{
+  /// <summary>
+  /// Completion entry for one expression context, showing its plug-in icon, name and description.
+  /// </summary>
+  public class ExpressionContextCompletionData : ICompletionData
+  {
+    public ExpressionContextCompletionData(ExpressionContext expressionContext)
+    {
+      Image = Singleton<PlugInHelper>.Instance
+                                     .GetPlugInFromFactoryType(expressionContext.GetType())
+                                     .IconImageSource;
+      Content = Text = expressionContext.Name;
+      Description = expressionContext.Description;
+    }
+
+    public void Complete(TextArea textArea, ISegment completionSegment, EventArgs insertionRequestEventArgs)
+    {
+      // Replaces the typed segment with the context name as it stands.
+      textArea.Document.Replace(completionSegment, Text);
+    }
+
+    public object Content { get; private set; }
+    public object Description { get; private set; }
+    public ImageSource Image { get; private set; }
+    public double Priority { get { return 0; } }
+    public string Text { get; private set; }
+  }
+}

@@ -1,0 +1,16 @@
+using System;
+using GalriTia.Common.Localization;
+using GalriTia.Common.Localization.Localizable;
+using GalriTia.GrfX.Framework.Expressions;
+
+namespace GalriTia.bulkWaterMark.Core.Expressions.OriginalImageExpressions
+{
+	public class HeightExpression : Expression<OriginalImageExpressionContext, String>
+	{
+		protected override String OnResolve()
+		{
+			// Height before any resize.
+			return Context.CurrentBatchImage.OriginalSize.Height.ToString();
+		}
+	}
+}

@@ -1,0 +1,16 @@
+using System;
+using GalriTia.Common.Localization;
+using GalriTia.Common.Localization.Localizable;
+using GalriTia.GrfX.Framework.Expressions;
+
+namespace GalriTia.bulkWaterMark.Core.Expressions.OriginalImageExpressions
+{
+	public class WidthExpression : Expression<OriginalImageExpressionContext, String>
+	{
+		protected override String OnResolve()
+		{
+			// Width before any resize.
+			return Context.CurrentBatchImage.OriginalSize.Width.ToString();
+		}
+	}
+}

@@ -1,0 +1,61 @@
+using System;
+
+namespace GalriTia.Common.Base
+{
+	/// <summary>
+	/// Lazily creates one T per closed type on first access; T needs a public parameterless
+	/// constructor for Activator.CreateInstance.
+	/// </summary>
+	public class Singleton<T> where T : Singleton<T>
+	{
+		#region Fields
+
+		private static object _initLock = new object();
+		private static T _instance;
+
+		#endregion
+
+		#region Properties
+
+		public static T Instance
+		{
+			get
+			{
+				if (_instance == null)
+				{
+					lock (_initLock)
+					{
+						// Checked again inside the lock so two threads racing past the first check
+						// create only one instance.
+						if (_instance == null)
+						{
+							_instance = Activator.CreateInstance<T>();
+							_instance.OnCreated();
+						}
+					}
+				}
+				return _instance;
+			}
+		}
+
+		#endregion
+
+		#region Methods
+
+		public static T GetInstance()
+		{
+			return Instance;
+		}
+
+		public static void Create()
+		{
+			GetInstance();
+		}
+
+		protected virtual void OnCreated()
+		{
+		}
+
+		#endregion
+	}
+}

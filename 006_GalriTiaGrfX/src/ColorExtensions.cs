@@ -1,0 +1,111 @@
+namespace GalriTia.GrfX
+{
+    using System;
+    using System.Drawing.Drawing2D;
+    using System.Windows;
+    using System.Windows.Media;
+    using System.Drawing;
+    using Color = System.Drawing.Color;
+
+    public static class ColorExtensions
+    {
+        /// <summary>
+        /// The member names are written into the saved text and read back by name, so renaming one
+        /// breaks reading older saved colours.
+        /// </summary>
+        private enum ColorFormat { NamedColor, ArgbColor };
+
+        // Convert a System.Drawing.Color to a string.
+        public static string ToColorString(this Color color)
+        {
+            // Named colours keep their name, e.g. "NamedColor:Red"; all others store the channels,
+            // e.g. "ArgbColor:255:10:20:30".
+            if (color.IsNamedColor)
+            {
+                return string.Format("{0}:{1}", ColorFormat.NamedColor, color.Name);
+            }
+            else
+            {
+                return string.Format("{0}:{1}:{2}:{3}:{4}",
+                ColorFormat.ArgbColor, color.A, color.R, color.G, color.B);
+            }
+        }
+
+        // Convert a string to a System.Drawing.Color.
+        public static Color ToColor(this string colorString)
+        {
+            // Reverses ToColorString. A missing field throws IndexOutOfRangeException, a field
+            // outside 0 to 255 fails byte.Parse, and an unknown prefix fails Enum.Parse.
+            string[] fields = colorString.Split(':');
+            ColorFormat format =
+                (ColorFormat)Enum.Parse(typeof(ColorFormat), fields[0], true);
+            switch (format)
+            {
+                case ColorFormat.NamedColor:
+                    return Color.FromName(fields[1]);
+                case ColorFormat.ArgbColor:
+                    return Color.FromArgb(
+                        byte.Parse(fields[1]),
+                        byte.Parse(fields[2]),
+                        byte.Parse(fields[3]),
+                        byte.Parse(fields[4])
+                        );
+            }
+            // Reached only if the enum gains a member this switch does not handle.
+            return Color.Empty;
+        }
+
+        //Convert a media color to System.Drawing.Color. Both helps us to create colors in System.Windows and use them to draw directly onto a GDI bitmap.
+        public static System.Drawing.Color ToGDIColor(this System.Windows.Media.Color color)
+        {
+            // Channels are copied one to one, with no colour space conversion.
+            return System.Drawing.Color.FromArgb(color.A, color.R, color.G, color.B);
+        }
+
+        // Convert a System.Drawing.Color to System.Windows.Media.Color.
+        public static System.Windows.Media.Color ToWPFColor(this System.Drawing.Color color)
+        {
+            return System.Windows.Media.Color.FromArgb(color.A, color.R, color.G, color.B);
+        }
+
+        // Convert a System.Drawing.LinearGradientBrush to System.Windows.Media.LinearGradientBrush.
+        public static System.Windows.Media.LinearGradientBrush ToWPFLinearGradientBrush(this System.Drawing.Drawing2D.LinearGradientBrush linearGradientBrush, double angle)
+        {
+            System.Windows.Media.LinearGradientBrush linearGradientBrushOfSelectedBlock = new System.Windows.Media.LinearGradientBrush();
+            // The rotation is applied through the brush transform rather than by moving the start
+            // and end points.
+            linearGradientBrushOfSelectedBlock.Transform = new System.Windows.Media.RotateTransform(angle);
+
+            // Colours and Positions are read pairwise, so each stop's offset comes from the same
+            // index, from 0 to 1.
+            for (int i = 0; i < linearGradientBrush.InterpolationColors.Colors.Length; ++i)
+            {
+                System.Windows.Media.Color color = ColorExtensions.ToWPFColor(linearGradientBrush.InterpolationColors.Colors[i]);
+                linearGradientBrushOfSelectedBlock.GradientStops.Add(new System.Windows.Media.GradientStop(color, linearGradientBrush.InterpolationColors.Positions[i]));
+            }
+
+            return linearGradientBrushOfSelectedBlock;
+        }
+
+        // Convert a System.Drawing.PathGradientBrush to System.Windows.Media.RadialGradientBrush.
+        public static System.Windows.Media.RadialGradientBrush ToRadialGradientBrush(this System.Drawing.Drawing2D.PathGradientBrush pathGradientBrush)
+        {
+            System.Windows.Media.RadialGradientBrush radialGradientLinkBrushOfSelectedBlock = new System.Windows.Media.RadialGradientBrush();
+
+            // Only the interpolation colours are carried over; centre and bounds of the path brush
+            // are not.
+            for (int i = 0; i < pathGradientBrush.InterpolationColors.Colors.Length; ++i)
+            {
+                System.Windows.Media.Color color = ColorExtensions.ToWPFColor(pathGradientBrush.InterpolationColors.Colors[i]);
+                radialGradientLinkBrushOfSelectedBlock.GradientStops.Add(new System.Windows.Media.GradientStop(color, pathGradientBrush.InterpolationColors.Positions[i]));
+            }
+            return radialGradientLinkBrushOfSelectedBlock;
+        }
+
+        // Key used to order gradient stops by their offset.
+        private static double OrderGradientStopByOffset(GradientStop gradientStop)
+        {
+            return gradientStop.Offset;
+        }
+    }
+}

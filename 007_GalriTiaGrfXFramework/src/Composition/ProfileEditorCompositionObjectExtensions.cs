@@ -1,0 +1,111 @@
+using System.Collections.Generic;
+using System.Drawing;
+using System.Drawing.Drawing2D;
+using System.Linq;
+using GalriTia.GrfX.Framework.Composition.Interfaces;
+
+namespace GalriTia.GrfX.Framework.Composition
+{
+    internal static class ProfileEditorCompositionObjectExtensions
+    {
+        /// <summary>
+        /// Corners in order: top-left, top-right, bottom-right, bottom-left, rotated about the
+        /// object's centre.
+        /// </summary>
+        public static IEnumerable<PointF> GetRotatedRectangle(this IProfileEditorCompositionObject compositionObject)
+        {
+            var rectangle = compositionObject.Rectangle;
+            var points = new List<PointF>
+                {
+                    rectangle.Location,
+                    new PointF(rectangle.X + rectangle.Width, rectangle.Y),
+                    new PointF(rectangle.X + rectangle.Width, rectangle.Y + rectangle.Height),
+                    new PointF(rectangle.X, rectangle.Y + rectangle.Height)
+                };
+            return compositionObject.RotatePoints(points, true, null).ToList();
+        }
+
+        /// <summary>
+        /// Eight handles clockwise from top-left: each corner and the middle of each edge.
+        /// </summary>
+        public static IEnumerable<PointF> GetSelectorPoints(this IProfileEditorCompositionObject compositionObject)
+        {
+            var rectangle = compositionObject.Rectangle;
+            var points = new List<PointF>
+                {
+                    rectangle.Location,
+                    new PointF(rectangle.X + rectangle.Width * 0.5f, rectangle.Y),
+                    new PointF(rectangle.X + rectangle.Width, rectangle.Y),
+                    new PointF(rectangle.X + rectangle.Width, rectangle.Y + rectangle.Height * 0.5f),
+                    new PointF(rectangle.X + rectangle.Width, rectangle.Y + rectangle.Height),
+                    new PointF(rectangle.X + rectangle.Width * 0.5f, rectangle.Y + rectangle.Height),
+                    new PointF(rectangle.X, rectangle.Y + rectangle.Height),
+                    new PointF(rectangle.X, rectangle.Y + rectangle.Height * 0.5f)
+                };
+
+            return compositionObject.RotatePoints(points, true, null).ToList();
+        }
+
+        public static void SetSelectorPoints(this IProfileEditorCompositionObject compositionObject, IEnumerable<PointF> points)
+        {
+            points = points.ToList();
+            // Rotating back yields an axis-aligned box; points 0, 1 and 2 must be top-left,
+            // top-middle and top-right.
+            var rotatedPoints = compositionObject.RotatePoints(points, false, null).ToArray();
+            var width = rotatedPoints[1].X - rotatedPoints[0].X;
+            // Index 2 is the top-right handle, which shares Y with index 0, so the height comes
+            // out as 0 unless the points are rotated.
+            var height = rotatedPoints[2].Y - rotatedPoints[0].Y;
+            // Widths under 1 fall back to the current size instead of collapsing the object.
+            if (width < 1)
+                width = compositionObject.Rectangle.Width;
+            if (height < 1)
+                height = compositionObject.Rectangle.Height;
+            if (compositionObject is Layer)
+            {
+                var layer = (Layer)compositionObject;
+                layer.Size = new SizeF(width, height);
+                // A layer is positioned at the smallest X and Y of the points as given, not
+                // rotated back.
+                layer.Position = new PointF(points.Min(p => p.X), points.Min(p => p.Y));
+            }
+            else
+                compositionObject.Rectangle = new RectangleF(rotatedPoints[0], new SizeF(width, height));
+        }
+
+        public static PointF RotatePoint(this IProfileEditorCompositionObject compositionObject, PointF point)
+        {
+            return compositionObject.RotatePoint(point, true);
+        }
+
+        public static PointF RotatePoint(this IProfileEditorCompositionObject compositionObject, PointF point, bool clockwise,
+            PointF? center = null)
+        {
+            IEnumerable<PointF> points = new[] {point};
+            points = compositionObject.RotatePoints(points, clockwise, center);
+            return points.First();
+        }
+
+        /// <summary>
+        /// Angle is in degrees; a zero angle returns the points as given, unchanged.
+        /// </summary>
+        public static IEnumerable<PointF> RotatePoints(this IProfileEditorCompositionObject compositionObject, IEnumerable<PointF> points,
+            bool clockwise, PointF? center)
+        {
+            var angle = compositionObject.Angle;
+            if (angle != 0) {
+                if (!center.HasValue)
+                    center = compositionObject.Center;
+                // Counter-clockwise undoes the object's own rotation.
+                var correctAngle = clockwise ? compositionObject.Angle : compositionObject.Angle * -1;
+                var m = new Matrix();
+                m.RotateAt(correctAngle, center.Value);
+                var ps = points.ToArray();
+                m.TransformPoints(ps);
+                points = ps.ToList();
+                m.Dispose();
+            }
+            return points;
+        }
+    }
+}

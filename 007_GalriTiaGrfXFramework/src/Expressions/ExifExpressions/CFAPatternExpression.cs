@@ -1,0 +1,19 @@
+using GalriTia.GrfX.Framework.Helpers.Exif;
+
+namespace GalriTia.GrfX.Framework.Expressions.ExifExpressions
+{
+  /// <summary>
+  /// Placeholder that reads the CFAPattern Exif field; behaviour comes entirely from
+  /// ExifExpression.
+  /// </summary>
+  public class CFAPatternExpression : ExifExpression
+  {
+    protected override ExifTag Tag
+    {
+      get
+      {
+        return ExifTag.CFAPattern;
+      }
+    }
+  }
+}

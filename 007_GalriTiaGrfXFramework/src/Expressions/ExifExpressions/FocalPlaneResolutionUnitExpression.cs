@@ -1,0 +1,19 @@
+using GalriTia.GrfX.Framework.Helpers.Exif;
+
+namespace GalriTia.GrfX.Framework.Expressions.ExifExpressions
+{
+  /// <summary>
+  /// Placeholder that reads the FocalPlaneResolutionUnit Exif field; behaviour comes entirely from
+  /// ExifExpression.
+  /// </summary>
+  public class FocalPlaneResolutionUnitExpression : ExifExpression
+  {
+    protected override ExifTag Tag
+    {
+      get
+      {
+        return ExifTag.FocalPlaneResolutionUnit;
+      }
+    }
+  }
+}

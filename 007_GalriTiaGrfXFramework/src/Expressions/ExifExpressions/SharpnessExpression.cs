@@ -1,0 +1,18 @@
+using GalriTia.GrfX.Framework.Helpers.Exif;
+
+namespace GalriTia.GrfX.Framework.Expressions.ExifExpressions
+{
+  /// <summary>
+  /// Placeholder that reads the Sharpness Exif field; behaviour comes entirely from ExifExpression.
+  /// </summary>
+  public class SharpnessExpression : ExifExpression
+  {
+    protected override ExifTag Tag
+    {
+      get
+      {
+        return ExifTag.Sharpness;
+      }
+    }
+  }
+}

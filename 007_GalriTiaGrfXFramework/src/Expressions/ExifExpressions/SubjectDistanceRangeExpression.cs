@@ -1,0 +1,19 @@
+using GalriTia.GrfX.Framework.Helpers.Exif;
+
+namespace GalriTia.GrfX.Framework.Expressions.ExifExpressions
+{
+  /// <summary>
+  /// Placeholder that reads the SubjectDistanceRange Exif field; behaviour comes entirely from
+  /// ExifExpression.
+  /// </summary>
+  public class SubjectDistanceRangeExpression : ExifExpression
+  {
+    protected override ExifTag Tag
+    {
+      get
+      {
+        return ExifTag.SubjectDistanceRange;
+      }
+    }
+  }
+}

@@ -1,0 +1,14 @@
+namespace GalriTia.GrfX.Framework.Expressions
+{
+    /// <summary>
+    /// Any is 0 and thus the default; members are numbered by position.
+    /// </summary>
+    public enum ExpressionParameterType
+    {
+        Any,
+
+        Text,
+
+        Number
+    }
+}

@@ -1,0 +1,16 @@
+namespace GalriTia.GrfX.Framework.Expressions
+{
+    using WebService;
+
+    /// <summary>
+    /// Resolves to the state district part of the reverse geocoding address, passed through
+    /// unchanged and possibly null.
+    /// </summary>
+    public class StateDistrictExpression : GeoExpression
+    {
+        protected override string OnResolve(ReverseGeocodingInfo response)
+        {
+            return response.Address.StateDistrict;
+        }
+    }
+}

@@ -1,0 +1,19 @@
+using GalriTia.Common.Localization;
+using GalriTia.Common.PlugIn;
+using GalriTia.GrfX.Framework.IO.OutputWriters;
+using GalriTia.GrfX.Framework.PlugIns.IO;
+
+namespace GalriTia.GrfX.Framework.IO.PlugIns.OutputWriters
+{
+    /// <summary>
+    /// Same localization key as the GIF input plug-in; the ids differ only by ".Output".
+    /// </summary>
+    [LocalizedObject("IO.GIF")]
+    [PlugInInfo("IO.GIF.Output", "1.0")]
+    public class GifOutputWriterPlugIn : OutputWriterPlugIn<GifOutputWriter>
+    {
+        public GifOutputWriterPlugIn()
+        {
+        }
+    }
+}

@@ -1,0 +1,19 @@
+using GalriTia.Common.Localization;
+using GalriTia.Common.PlugConfig;
+using GalriTia.Common.PlugIn;
+using GalriTia.GrfX.Framework.PlugIns.IO;
+using GalriTia.GrfX.Framework.IO.FreeImage.OutputWriters;
+using GalriTia.GrfX.Framework.IO.FreeImage.UserControls;
+using GalriTia.GrfX.Framework.IO.TemplateSelectors;
+
+namespace GalriTia.GrfX.Framework.IO.FreeImage.PlugIns.OutputWriters
+{
+	/// <summary>
+	/// Supplies OutputWriterSettingsDataTemplates as its settings UI. It is not marked default.
+	/// </summary>
+	[PlugInInfo("IO.PNG.Output", "1.1", PlugInUIResourceDictionaryType = typeof(OutputWriterSettingsDataTemplates))]
+	[LocalizedObject("IO.PNG")]
+	public class PngOutputWriterPlugIn : OutputWriterPlugIn<PngOutputWriter>
+	{
+	}
+}

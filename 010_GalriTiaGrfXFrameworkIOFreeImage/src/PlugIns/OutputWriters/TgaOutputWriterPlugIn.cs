@@ -1,0 +1,20 @@
+using GalriTia.Common.Localization;
+using GalriTia.Common.PlugConfig;
+using GalriTia.Common.PlugIn;
+using GalriTia.GrfX.Framework.PlugIns.IO;
+using GalriTia.GrfX.Framework.IO.FreeImage.OutputWriters;
+using GalriTia.GrfX.Framework.IO.FreeImage.UserControls;
+using GalriTia.GrfX.Framework.IO.TemplateSelectors;
+
+namespace GalriTia.GrfX.Framework.IO.FreeImage.PlugIns.OutputWriters
+{
+	/// <summary>
+	/// Supplies OutputWriterSettingsDataTemplates as its settings UI, like the other
+	/// compressed-format writers.
+	/// </summary>
+	[LocalizedObject("IO.TGA")]
+	[PlugInInfo("IO.TGA.Output", "1.0", PlugInUIResourceDictionaryType = typeof(OutputWriterSettingsDataTemplates))]
+	public class TgaOutputWriterPlugIn : OutputWriterPlugIn<TgaOutputWriter>
+	{
+	}
+}
