@@ -213,7 +213,7 @@ namespace GalriTia.bulkWaterMark.App {
 					Singleton<Logger>.Instance.Info("Releasing key...");
 					var releaseResult = Singleton<LicenseHelper>.Instance.ReleaseKey();
 					Singleton<Logger>.Instance.Info("Successfully released key.");
-					Environment.Exit((releaseResult == ReleaseResult.NoError) ? 0 : 1);
+					Environment.Exit((releaseResult == ReleaseResult.Success) ? 0 : 1);
 				}
 			}
 		}

@@ -243,7 +243,7 @@ namespace GalriTia.bulkWaterMark.App.ViewModels
 		{
 			get
 			{
-				return LicenseInfo != null && (LicenseInfo.LicenseType == LicenseType.Trial || LicenseInfo.LicenseType == LicenseType.TrialExpired);
+				return LicenseInfo != null && (LicenseInfo.LicenseType == LicenseType.KeyTrial || LicenseInfo.LicenseType == LicenseType.KeyExpired);
 			}
 		}
 
@@ -326,10 +326,10 @@ namespace GalriTia.bulkWaterMark.App.ViewModels
 
 			if (HasKey)
 			{
-				// Only these four types mark a stored key invalid; UnsafeDate and
-				// ActivationExpired still count as valid here.
-				var isValid = LicenseInfo.LicenseType != LicenseType.Invalid && LicenseInfo.LicenseType != LicenseType.TrialExpired
-					&& LicenseInfo.LicenseType != LicenseType.DeviceInvalid && LicenseInfo.LicenseType != LicenseType.Version3;
+				// Only these four types mark a stored key invalid; KeyTampered and
+				// KeyRevoked still count as valid here.
+				var isValid = LicenseInfo.LicenseType != LicenseType.KeyInvalid && LicenseInfo.LicenseType != LicenseType.KeyExpired
+					&& LicenseInfo.LicenseType != LicenseType.KeyMachineInvalid && LicenseInfo.LicenseType != LicenseType.KeyVersionInvalid;
 				IsLicenseValid = isValid;
 				AreLicenseDetailsExpanded = HasKey;
 				SetShowLicenseDetails(LicenseInfo);
@@ -412,7 +412,7 @@ namespace GalriTia.bulkWaterMark.App.ViewModels
 						HasKey = false;
 						LicenseKey = string.Empty;
 						break;
-					case ReleaseResult.Failed_WebNotAvaliable:
+					case ReleaseResult.Error:
 						MessageBox.Show(Singleton<LocalizationHelper>.Instance.ResolveLocalization("bulkWaterMarkApp", "Settings.LicenseKey.Release.ActivationServerUnavailable"),
 						                Singleton<AppHelper>.Instance.Title, MessageBoxButton.OK, MessageBoxImage.Error);
 						break;
@@ -442,10 +442,10 @@ namespace GalriTia.bulkWaterMark.App.ViewModels
 					// background priority, and a slower earlier call may finish last.
 					ThreadingHelper.Invoke(() => Singleton<LicenseHelper>.Instance.ValidateKey(_licenseKey.Trim()), licenseType =>
 					{
-						IsLicenseValid = licenseType == LicenseType.Licensed || licenseType == LicenseType.TwoPhasesLicensed || licenseType == LicenseType.Trial;
+						IsLicenseValid = licenseType == LicenseType.KeyPermanent || licenseType == LicenseType.KeyNeedsActivation || licenseType == LicenseType.KeyTrial;
 						// && binds tighter than ||, so details show for valid non-two-phase keys,
 						// or for an expired trial whatever its validity.
-						ShowLicenseDetails = IsLicenseValid.Value && licenseType != LicenseType.TwoPhasesLicensed || licenseType == LicenseType.TrialExpired;
+						ShowLicenseDetails = IsLicenseValid.Value && licenseType != LicenseType.KeyNeedsActivation || licenseType == LicenseType.KeyExpired;
 
 						OnNotifyPropertyChanged("LicenseDetails");
 					}, DispatcherPriority.Background);
@@ -456,8 +456,8 @@ namespace GalriTia.bulkWaterMark.App.ViewModels
 		private void SetShowLicenseDetails(LicenseInfo licenseInfo)
 		{
 			// Value throws if IsLicenseValid is null; callers set it first.
-			ShowLicenseDetails = IsLicenseValid.Value || licenseInfo.LicenseType == LicenseType.TrialExpired || licenseInfo.LicenseType == LicenseType.DeviceInvalid
-				|| licenseInfo.LicenseType == LicenseType.Version3 || licenseInfo.LicenseType == LicenseType.UnsafeDate || licenseInfo.LicenseType == LicenseType.ActivationExpired;
+			ShowLicenseDetails = IsLicenseValid.Value || licenseInfo.LicenseType == LicenseType.KeyExpired || licenseInfo.LicenseType == LicenseType.KeyMachineInvalid
+				|| licenseInfo.LicenseType == LicenseType.KeyVersionInvalid || licenseInfo.LicenseType == LicenseType.KeyTampered || licenseInfo.LicenseType == LicenseType.KeyRevoked;
 		}
 
 		#endregion   

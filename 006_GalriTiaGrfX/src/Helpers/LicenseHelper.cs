@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Runtime.InteropServices;
 using GalriTia.Common.Base;
-using GalriTia.Common.Serialization;
 using GalriTia.GrfX.Helpers;
 
 namespace GalriTia.GrfX.Helpers
@@ -53,12 +52,42 @@ namespace GalriTia.GrfX.Helpers
             return ActivateKey(activationKey, out licenseInfo, false);
         }
 
+        /// <summary>
+        /// The returned info is the activation's answer; LicenseInfo is reloaded either way.
+        /// </summary>
+        public Boolean ActivateKey(String activationKey, out LicenseInfo licenseInfo, Boolean forceNonAdmin)
+        {
+            NativeLicenseInfo nativeLicenseInfo;
+            Boolean success = NativeLicensing.activateKey(activationKey, forceNonAdmin, out nativeLicenseInfo);
+            licenseInfo = new LicenseInfo();
+            CopyLicenseInfo(nativeLicenseInfo, licenseInfo);
+            GetLicenseInfo();
+            return success;
+        }
+
         public ReleaseResult ReleaseKey()
         {
             // Releases in the same admin mode the key was activated with. licenseInfo must already
             // be loaded, or this throws.
             Boolean forceNonAdmin = !licenseInfo.ActivatedWithAdmin;
             return ReleaseKey(forceNonAdmin);
+        }
+
+        public ReleaseResult ReleaseKey(Boolean forceNonAdmin)
+        {
+            Boolean success = NativeLicensing.releaseKey(forceNonAdmin);
+            GetLicenseInfo();
+            return success ? ReleaseResult.Success : ReleaseResult.Error;
+        }
+
+        public Boolean ReadKey(out String key)
+        {
+            return NativeLicensing.readKey(out key);
+        }
+
+        public LicenseType ValidateKey(String key)
+        {
+            return MapLicenseType(NativeLicensing.validateKey(key));
         }
 
         public Boolean IsIllegalComputer() {
@@ -131,6 +160,36 @@ namespace GalriTia.GrfX.Helpers
             }
         }
 
+        /// <summary>
+        /// Updates the one LicenseInfo in place, so bindings to it see the change.
+        /// </summary>
+        private void GetLicenseInfo()
+        {
+            if (this.licenseInfo == null)
+                this.licenseInfo = new LicenseInfo();
+            CopyLicenseInfo(NativeLicensing.getLicenseInfo(), this.licenseInfo);
+            this.raise_LicenseChanged(this, EventArgs.Empty);
+        }
+
+        private void CopyLicenseInfo(NativeLicenseInfo nativeLicenseInfo, LicenseInfo licenseInfo)
+        {
+            licenseInfo.LicenseType = MapLicenseType(nativeLicenseInfo.LicenseType);
+            licenseInfo.LeftDays = nativeLicenseInfo.LeftDays;
+            licenseInfo.Name = nativeLicenseInfo.Name;
+            licenseInfo.Company = nativeLicenseInfo.Company;
+            licenseInfo.EMail = nativeLicenseInfo.EMail;
+            licenseInfo.ActivatedWithAdmin = nativeLicenseInfo.ActivatedWithAdmin;
+            licenseInfo.Features = nativeLicenseInfo.Features;
+        }
+
+        /// <summary>
+        /// Loads LicenseInfo when the instance is created, so no reader ever sees it null.
+        /// </summary>
+        protected override void OnCreated()
+        {
+            RaiseReadyEvent();
+        }
+
         private void RaiseReadyEvent()
         {
             // Loaded first, so Ready handlers already see current LicenseInfo.
@@ -145,7 +204,7 @@ namespace GalriTia.GrfX.Helpers
                 FreeGCHandle();
         }
 
-        public sealed override void Dispose()
+        public void Dispose()
         {
             Dispose(true);
             GC.SuppressFinalize(this);

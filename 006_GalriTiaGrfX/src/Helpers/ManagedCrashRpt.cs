@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Text;
 
 using GalriTia.Common.Base;
 
@@ -50,8 +52,48 @@ namespace GalriTia.GrfX.Helpers
         private List<CrashRptFile> _addedFiles;
 
         /// <summary>
+        /// Crash reports are written below LocalApplicationData\appName\CrashReports; nothing is
+        /// uploaded.
+        /// </summary>
+        public void Initialize(String appId, String appName, String appVersion)
+        {
+            _appId = appId;
+            _appName = appName;
+            _appVersion = appVersion;
+            _addedFiles = new List<CrashRptFile>();
+            Singleton<Logger>.Instance.Info("CrashRpt initialized.");
+        }
+
+        /// <summary>
+        /// Handlers of CrashRptHandledCrashOccurred add their files first. The report folder holds
+        /// Report.txt (the exception) and each added file, numbered; the list is then emptied.
+        /// </summary>
+        public void ReportException(Exception exception)
+        {
+            RaiseCrashRptHandledCrashOccured();
+            Singleton<Logger>.Instance.Error("Reporting exception to CrashRpt.", exception);
+
+            String reportFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData),
+                                               _appName, "CrashReports", DateTime.Now.ToString("yyyyMMdd-HHmmss-fff"));
+            Directory.CreateDirectory(reportFolder);
+
+            StringBuilder report = new StringBuilder();
+            report.AppendLine(String.Format("{0} ({1}) {2}", _appName, _appId, _appVersion));
+            report.AppendLine(DateTime.Now.ToString("u"));
+            report.AppendLine(exception.ToString());
+            for (Int32 i = 0; i < _addedFiles.Count; i++)
+            {
+                String fileName = String.Format("{0}-{1}", i + 1, _addedFiles[i].FileName);
+                File.WriteAllBytes(Path.Combine(reportFolder, fileName), _addedFiles[i].Bytes);
+                report.AppendLine(String.Format("{0}: {1}", fileName, _addedFiles[i].Description));
+            }
+            File.WriteAllText(Path.Combine(reportFolder, "Report.txt"), report.ToString());
+            _addedFiles.Clear();
+        }
+
+        /// <summary>
         /// The list is appended without copying the bytes, and duplicates are kept. _addedFiles is
-        /// never assigned in this class, so it has to be created before AddFile is called.
+        /// created by Initialize, so it has to run before AddFile is called.
         /// </summary>
         public void AddFile(Byte[] bytes, String fileName, String description)
         {
