@@ -67,8 +67,7 @@ namespace GalriTia.GrfX.Helpers
 
         public ReleaseResult ReleaseKey()
         {
-            // Releases in the same admin mode the key was activated with. licenseInfo must already
-            // be loaded, or this throws.
+            // Releases in the same admin mode the key was activated with.
             Boolean forceNonAdmin = !licenseInfo.ActivatedWithAdmin;
             return ReleaseKey(forceNonAdmin);
         }
@@ -183,9 +182,9 @@ namespace GalriTia.GrfX.Helpers
         }
 
         /// <summary>
-        /// Loads LicenseInfo when the instance is created, so no reader ever sees it null.
+        /// Loads LicenseInfo before Singleton publishes the instance, so no reader ever sees it null.
         /// </summary>
-        protected override void OnCreated()
+        public LicenseHelper()
         {
             RaiseReadyEvent();
         }
