@@ -259,7 +259,7 @@ namespace GalriTia.bulkWaterMark.App.ViewModels
 				else
 				{
 					string fileName;
-					if( Singleton<FileDialogHelper>.Instance.ShowDialog<ProfileFileDialogType>( FileDialogMode.SaveAs, out fileName, Window, null ) )
+					if( Singleton<FileDialogHelper>.Instance.ShowDialog<ProfileFileDialogType>( FileDialogMode.Save, out fileName, Window, null ) )
 					{
 						if( ProfileHelper.SaveProfile( Profile, Window, fileName ) )
 						{
@@ -499,7 +499,7 @@ namespace GalriTia.bulkWaterMark.App.ViewModels
 			if( !Profile.HasBeenSaved )
 			{
 				string fileName;
-				if( Singleton<FileDialogHelper>.Instance.ShowDialog<ProfileFileDialogType>( FileDialogMode.SaveAs, out fileName, Window, null ) )
+				if( Singleton<FileDialogHelper>.Instance.ShowDialog<ProfileFileDialogType>( FileDialogMode.Save, out fileName, Window, null ) )
 				{
 					// A cancelled Save As dialog starts no save.
 					StartThreadAction( ( ) =>

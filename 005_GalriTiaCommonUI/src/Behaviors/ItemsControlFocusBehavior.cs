@@ -36,7 +36,7 @@ namespace GalriTia.Common.UI.Behaviors
             }
             // With an empty list Last gives index -1, and ContainerFromIndex then yields null,
             // which the null check skips.
-            int index = Mode == ItemFocusMode.First ? 0 : AssociatedObject.Items.Count - 1;
+            int index = Mode == ItemFocusMode.FirstItem ? 0 : AssociatedObject.Items.Count - 1;
 
             var itemContainerGeneratorItem = (FrameworkElement)AssociatedObject.ItemContainerGenerator.ContainerFromIndex(index);
             if (FocusOnType != null)

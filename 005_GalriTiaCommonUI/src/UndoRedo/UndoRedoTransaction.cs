@@ -18,6 +18,8 @@ namespace GalriTia.Common.UI.UndoRedo
 
         private readonly bool _ignore;
 
+        private readonly IsolationLevel? _isolationLevel;
+
         /// <summary>
         /// When this has a value, the transaction ends itself once that many records have been
         /// added.
@@ -51,6 +53,16 @@ namespace GalriTia.Common.UI.UndoRedo
             Singleton<UndoRedoHelper>.GetInstance().StartTransaction(this);
         }
 
+        /// <param name="isolationLevel">scope of the transaction, see IsolationLevel</param>
+        /// <param name="name">transaction name</param>
+        public UndoRedoTransaction(IsolationLevel isolationLevel, string name)
+        {
+            _description = new UndoRedoOperationDescription(name);
+            _isolationLevel = isolationLevel;
+
+            Singleton<UndoRedoHelper>.GetInstance().StartTransaction(this);
+        }
+
         public UndoRedoTransaction(bool ignore)
         {
             _ignore = ignore;
@@ -60,6 +72,7 @@ namespace GalriTia.Common.UI.UndoRedo
         public string Description { get { return _description.Description; } }
         public int? ActionCount { get { return _actionCount; } }
         public bool Ignore { get { return _ignore; } }
+        public IsolationLevel? IsolationLevel { get { return _isolationLevel; } }
 
         /// <summary>
         /// Ends the transaction in the helper. Wrap the recorded edits in a using block so this
@@ -105,6 +118,15 @@ namespace GalriTia.Common.UI.UndoRedo
         public void Execute()
         {
             _undoRedoOperations.ForEach(a => a.Execute());
+        }
+
+        /// <summary>
+        /// Turns the replay order round after an undo or redo, so the next Execute replays the
+        /// records in the opposite order, oldest first for a redo.
+        /// </summary>
+        internal void ReverseOperations()
+        {
+            _undoRedoOperations.Reverse();
         }
 
         public string PropertyName { get { return null; } }

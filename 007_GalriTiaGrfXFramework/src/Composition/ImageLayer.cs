@@ -250,7 +250,7 @@ namespace GalriTia.GrfX.Framework.Composition
                 {
                     // Show the property dialog with the image filename
                     IsVisible = false;
-                    var showDialog = Singleton<FileDialogHelper>.Instance.ShowDialog(this, i => i.ImageFileName, FileDialogMode.OkCancel, eventArgs.CurrentWindow);
+                    var showDialog = Singleton<FileDialogHelper>.Instance.ShowDialog(this, i => i.ImageFileName, FileDialogMode.Open, eventArgs.CurrentWindow);
                     if (showDialog.HasValue && !showDialog.Value)
                     {
                         eventArgs.Cancel = true;

@@ -1,7 +1,7 @@
 using System.Drawing;
 using System;
 
-namespace GalriTia.Common.UI.Base.GalriTia.Common.UI.Base
+namespace GalriTia.Common.UI.Base
 {
     /// <summary>
     /// A form's handle, bounds, size limits and mouse capture, behind one contract.
