@@ -24,7 +24,13 @@ namespace GalriTia.Common.Base
     PropertyObjectChanged,
     NotifyPropertyChangedOnly,
     Mute,
-    Force
+    Force,
+    /// <summary>
+    /// None only stores the value: no OnPropertySet, no events, no dirty flag. Size stores it and
+    /// raises PropertyChanged only, without OnPropertySet.
+    /// </summary>
+    None,
+    Size
   }
 
   public delegate void PropertyObjectChangedEventHandler( object sender, PropertyObjectChangedEventArgs e );
