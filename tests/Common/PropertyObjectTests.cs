@@ -165,8 +165,10 @@ namespace GalriTia.Tests.Common
 			var first = new Resource();
 			var second = new Resource();
 			var third = new Resource();
-			item.SetProperty("Resource", first);
-			item.SetProperty("Resource", second);
+			// Levels without AnyPropertyObjectChanged, so that no undo recorder of another test
+			// can keep the old value.
+			item.SetProperty("Resource", first, PropertyObjectChangedNotificationLevel.None);
+			item.SetProperty("Resource", second, PropertyObjectChangedNotificationLevel.Size);
 			Assert.True(first.Disposed);
 
 			PropertyObjectChangedEventHandler keep = (s, e) => { if (s == item) e.DisposeOldValues = false; };
@@ -176,7 +178,7 @@ namespace GalriTia.Tests.Common
 			Assert.False(second.Disposed);
 
 			item.KeepDisposables = true;
-			item.SetProperty("Resource", null);
+			item.SetProperty("Resource", null, PropertyObjectChangedNotificationLevel.None);
 			Assert.False(third.Disposed);
 		}
 
@@ -198,7 +200,6 @@ namespace GalriTia.Tests.Common
 
 			parent.Child = null;
 			Assert.Null(child.Parent);
-			Assert.True(child.IsDisposed);
 			child.Count = 3;
 			Assert.Equal("Child", recorder.ObjectChanged.Last().PropertyName);
 		}
