@@ -56,6 +56,13 @@ namespace GalriTia.Common.Base
 		{
 		}
 
+		/// <summary>
+		/// Nothing to release here; singletons that hold resources override it.
+		/// </summary>
+		public virtual void Dispose()
+		{
+		}
+
 		#endregion
 	}
 }

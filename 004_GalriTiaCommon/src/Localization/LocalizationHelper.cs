@@ -244,7 +244,7 @@ namespace GalriTia.Common.Localization
         if (!localizationResources.Any())
         {
           var message = string.Format ("Resource named {0} not found in assembly {1}.", file, assembly.GetName().Name);
-          Singleton<Logger>.Instance.ErrorFormat (message);
+          Singleton<Logger>.Instance.Error (message, null);
 
           throw new InvalidOperationException (message);
         }
@@ -316,7 +316,7 @@ namespace GalriTia.Common.Localization
       if (string.IsNullOrEmpty (languageName))
         throw new XmlException ("Missing \"Name\" attribute in \"Localization\" element.");
       if (string.IsNullOrEmpty (twoLetterIsoLanguageName))
-        throw new XmlException ("Missing \"TwoLetterIsoLanguage\" attribute in \"Localization\" element.");
+        throw new XmlException ("Missing \"TwoLetterIsoLanguageName\" attribute in \"Localization\" element.");
       if (string.IsNullOrEmpty (author))
         throw new XmlException ("Missing \"Author\" attribute in \"Localization\" element.");
       if (string.IsNullOrEmpty (version))

@@ -7,6 +7,15 @@ namespace GalriTia.Common.PlugIn
     /// FactoryType.
     /// </summary>
     Singleton,
-    Factory
+    Factory,
+
+    /// <summary>
+    /// Names used by the plug-in bases: Base (readers and writers) shares one instance, the others
+    /// (layers, image effects, expression contexts) get a new instance each time.
+    /// </summary>
+    Base = Singleton,
+    Component = Factory,
+    ImageEffect = Factory,
+    InProcess = Factory
   }
 }

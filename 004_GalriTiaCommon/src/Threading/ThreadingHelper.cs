@@ -2,7 +2,6 @@ using System;
 using System.Threading;
 using System.Windows;
 using System.Windows.Threading;
-using GalriTia.Common.Logging;
 
 namespace GalriTia.Common.Threading
 {

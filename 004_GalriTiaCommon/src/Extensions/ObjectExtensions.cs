@@ -1,0 +1,32 @@
+using System;
+using System.Collections;
+using System.Reflection;
+
+namespace GalriTia.Common.Extensions
+{
+    public static class ObjectExtensions
+    {
+        /// <summary>
+        /// Detaches every handler from the field-backed events of the object, declared on its class
+        /// or any base class. For a sequence the events of each item are cleared as well.
+        /// </summary>
+        public static void RemoveAllEventHandlers(this object obj)
+        {
+            for (var type = obj.GetType(); type != null; type = type.BaseType)
+            {
+                foreach (var eventInfo in type.GetEvents(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    // A field-like event is stored in a private delegate field of the same name.
+                    var field = type.GetField(eventInfo.Name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+                    if (field != null && typeof(Delegate).IsAssignableFrom(field.FieldType))
+                        field.SetValue(obj, null);
+                }
+            }
+
+            var items = obj as IEnumerable;
+            if (items != null)
+                foreach (var item in items)
+                    item.RemoveAllEventHandlers();
+        }
+    }
+}
