@@ -62,8 +62,8 @@ namespace GalriTia.Common.Extensions
             var radians = angle * Math.PI / 180;
             var cos = Math.Abs(Math.Cos(radians));
             var sin = Math.Abs(Math.Sin(radians));
-            var width = (int)Math.Ceiling(bitmap.Width * cos + bitmap.Height * sin);
-            var height = (int)Math.Ceiling(bitmap.Width * sin + bitmap.Height * cos);
+            var width = (int)Math.Ceiling(Math.Round(bitmap.Width * cos + bitmap.Height * sin, 3));
+            var height = (int)Math.Ceiling(Math.Round(bitmap.Width * sin + bitmap.Height * cos, 3));
 
             var result = new Bitmap(width, height, PixelFormat.Format32bppArgb);
             result.SetResolution(bitmap.HorizontalResolution, bitmap.VerticalResolution);
