@@ -9,7 +9,7 @@ namespace GalriTia.Common.UI.UserControls
     /// <summary>
     /// A split button: the main part runs Command with SelectedItem as its parameter, the arrow
     /// opens a drop-down that shows DropDownContent, in which the user picks SelectedItem from
-    /// ItemsSource. Picking an item closes the drop-down. The template is in Themes/Generic.xaml.
+    /// ItemsSource. Picking an item closes the drop-down. The template is in UserControlStyles.xaml.
     /// </summary>
     public class DropDownSelectionButton : Button
     {
@@ -36,13 +36,9 @@ namespace GalriTia.Common.UI.UserControls
 
         #region Construction
 
-        static DropDownSelectionButton()
-        {
-            DefaultStyleKeyProperty.OverrideMetadata(typeof(DropDownSelectionButton), new FrameworkPropertyMetadata(typeof(DropDownSelectionButton)));
-        }
-
         public DropDownSelectionButton()
         {
+            Style = UserControlStyles.Get(typeof(DropDownSelectionButton));
             SetBinding(CommandParameterProperty, new Binding("SelectedItem") { Source = this });
         }
 

@@ -5,16 +5,16 @@ using System.Windows.Media;
 namespace GalriTia.Common.UI.UserControls
 {
     /// <summary>
-    /// A button that shows an image before its content. The template is in Themes/Generic.xaml.
+    /// A button that shows an image before its content. The template is in UserControlStyles.xaml.
     /// </summary>
     public class ImageButton : Button
     {
         public static readonly DependencyProperty ImageSourceProperty =
             DependencyProperty.Register("ImageSource", typeof(ImageSource), typeof(ImageButton), new FrameworkPropertyMetadata(null));
 
-        static ImageButton()
+        public ImageButton()
         {
-            DefaultStyleKeyProperty.OverrideMetadata(typeof(ImageButton), new FrameworkPropertyMetadata(typeof(ImageButton)));
+            Style = UserControlStyles.Get(typeof(ImageButton));
         }
 
         public ImageSource ImageSource
