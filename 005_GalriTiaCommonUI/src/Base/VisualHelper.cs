@@ -11,10 +11,13 @@ namespace GalriTia.Common.UI.Base
     public static class VisualHelper
     {
         /// <summary>
-        /// The element and all its visual descendants, depth first.
+        /// The element and all its visual descendants, depth first; nothing for no element (an
+        /// item container that is not generated).
         /// </summary>
         public static IEnumerable<DependencyObject> GetFullTree(DependencyObject element)
         {
+            if (element == null)
+                yield break;
             yield return element;
             int count = VisualTreeHelper.GetChildrenCount(element);
             for (int i = 0; i < count; i++)
