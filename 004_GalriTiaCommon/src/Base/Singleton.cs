@@ -12,6 +12,7 @@ namespace GalriTia.Common.Base
 
 		private static object _initLock = new object();
 		private static T _instance;
+		private static volatile bool _created;
 
 		#endregion
 
@@ -21,7 +22,9 @@ namespace GalriTia.Common.Base
 		{
 			get
 			{
-				if (_instance == null)
+				// Other threads wait until OnCreated has run; the creating thread itself may reach
+				// the instance from inside OnCreated.
+				if (!_created)
 				{
 					lock (_initLock)
 					{
@@ -31,6 +34,7 @@ namespace GalriTia.Common.Base
 						{
 							_instance = Activator.CreateInstance<T>();
 							_instance.OnCreated();
+							_created = true;
 						}
 					}
 				}
