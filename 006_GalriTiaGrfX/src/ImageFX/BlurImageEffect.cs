@@ -8,6 +8,11 @@ namespace GalriTia.GrfX.ImageFX
     [ImageEffectOrder(9)]
     public class BlurImageEffect : ImageEffectBase
     {
+        protected override IntPtr OnCreateNativeImageEffect()
+        {
+            return ImageEffectFilters.Allocate<NativeBlurImageEffect>();
+        }
+
         protected override void OnUpdateNativeImageEffect(IntPtr nativeBevelImageEffectPtr)
         {
             // Offset 136 is the only field written; the parameter name is shared with the bevel

@@ -8,6 +8,11 @@ namespace GalriTia.GrfX.ImageFX
     [ImageEffectOrder(6)]
     public class GlassImageEffect : ImageEffectBase
     {
+        protected override IntPtr OnCreateNativeImageEffect()
+        {
+            return ImageEffectFilters.Allocate<NativeBevelImageEffect>();
+        }
+
         protected override void OnUpdateNativeImageEffect(IntPtr nativeBevelImageEffectPtr)
         {
             Marshal.WriteInt32(nativeBevelImageEffectPtr, 172, this.Width);

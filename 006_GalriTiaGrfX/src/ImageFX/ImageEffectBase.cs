@@ -93,6 +93,16 @@ namespace GalriTia.GrfX.ImageFX
         {
         }
 
+        // The engine's way in: a new block with the current parameters written. The engine
+        // renders from it and frees it, so every render starts as a Full one.
+        internal IntPtr CreateNativeImageEffect()
+        {
+            IntPtr nativeImageEffectPtr = OnCreateNativeImageEffect();
+            OnUpdateNativeImageEffect(nativeImageEffectPtr);
+            _invalidationMode = ImageEffectInvalidationMode.None;
+            return nativeImageEffectPtr;
+        }
+
         protected override void OnAttachedToParent()
         {
             // Assumes the parent implements IRenderable; any other parent throws
@@ -164,11 +174,11 @@ namespace GalriTia.GrfX.ImageFX
             // false asks for a full rerun of the filter; true asks only for a fresh render.
             if(renderOnly == false)
             {
-                invalidateMode = ImageEffectInvalidationMode.Filter;
+                invalidateMode = ImageEffectInvalidationMode.Full;
             }
             else
             {
-                invalidateMode = ImageEffectInvalidationMode.Render;
+                invalidateMode = ImageEffectInvalidationMode.RenderOnly;
             }
 
             _invalidationMode = invalidateMode;

@@ -8,6 +8,11 @@ namespace GalriTia.GrfX.ImageFX
     [ImageEffectOrder(8)]
     public class MirrorImageEffect : ImageEffectBase
     {
+        protected override IntPtr OnCreateNativeImageEffect()
+        {
+            return ImageEffectFilters.Allocate<NativeMirrorImageEffect>();
+        }
+
         protected override void OnUpdateNativeImageEffect(IntPtr nativeBevelImageEffectPtr)
         {
             // Size goes to offset 136, the same slot the blur effect uses for its value.

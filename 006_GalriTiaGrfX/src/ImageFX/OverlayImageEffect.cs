@@ -12,6 +12,11 @@ namespace GalriTia.GrfX.ImageFX
     [ImageEffectOrder(0)]
     public class OverlayImageEffect : ImageEffectBase, IDisposable
     {
+        protected override IntPtr OnCreateNativeImageEffect()
+        {
+            return ImageEffectFilters.Allocate<NativeOverlayImageEffect>();
+        }
+
         /// <summary>
         /// The pointer must address a NativeOverlayImageEffect; only the brush's native handle is
         /// copied into it.

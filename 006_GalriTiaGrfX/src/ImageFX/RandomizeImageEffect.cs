@@ -10,6 +10,11 @@ namespace GalriTia.GrfX.ImageFX
     [ImageEffectOrder(7)]
     public class RandomizeImageEffect : ImageEffectBase
     {
+        protected override IntPtr OnCreateNativeImageEffect()
+        {
+            return ImageEffectFilters.Allocate<NativeRandomizeImageEffect>();
+        }
+
         /// <summary>
         /// Writes Noise as a 32-bit int at byte offset 136 of the native effect struct. Both the
         /// offset and the width have to match the native layout.

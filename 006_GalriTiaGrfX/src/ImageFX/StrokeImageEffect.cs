@@ -10,6 +10,11 @@ namespace GalriTia.GrfX.ImageFX
     [ImageEffectOrder(3)]
     public class StrokeImageEffect : ImageEffectBase, IDisposable
     {
+        protected override IntPtr OnCreateNativeImageEffect()
+        {
+            return ImageEffectFilters.Allocate<NativeStrokeImageEffect>();
+        }
+
         /// <summary>
         /// Every setting is rewritten on each update. Mode goes across as its Int32 value, so
         /// StrokeMode's numbering must match the renderer's.
