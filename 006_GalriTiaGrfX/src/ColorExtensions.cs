@@ -1,6 +1,8 @@
 namespace GalriTia.GrfX
 {
     using System;
+    using System.Collections.Generic;
+    using System.Linq;
     using System.Drawing.Drawing2D;
     using System.Windows;
     using System.Windows.Media;
@@ -100,6 +102,53 @@ namespace GalriTia.GrfX
                 radialGradientLinkBrushOfSelectedBlock.GradientStops.Add(new System.Windows.Media.GradientStop(color, pathGradientBrush.InterpolationColors.Positions[i]));
             }
             return radialGradientLinkBrushOfSelectedBlock;
+        }
+
+        // Convert a System.Windows.Media.LinearGradientBrush to a System.Drawing.Drawing2D.LinearGradientBrush over bounds at angle.
+        public static System.Drawing.Drawing2D.LinearGradientBrush ToGDILinearGradientBrush(this System.Windows.Media.LinearGradientBrush linearGradientBrush, RectangleF bounds, float angle)
+        {
+            ColorBlend colorBlend = ToColorBlend(linearGradientBrush.GradientStops, false);
+            System.Drawing.Drawing2D.LinearGradientBrush gdiLinearGradientBrush = new System.Drawing.Drawing2D.LinearGradientBrush(bounds, colorBlend.Colors[0], colorBlend.Colors[colorBlend.Colors.Length - 1], angle, true);
+            gdiLinearGradientBrush.InterpolationColors = colorBlend;
+            return gdiLinearGradientBrush;
+        }
+
+        // Convert a System.Windows.Media.RadialGradientBrush to a System.Drawing.Drawing2D.PathGradientBrush over the ellipse in bounds.
+        public static PathGradientBrush ToPathGradientBrush(this System.Windows.Media.RadialGradientBrush radialGradientBrush, RectangleF bounds)
+        {
+            using (GraphicsPath path = new GraphicsPath())
+            {
+                path.AddEllipse(bounds);
+                PathGradientBrush pathGradientBrush = new PathGradientBrush(path);
+                pathGradientBrush.CenterPoint = new PointF(bounds.X + bounds.Width * (float)radialGradientBrush.GradientOrigin.X, bounds.Y + bounds.Height * (float)radialGradientBrush.GradientOrigin.Y);
+                // GDI+ path positions run from the edge (0) to the centre (1), WPF offsets the other way.
+                pathGradientBrush.InterpolationColors = ToColorBlend(radialGradientBrush.GradientStops, true);
+                return pathGradientBrush;
+            }
+        }
+
+        // The stops sorted by offset as a blend from 0 to 1; the end colours are held out to 0 and 1.
+        private static ColorBlend ToColorBlend(GradientStopCollection gradientStops, bool fromEdge)
+        {
+            List<GradientStop> stops = gradientStops.OrderBy(OrderGradientStopByOffset).ToList();
+            List<Color> colors = stops.Select(s => s.Color.ToGDIColor()).ToList();
+            List<float> positions = stops.Select(s => (float)Math.Max(0d, Math.Min(1d, s.Offset))).ToList();
+            if (positions[0] > 0f)
+            {
+                colors.Insert(0, colors[0]);
+                positions.Insert(0, 0f);
+            }
+            if (positions[positions.Count - 1] < 1f)
+            {
+                colors.Add(colors[colors.Count - 1]);
+                positions.Add(1f);
+            }
+            if (fromEdge)
+            {
+                colors.Reverse();
+                positions = positions.Select(p => 1f - p).Reverse().ToList();
+            }
+            return new ColorBlend { Colors = colors.ToArray(), Positions = positions.ToArray() };
         }
 
         // Key used to order gradient stops by their offset.

@@ -170,7 +170,7 @@ namespace GalriTia.GrfX.Framework.UserControls
 
             // Selects the first stop on every brush change; First throws if a gradient brush
             // arrives with no stops.
-            if (newValue != null && (newValue.BrushType == BrushType.LinearGradient || SelectedBrush.BrushType == BrushType.RadialGradient))
+            if (newValue != null && (newValue.BrushType == BrushType.Linear || SelectedBrush.BrushType == BrushType.Radial))
             {
                 // ставим бегунок чтоб он указывал на первый в списке GradientStop при каждой смене бруша
                 SelectedGradientStop = newValue.GradientStops.First();
