@@ -159,7 +159,9 @@ namespace GalriTia.GrfX
             PointF[] corners = { rectangle.Location, new PointF(rectangle.Right, rectangle.Top), new PointF(rectangle.Right, rectangle.Bottom), new PointF(rectangle.Left, rectangle.Bottom) };
             using (Matrix matrix = GetRotation(renderable))
                 matrix.TransformPoints(corners);
-            return RectangleF.FromLTRB(corners.Min(p => p.X), corners.Min(p => p.Y), corners.Max(p => p.X), corners.Max(p => p.Y));
+            // Rounded so that, say, a quarter turn does not leave 44.99999 behind.
+            Func<float, float> round = value => (float)Math.Round(value, 3);
+            return RectangleF.FromLTRB(round(corners.Min(p => p.X)), round(corners.Min(p => p.Y)), round(corners.Max(p => p.X)), round(corners.Max(p => p.Y)));
         }
 
         private static Matrix GetRotation(IRenderable renderable)
