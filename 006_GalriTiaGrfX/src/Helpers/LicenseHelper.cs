@@ -203,7 +203,7 @@ namespace GalriTia.GrfX.Helpers
                 FreeGCHandle();
         }
 
-        public void Dispose()
+        public sealed override void Dispose()
         {
             Dispose(true);
             GC.SuppressFinalize(this);

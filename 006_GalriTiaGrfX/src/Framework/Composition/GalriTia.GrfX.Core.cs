@@ -103,14 +103,14 @@ namespace GalriTia.GrfX.Framework.Composition {
 
         protected override unsafe void OnCloning(GalriTia.Common.Base.PropertyObject cloningObject) {
             XBrush clone = cloningObject as XBrush;
-            foreach (XGradientStop stop in GradientStops) {
-                clone.GradientStops.Add((XGradientStop)stop.Clone());
-            }
-            // The clone must not share or later free the original's native brush. A new one is
-            // made when its NativeBrush is first read.
+            // The clone must not share or later free the original's native brush (adding the stops
+            // below invalidates the clone's brush). A new one is made when its NativeBrush is first read.
             clone._invalidateBrushFromNativeDelegate = null;
             clone._nativeXBrush = null;
             clone._size = System.Drawing.SizeF.Empty;
+            foreach (XGradientStop stop in GradientStops) {
+                clone.GradientStops.Add((XGradientStop)stop.Clone());
+            }
         }
 
         protected void SetBrush(System.Windows.Media.Brush brush) {
