@@ -11,6 +11,16 @@ namespace GalriTia.GrfX.Framework.Composition
 
         Inserted,
 
-        Cancelled
+        Cancelled,
+
+        /// <summary>
+        /// Not being added: the layer can be picked from the editor's tool bar.
+        /// </summary>
+        Available,
+
+        /// <summary>
+        /// Placed on the profile and shown.
+        /// </summary>
+        Visible
     };
 }

@@ -1,6 +1,5 @@
 using GalriTia.Common.Base;
 using GalriTia.Common.Extensions;
-using GalriTia.Common.IO;
 using GalriTia.GrfX.Framework.Composition.Interfaces;
 using GalriTia.GrfX.Framework.Expressions;
 using GalriTia.GrfX.Framework.Helpers;

@@ -3,16 +3,12 @@ using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Xml.Serialization;
-using GalriTia.GrfX.Framework.Scripting;
-using GalriTia.GrfX.Framework.ScriptsProperty;
 using System.Linq.Expressions;
 using System.Linq;
 using GalriTia.Common.Localization;
 using GalriTia.GrfX.Framework.UserControls.Resources;
 using GalriTia.Common.UI.UndoRedo;
-using GalriTia.Common.Exceptions;
 using System.Windows.Input;
-using GalriTia.GrfX.Framework.Printing;
 
 namespace GalriTia.GrfX.Framework.Composition
 {
@@ -117,10 +113,10 @@ namespace GalriTia.GrfX.Framework.Composition
 
         // When only one axis is a percentage, that axis alone drives the size; otherwise the
         // tighter axis wins so the text fits both ways.
-        if (width == LayerSizeMode.Percent && height == LayerSizeMode.Length)
+        if (width == LayerSizeMode.Percent && height == LayerSizeMode.Pixel)
           return (float)Math.Floor(20f * stretchX);
 
-        if (width == LayerSizeMode.Length && height == LayerSizeMode.Percent)
+        if (width == LayerSizeMode.Pixel && height == LayerSizeMode.Percent)
           return (float)Math.Floor(20f * stretchY);
 
         return (float)Math.Floor(stretchX < stretchY ? 20f * stretchX : 20f * stretchY);
@@ -270,7 +266,7 @@ namespace GalriTia.GrfX.Framework.Composition
 
       // The stored rectangle is resized only when both sizes are absolute lengths and auto size is
       // on, and never while undo or redo replays, so replay does not write new values.
-      if (!Singleton<UndoRedoHelper>.Instance.UndoOrRedoGoingOn && WidthSizeMode == LayerSizeMode.Length && HeightSizeMode == LayerSizeMode.Length && AutoSize) 
+      if (!Singleton<UndoRedoHelper>.Instance.UndoOrRedoGoingOn && WidthSizeMode == LayerSizeMode.Pixel && HeightSizeMode == LayerSizeMode.Pixel && AutoSize) 
         SetProperty("Rectangle", new RectangleF(GetProperty<RectangleF>("Rectangle").Location, size), PropertyObjectChangedNotificationLevel.Size);
 
       return new SizeF(_textSize.Value);

@@ -9,6 +9,13 @@ namespace GalriTia.GrfX.Framework.Expressions
 
         Text,
 
-        Number
+        Number,
+
+        /// <summary>
+        /// The names that the expressions of other assemblies use.
+        /// </summary>
+        String = Text,
+
+        Integer = Number
     }
 }

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using GalriTia.Common.Localization;
-using GalriTia.GrfX.Extensions;
 using GalriTia.Common.UI.FileDialog;
 using GalriTia.GrfX.Framework.PlugIns.Interfaces;
 using GalriTia.GrfX.Framework.IO.InputReaders;

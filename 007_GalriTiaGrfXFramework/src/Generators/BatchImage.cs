@@ -13,7 +13,6 @@ using GalriTia.GrfX.Framework.Helpers;
 using GalriTia.GrfX.Framework.Helpers.Exif;
 using GalriTia.GrfX.Framework.IO.InputReaders;
 using GalriTia.GrfX.Framework.IO.OutputWriters;
-using GalriTia.GrfX.Framework.Macros;
 using GalriTia.GrfX.Framework.PlugIns.IO;
 
 namespace GalriTia.GrfX.Framework.Generators

@@ -8,7 +8,6 @@ using GalriTia.Common.Extensions;
 using GalriTia.GrfX.Framework.Composition;
 using GalriTia.GrfX.Framework.Composition.Interfaces;
 using GalriTia.GrfX.Interfaces;
-using GalriTia.GrfX.Framework.RenderContexts;
 
 namespace GalriTia.GrfX.Framework.UserControls
 {

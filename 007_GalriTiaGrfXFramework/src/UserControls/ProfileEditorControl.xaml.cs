@@ -1,7 +1,5 @@
-using GalriTia.GrfX.Core.Interfaces;
 using GalriTia.GrfX.Framework.Composition;
 using GalriTia.GrfX.Framework.Composition.Interfaces;
-using GalriTia.GrfX.Framework.Composition.UserInput;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

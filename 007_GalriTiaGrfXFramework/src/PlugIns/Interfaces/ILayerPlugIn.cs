@@ -3,6 +3,7 @@ namespace GalriTia.GrfX.Framework.PlugIns.Interfaces
     using System.Windows.Media;
 
     using GalriTia.Common.PlugIn;
+    using GalriTia.GrfX.Framework.Composition;
     using GalriTia.GrfX.Framework.Composition.Interfaces;
 
     /// <summary>
@@ -19,5 +20,9 @@ namespace GalriTia.GrfX.Framework.PlugIns.Interfaces
         new ImageSource IconImageSource { get; }
 
         new string DisplayName { get; }
+    }
+
+    public interface ILayerPlugIn<T> : ILayerPlugIn, IPlugIn<T> where T : Layer
+    {
     }
 }

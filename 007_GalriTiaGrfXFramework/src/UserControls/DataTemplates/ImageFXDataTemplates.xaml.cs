@@ -6,21 +6,11 @@ using GalriTia.Common.Extensions;
 using MessageBox = System.Windows.MessageBox;
 using Point = System.Windows.Point;
 using GalriTia.GrfX.Framework.Composition;
-using GalriTia.GrfX.Framework.Composition.Selectors;
-using GalriTia.GrfX.Framework.RenderContexts;
-using GalriTia.GrfX.Shaders;
 using GalriTia.Common.PlugIn;
 using GalriTia.Common.UI.FileDialog;
-using GalriTia.GrfX.Extensions;
-using GalriTia.GrfX.Framework.Composition.Casters;
 using GalriTia.GrfX.Framework.FileDialogs;
-using GalriTia.GrfX.Framework.Composition.ProfileData;
 using GalriTia.GrfX.Framework.IO.OutputWriters;
-using GalriTia.GrfX.Framework.Composition.Controls.LayerControls;
-using GalriTia.GrfX.Framework.Library;
 using GalriTia.GrfX.Interfaces;
-using GalriTia.GrfX.GrfXRenderer.Renderers;
-using GalriTia.GrfX.Framework.RenderContexts.CPURenderer;
 
 namespace GalriTia.GrfX.Framework.UserControls.DataTemplates
 {

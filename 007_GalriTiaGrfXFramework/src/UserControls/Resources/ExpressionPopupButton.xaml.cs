@@ -4,12 +4,8 @@ namespace GalriTia.GrfX.Framework.UserControls.Resources
 	using System.Windows.Controls;
 	using System.Windows.Controls.Primitives;
     using GalriTia.GrfX;
-    using GalriTia.GrfX.Framework.Infrastructure;
-    using GalriTia.GrfX.Framework.Infrastructure.DataModel;
     using GalriTia.GrfX.Framework.UserControls.Resources;
     using GalriTia.GrfX.Framework.UserControls;
-    using GalriTia.GrfX.Framework.Controller;
-    using GalriTia.FileManager;
 	
 	/// <summary>
 	/// Interaction logic for ExpressionPopupButton.xaml
