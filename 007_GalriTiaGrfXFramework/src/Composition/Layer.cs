@@ -53,9 +53,9 @@ namespace GalriTia.GrfX.Framework.Composition
             InitializeProperty("WidthSizeMode", LayerSizeMode.Pixel);
             InitializeProperty("HeightSizeMode", LayerSizeMode.Pixel);
             InitializeProperty("LayerState", LayerState.Available);
-            InitializeProperty("Placeholders", new ObservableCollectionExt<Placeholder>(
-                GetType().GetCustomAttributes(typeof(PlaceholderDefinitionAttribute), true).Cast<PlaceholderDefinitionAttribute>()
-                    .Select(d => new Placeholder(d.Id, d.MinimumSize, d.LayerTypes))));
+            InitializeProperty("Placeholders", new ObservableCollectionExt<Placeholder>());
+            foreach (PlaceholderDefinitionAttribute definition in GetType().GetCustomAttributes(typeof(PlaceholderDefinitionAttribute), true))
+                Placeholders.Add(new Placeholder(definition.Id, definition.MinimumSize, definition.LayerTypes));
 
             Expressions = new Dictionary<string, string>();
             ExpressionExceptions = new Dictionary<string, ExpressionException>();
