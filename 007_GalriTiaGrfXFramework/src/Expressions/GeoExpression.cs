@@ -29,7 +29,7 @@ namespace GalriTia.GrfX.Framework.Expressions
 
       // The missing-GPS notice appears only while a profile editor is open and an image is
       // selected; otherwise the code falls through and returns null.
-      if (!Context.HasMetadata && Context.Profile.ProfileEditorContext != null && Context.CurrentBatchImage != null)
+      if (!Context.HasMetadata && Context.Profile.ProfileEditorContext != null && Context.HasCurrentBatchImage)
         throw new ExpressionException(Singleton<LocalizationHelper>.Instance.ResolveLocalization("GrfX", "Expressions.Exceptions.Geo.NoExifValuesFound"), ExpressionExceptionType.Info);
 
       // No lookup result, such as when GPS tags are missing or coordinates repeat, resolves to
@@ -42,6 +42,11 @@ namespace GalriTia.GrfX.Framework.Expressions
       {
         return Singleton<LocalizationHelper>.Instance.ResolveLocalization("GrfX", "Expressions.ServiceHasFoundIllegalLicense", Name);
       }
+      // The no-license and error results carry no address.
+      if (Context.ReverseGeocodingInfo.State == ExpressionResponseState.NoLicense)
+        throw new ExpressionException(Singleton<LocalizationHelper>.Instance.ResolveLocalization("GrfX", "Expressions.ServiceNeedsLicense", Name), ExpressionExceptionType.Info);
+      if (Context.ReverseGeocodingInfo.Address == null)
+        return null;
       return OnResolve(Context.ReverseGeocodingInfo);
     }
     /// <summary>

@@ -113,8 +113,9 @@ namespace GalriTia.GrfX.Framework.Expressions
 
       // The map data credit is always added, followed by any credits the service sends back.
       AddAttribution("© OpenStreetMap contributors", "http://www.openstreetmap.org/copyright");
-      // Throws if the response has no attribution list, including the no-license result, which
-      // only sets State.
+      // The no-license and error results that CallService builds itself carry no attribution list.
+      if (_reverseGeocodingInfo.Attribution == null)
+        return;
       foreach (Attribution attribution in _reverseGeocodingInfo.Attribution)
       {
         AddAttribution(attribution.Name, attribution.Url);
@@ -176,10 +177,11 @@ namespace GalriTia.GrfX.Framework.Expressions
     }
     private float GetDecimalDegrees(GPSLatitudeLongitude latitudeLongitude)
     {
-      // Only numerators are used. Seconds are divided by 100, so a seconds value stored with
-      // denominator 100 fits, for example 10°30'36" stored as 10/1, 30/1, 3600/100 gives 10 + 0.5
-      // + 0.01 = 10.51.
-      return latitudeLongitude.Degrees.Numerator + (float)latitudeLongitude.Minutes.Numerator / 60f + (float)latitudeLongitude.Seconds.Numerator / 100f / 3600f;
+      // Each part is a fraction, for example 10°30'36" stored as 10/1, 30/1, 3600/100 gives
+      // 10 + 0.5 + 0.01 = 10.51.
+      return (float)latitudeLongitude.Degrees.Numerator / latitudeLongitude.Degrees.Denominator +
+        (float)latitudeLongitude.Minutes.Numerator / latitudeLongitude.Minutes.Denominator / 60f +
+        (float)latitudeLongitude.Seconds.Numerator / latitudeLongitude.Seconds.Denominator / 3600f;
     }
     #endregion
   }

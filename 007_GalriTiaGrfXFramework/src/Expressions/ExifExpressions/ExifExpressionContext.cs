@@ -22,7 +22,7 @@ namespace GalriTia.GrfX.Framework.Expressions.ExifExpressions
     /// </summary>
     protected override void OnDataChanged()
     {
-      if (CurrentBatchImage != null)
+      if (HasCurrentBatchImage)
       {
         ImageFile = ImageFile.FromFile(CurrentBatchImage.FileInfo.FullName);
       }
