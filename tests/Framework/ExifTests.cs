@@ -74,7 +74,7 @@ namespace GalriTia.Tests.Framework
 		/// <summary>
 		/// An 8 x 8 JPEG with an Exif segment: Make "Maker", Orientation 6 and GPS latitude 48° 30' 12.34" N.
 		/// </summary>
-		private static byte[] JpegWithExif()
+		internal static byte[] JpegWithExif()
 		{
 			var tiff = new MemoryStream();
 			var writer = new BinaryWriter(tiff);
