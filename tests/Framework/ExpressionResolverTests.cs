@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using GalriTia.GrfX.Framework.Expressions;
+using GalriTia.GrfX.Framework.Expressions.ExifExpressions;
 using GalriTia.GrfX.Framework.Generators;
 using Xunit;
 
@@ -22,6 +23,7 @@ namespace GalriTia.Tests.Framework
 			foreach (var context in contexts)
 				context.Initialize();
 			ExpressionResolver.Contexts = contexts;
+			new ExpressionResolver(null).ResetContexts();
 		}
 
 		private static string Resolve(string text, List<ExpressionInfo> infos = null, BatchImage batchImage = null)

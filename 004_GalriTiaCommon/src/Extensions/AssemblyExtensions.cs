@@ -13,13 +13,31 @@ namespace GalriTia.Common.Extensions
         /// </summary>
         public static IEnumerable<Type> GetLoadableTypes(this Assembly assembly)
         {
+            Type[] types;
             try
             {
-                return assembly.GetTypes();
+                types = assembly.GetTypes();
             }
             catch (ReflectionTypeLoadException ex)
             {
-                return ex.Types.Where(t => t != null);
+                types = ex.Types.Where(t => t != null).ToArray();
+            }
+            // Some runtimes list a type and fail only when it is set up (a member of a missing type).
+            return types.Where(IsLoadable).ToList();
+        }
+
+        private static bool IsLoadable(Type type)
+        {
+            try
+            {
+                // Makes the runtime set up the type's fields and methods.
+                typeof(object).IsAssignableFrom(type);
+                type.GetMethods();
+                return true;
+            }
+            catch (TypeLoadException)
+            {
+                return false;
             }
         }
     }

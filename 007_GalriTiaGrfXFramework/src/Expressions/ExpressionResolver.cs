@@ -157,9 +157,7 @@ namespace GalriTia.GrfX.Framework.Expressions
             var depth = 0;
             for (var i = start; i < text.Length; i++)
             {
-                if (i > start && (text[i] == '{' || text[i] == '}') && i + 1 < text.Length && text[i + 1] == text[i])
-                    i++;
-                else if (text[i] == '{')
+                if (text[i] == '{')
                     depth++;
                 else if (text[i] == '}' && --depth == 0)
                     return i;
