@@ -48,7 +48,7 @@ namespace GalriTia.bulkWaterMark.App.Tutorials
                               && c.Profile.LayerGroups.First().GetWatermarkSettings().BottomRight)
                     .AddSpotlightParam("WatermarkPositionBottomRight", "Tutorials.ApplyProfile.Step3.BottomRight")
                 .AddStep(c => c.Profile != null 
-                              && c.Profile.LayerGroups.First().GetWatermarkSettings().Mode == WatermarkPositionMode.Tiled,
+                              && c.Profile.LayerGroups.First().GetWatermarkSettings().Mode == WatermarkPositionMode.Tile,
                          LicenseFeatures.AdvancedPositionModes)
                     .AddSpotlightParam("WatermarkPositionModeSelector", "Tutorials.ApplyProfile.Step4.TileMode")
                 .AddStep(c => c.Profile != null 
@@ -58,7 +58,7 @@ namespace GalriTia.bulkWaterMark.App.Tutorials
                               && c.IsInWizardViewModelOfType<OutputSettingsViewModel>())
                     .AddSpotlightParam("NextStep", "Tutorials.Step")
                 .AddStep(c => c.Profile != null
-                              && c.Profile.OutputSettings.FileMode == OutputFileMode.SpecialFolder
+                              && c.Profile.OutputSettings.FileMode == OutputFileMode.NewFolder
                               && !string.IsNullOrEmpty(c.Profile.OutputSettings.OutputPath))
                     .AddSpotlightParam("OutputFileModeNewFolder", "Tutorials.ApplyProfile.Step7.NewFolder")
                     .AddSpotlightParam("BrowseForOutputFolder", "Tutorials.ApplyProfile.Step7.FolderBrowser")

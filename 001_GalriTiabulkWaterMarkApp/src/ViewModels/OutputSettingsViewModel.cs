@@ -90,8 +90,8 @@ namespace GalriTia.bulkWaterMark.App.ViewModels
 		/// <returns>True if it can be executed; otherwise false.</returns>
 		private bool CanExecuteShowOutputFolderDialogCommand()
 		{
-			// The folder picker is offered only in single-file mode.
-			return Controller.Profile.OutputSettings.FileMode == Core.Composition.OutputFileMode.SingleFile;
+			// The folder picker is offered only in new-folder mode.
+			return Controller.Profile.OutputSettings.FileMode == Core.Composition.OutputFileMode.NewFolder;
 		}
 
 		/// <summary>

@@ -260,7 +260,7 @@ namespace GalriTia.bulkWaterMark.App.ViewModels
 
                     try
                     {
-                        var image = _imageGenerator.RenderSingleImage(_originalPreviewImage, InterpolationMode.Default, high: true);
+                        var image = _imageGenerator.RenderSingleImage(_originalPreviewImage, InterpolationMode.Default, clearTransparent: true);
                         var result = image.ToBitmapImage();
 
                         // RenderSingleImage can hand back the source bitmap itself; that one must

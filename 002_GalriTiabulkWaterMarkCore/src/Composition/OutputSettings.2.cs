@@ -1,13 +1,5 @@
-using System.Xml.Serialization;
-
 namespace GalriTia.bulkWaterMark.Core.Composition
 {
-    public class OutputSettings
-    {
-        [XmlElement("OutputFileMode")]
-        public OutputFileMode OutputFileMode { get; set; }
-    }
-
     /// <summary>
     /// Tells where rendered images are written.
     /// </summary>

@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using System.Linq;
 using System.Xml.Serialization;
 using GalriTia.Common.Base;
@@ -23,7 +25,7 @@ namespace GalriTia.bulkWaterMark.Core.Composition
         /// </summary>
         public OutputSettings()
         {
-            InitializeProperty("SizeMode", OutputSizeMode.OriginalSize);
+            InitializeProperty("SizeMode", OutputSizeMode.Original);
             InitializeProperty("Width", 800);
             InitializeProperty("Height", 600);
             InitializeProperty("Resolution", (int?) null);
@@ -42,9 +44,9 @@ namespace GalriTia.bulkWaterMark.Core.Composition
             InitializeProperty("RenameMask", string.Empty);
             InitializeProperty("RenameStartIndex", 1);
 
-            // The output path is required only when FileMode is RenameOriginal. In every other
+            // The output path is required only when FileMode is NewFolder. In every other
             // mode an empty path passes this rule.
-            AddValidationRule(o => o.OutputPath, o => !(FileMode == OutputFileMode.RenameOriginal) || !string.IsNullOrEmpty(o),
+            AddValidationRule(o => o.OutputPath, o => !(FileMode == OutputFileMode.NewFolder) || !string.IsNullOrEmpty(o),
                 LocalizationHelper.Instance.ResolveLocalization("bulkWaterMarkApp","OutputSettings.OutputPath.Validation.IsEmpty"), ValidationSeverity.Error);
             AddValidationRule(o => o.OutputPath, IsOutputPathValid, LocalizationHelper.Instance.ResolveLocalization("bulkWaterMarkApp", "OutputSettings.OutputPath.Validation.PathInvalid"), ValidationSeverity.Warning);
 
@@ -242,16 +244,43 @@ namespace GalriTia.bulkWaterMark.Core.Composition
         }
 
         /// <summary>
-        /// Switching to ResizeToMarginArea resets Width and Height to 100 each, and any earlier
+        /// Switching to Percent resets Width and Height to 100 each, and any earlier
         /// values are lost. Other modes leave the size unchanged.
         /// </summary>
         private void OnSizeModeChanged()
         {
-            if (SizeMode == OutputSizeMode.ResizeToMarginArea)
+            if (SizeMode == OutputSizeMode.Percent)
             {
                 Width = 100;
                 Height = 100;
             }
+        }
+
+        /// <summary>
+        /// An empty path passes; the rule above decides whether one is required. Otherwise every
+        /// folder name in the path must be a valid file name.
+        /// </summary>
+        internal static bool IsOutputPathValid(string path)
+        {
+            if (string.IsNullOrEmpty(path)) return true;
+            try
+            {
+                return Path.GetFullPath(path) != null && path.Substring(Path.GetPathRoot(path).Length)
+                    .Split(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar)
+                    .All(s => s.IndexOfAny(Path.GetInvalidFileNameChars()) < 0);
+            }
+            catch (Exception)
+            {
+                return false;
+            }
+        }
+
+        /// <summary>
+        /// The variables and '#' are valid file name characters, so the mask is checked as typed.
+        /// </summary>
+        internal static bool IsRenameMaskValid(string mask)
+        {
+            return string.IsNullOrEmpty(mask) || mask.IndexOfAny(Path.GetInvalidFileNameChars()) < 0;
         }
     }
 }

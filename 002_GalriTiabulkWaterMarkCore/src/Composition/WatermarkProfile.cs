@@ -67,9 +67,16 @@ namespace GalriTia.bulkWaterMark.Core.Composition
                     var image = new Bitmap(s);
                     // Only previews stored at 96 dpi on both axes are accepted. For example, 72 or
                     // 120 dpi gives null and the bitmap is disposed.
+                    // GDI+ may still read from the stream, which is closed when this block ends, so
+                    // a copy is returned.
                     if (image.HorizontalResolution == image.VerticalResolution &&
-                        image.HorizontalResolution > 95f && image.HorizontalResolution <= 96f) 
-                        return image;
+                        image.HorizontalResolution > 95f && image.HorizontalResolution <= 96f)
+                    {
+                        var copy = new Bitmap(image);
+                        copy.SetResolution(image.HorizontalResolution, image.VerticalResolution);
+                        image.Dispose();
+                        return copy;
+                    }
                     else
                     {
                         image.Dispose();

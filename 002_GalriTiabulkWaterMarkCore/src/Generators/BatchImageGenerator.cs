@@ -7,7 +7,6 @@ using System.IO;
 using GalriTia.GrfX.Framework.IO.OutputWriters.ImageOutputWriters;
 using System.Drawing;
 using System.Drawing.Drawing2D;
-using GalriTia.GrfX.Framework.Expressions.Exceptions;
 using GalriTia.GrfX.Framework.Composition;
 using GalriTia.GrfX.Framework.Helpers;
 using GalriTia.GrfX.Framework.Helpers.Exif;
@@ -59,7 +58,7 @@ namespace GalriTia.bulkWaterMark.Core.Generators
 
 			var shouldResize = false;
 
-			if (_profile.OutputSettings.SizeMode != OutputSizeMode.NoSizeNormalMode)
+			if (_profile.OutputSettings.SizeMode != OutputSizeMode.Original)
 				shouldResize = true;
 
 			// Later flags override earlier ones: the do-not-enlarge and do-not-shrink options can

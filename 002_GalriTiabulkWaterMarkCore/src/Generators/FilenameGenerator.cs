@@ -27,7 +27,7 @@ namespace GalriTia.bulkWaterMark.Core.Generators
 			if (profile.OutputSettings.OutputWriter.UsingTemporaryStream)
 				return Path.GetTempPath();
 
-			if (profile.OutputSettings.FileMode == OutputFileMode.Specified || profile.OutputSettings.FileMode == OutputFileMode.Prompt)
+			if (profile.OutputSettings.FileMode == OutputFileMode.NewFolder || profile.OutputSettings.FileMode == OutputFileMode.Prompt)
 				return profile.OutputSettings.OutputPath;
 			else
 				return Path.GetDirectoryName(batchImage.Filename);
@@ -50,9 +50,9 @@ namespace GalriTia.bulkWaterMark.Core.Generators
 			var regex = new Regex(@"\#+");
 			var matches = regex.Matches(result);
 
-			// Matches do not overlap and each one's replacement has at least its own length, so
-			// later indexes stay valid unless the number is wider than the padding.
-			foreach (Match match in matches)
+			// Matches are replaced from the last to the first, so a number wider than its run does
+			// not shift the indexes of the runs still to be replaced.
+			foreach (Match match in matches.Cast<Match>().Reverse())
 			{
 				var n = result.Remove(match.Index, match.Length);
 

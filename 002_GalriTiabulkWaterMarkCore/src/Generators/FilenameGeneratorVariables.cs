@@ -4,7 +4,6 @@ using System.Drawing;
 using System.IO;
 using GalriTia.bulkWaterMark.Core.Composition;
 using GalriTia.Common.Base;
-using GalriTia.Common.Helpers;
 using GalriTia.Common.Localization;
 using GalriTia.GrfX.Framework.Generators;
 
@@ -36,10 +35,10 @@ namespace GalriTia.bulkWaterMark.Core.Generators
 	        AddVariable("$H", "OutputHeight", (p, b) => b.Size.Height);
 	        AddVariable("$w", "InputWidth", (p, b) => b.OriginalSize.Width);
 	        AddVariable("$h", "InputHeight", (p, b) => b.OriginalSize.Height);
-	        // Dots in the short date are replaced with dashes, so a date like 31.12.2020 becomes
-	        // 31-12-2020 in the file name.
-	        AddVariable("$T", "InputFileDate", (p, b) => b.FileInfo.LastWriteTime.ToShortDateString().Replace('.', '-'));
-	        AddVariable("$U", "CurrentSystemDate", (p, b) => DateTime.Now.ToShortDateString().Replace('.', '-'));
+	        // Dots and slashes in the short date are replaced with dashes, so a date like 31.12.2020
+	        // or 12/31/2020 becomes 31-12-2020 or 12-31-2020 in the file name.
+	        AddVariable("$T", "InputFileDate", (p, b) => b.FileInfo.LastWriteTime.ToShortDateString().Replace('.', '-').Replace('/', '-'));
+	        AddVariable("$U", "CurrentSystemDate", (p, b) => DateTime.Now.ToShortDateString().Replace('.', '-').Replace('/', '-'));
 	    }
 
 	    /// <summary>

@@ -9,13 +9,9 @@ using GalriTia.Common.Base;
 using GalriTia.Common.Extensions;
 using GalriTia.GrfX;
 using GalriTia.GrfX.Framework.Composition;
-using GalriTia.GrfX.Framework.Expressions.Extensions;
 using GalriTia.GrfX.Framework.Generators;
-using GalriTia.GrfX.Framework.Images;
 using GalriTia.GrfX.Helpers;
 using GalriTia.GrfX.Interfaces;
-using GalriTia.GrfX.Renderers;
-using GalriTia.GrfX.Utilities;
 
 namespace GalriTia.bulkWaterMark.Core.Generators
 {
@@ -199,7 +195,7 @@ namespace GalriTia.bulkWaterMark.Core.Generators
                 // Relative-size layers were rendered at PreviewFactor times the preview size; this
                 // maps them to original-image pixels. Example: 500 wide, factor 5, preview 200,
                 // original 1000 gives 500.
-                if (group.Layers.Any(l => l.WidthSizeMode == LayerSizeMode.RelativeToImage || l.HeightSizeMode == LayerSizeMode.RelativeToImage))
+                if (group.Layers.Any(l => l.WidthSizeMode == LayerSizeMode.Percent || l.HeightSizeMode == LayerSizeMode.Percent))
                 {
                     // Scale value to original image size
                     var width = watermark.Size.Width / PreviewFactor / batchImage.Size.Width * batchImage.OriginalSize.Width;
@@ -308,7 +304,7 @@ namespace GalriTia.bulkWaterMark.Core.Generators
 
             switch (settings.Mode)
             {
-                case WatermarkPositionMode.Area:
+                case WatermarkPositionMode.Corners:
                 case WatermarkPositionMode.Random:
                     // Seed random position to get the same random position after rendering of image
                     if (settings.Mode == WatermarkPositionMode.Random)

@@ -1,5 +1,4 @@
 using GalriTia.Common.Localization;
-using GalriTia.Common.Localization.Localizable;
 using System;
 using GalriTia.GrfX.Framework.Expressions;
 

@@ -1,5 +1,4 @@
 using GalriTia.Common.Localization;
-using GalriTia.Common.Localization.Localizable;
 using System;
 using System.Linq;
 using GalriTia.GrfX.Framework.Expressions;

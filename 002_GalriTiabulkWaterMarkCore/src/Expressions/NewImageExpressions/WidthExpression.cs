@@ -1,7 +1,6 @@
 using System;
 using GalriTia.GrfX.Framework.Expressions;
 using GalriTia.Common.Localization;
-using GalriTia.Common.Localization.Localizable;
 using GalriTia.bulkWaterMark.Core.Composition;
 using GalriTia.bulkWaterMark.Core.Generators;
 

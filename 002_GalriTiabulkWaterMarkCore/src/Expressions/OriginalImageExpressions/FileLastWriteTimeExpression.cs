@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Globalization;
 using GalriTia.Common.Localization;
-using GalriTia.Common.Localization.Localizable;
 using GalriTia.GrfX.Framework.Expressions;
 
 namespace GalriTia.bulkWaterMark.Core.Expressions.OriginalImageExpressions

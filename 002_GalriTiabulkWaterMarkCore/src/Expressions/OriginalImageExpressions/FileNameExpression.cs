@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using GalriTia.Common.Localization;
-using GalriTia.Common.Localization.Localizable;
 using GalriTia.GrfX.Framework.Expressions;
 
 namespace GalriTia.bulkWaterMark.Core.Expressions.OriginalImageExpressions

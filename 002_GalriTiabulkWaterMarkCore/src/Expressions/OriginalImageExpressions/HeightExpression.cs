@@ -1,6 +1,5 @@
 using System;
 using GalriTia.Common.Localization;
-using GalriTia.Common.Localization.Localizable;
 using GalriTia.GrfX.Framework.Expressions;
 
 namespace GalriTia.bulkWaterMark.Core.Expressions.OriginalImageExpressions

@@ -1,5 +1,4 @@
 using GalriTia.Common.Localization;
-using GalriTia.Common.Localization.Localizable;
 using GalriTia.GrfX.Framework.Expressions;
 
 namespace GalriTia.bulkWaterMark.Core.Expressions.OriginalImageExpressions
