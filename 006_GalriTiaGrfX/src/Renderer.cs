@@ -96,6 +96,32 @@ namespace GalriTia.GrfX
         }
 
         /// <summary>
+        /// Draws the renderables onto graphics at their own coordinates, first = bottom: the
+        /// editor canvas, where the profile's origin is the canvas's.
+        /// </summary>
+        public void RenderToGraphics(Graphics graphics)
+        {
+            if (_renderables == null)
+                return;
+            foreach (IRenderable renderable in _renderables.Where(r => r.IsVisible))
+            {
+                if (_renderContext != null)
+                    renderable.RenderContext = _renderContext;
+                RectangleF destination;
+                using (Bitmap bitmap = RenderRenderable(renderable, out destination))
+                {
+                    if (bitmap == null)
+                        continue;
+                    GraphicsState state = graphics.Save();
+                    using (Matrix rotation = GetRotation(renderable))
+                        graphics.MultiplyTransform(rotation);
+                    graphics.DrawImage(bitmap, destination);
+                    graphics.Restore(state);
+                }
+            }
+        }
+
+        /// <summary>
         /// Renders the renderables scaled to fit size, centred on a transparent bitmap of that size.
         /// </summary>
         public Bitmap RenderPreview(IEnumerable<IRenderable> renderables, Size size)

@@ -28,6 +28,21 @@ namespace GalriTia.Tests.GrfX
 		}
 
 		[Fact]
+		public void RenderToGraphics_DrawsAtTheRenderablesOwnCoordinates()
+		{
+			// A trimmed layer keeps its place on the editor canvas: its square is 25..45.
+			var layer = new TestLayer(new RectangleF(20, 20, 30, 30), Color.Green) { Margin = 5, TrimTransparentPixels = true };
+			using (var canvas = new Bitmap(60, 60))
+			{
+				using (var graphics = Graphics.FromImage(canvas))
+				using (var renderer = new Renderer(null, new[] { layer }))
+					renderer.RenderToGraphics(graphics);
+				Assert.Equal(Color.Green.ToArgb(), canvas.GetPixel(26, 44).ToArgb());
+				Assert.Equal(0, canvas.GetPixel(23, 23).A);
+			}
+		}
+
+		[Fact]
 		public void RenderToBitmap_TrimsTransparentBorder_NullWhenNothingVisible()
 		{
 			var layer = new TestLayer(new RectangleF(0, 0, 30, 30), Color.Green) { Margin = 5 };

@@ -28,5 +28,26 @@ namespace GalriTia.Common.Extensions
                 foreach (var item in items)
                     item.RemoveAllEventHandlers();
         }
+
+        /// <summary>
+        /// Detaches from the field-backed event eventName the handlers whose target is target; a null
+        /// target detaches them all.
+        /// </summary>
+        public static void RemoveEventHandler(this object obj, string eventName, object target)
+        {
+            for (var type = obj.GetType(); type != null; type = type.BaseType)
+            {
+                var field = type.GetField(eventName, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+                if (field == null || !typeof(Delegate).IsAssignableFrom(field.FieldType))
+                    continue;
+                var handlers = (Delegate)field.GetValue(obj);
+                if (handlers != null)
+                    foreach (var handler in handlers.GetInvocationList())
+                        if (target == null || handler.Target == target)
+                            handlers = Delegate.Remove(handlers, handler);
+                field.SetValue(obj, handlers);
+                return;
+            }
+        }
     }
 }

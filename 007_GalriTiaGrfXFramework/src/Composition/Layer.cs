@@ -84,7 +84,7 @@ namespace GalriTia.GrfX.Framework.Composition
             get { return OnGetRectangle(GetProperty<RectangleF>("Rectangle")); }
             set
             {
-                var renderSize = RenderContext?.RenderSize;
+                var renderSize = GetRenderSizeForPercent();
                 var width = WidthSizeMode == LayerSizeMode.Percent && renderSize.HasValue && renderSize.Value.Width > 0
                     ? value.Width * 100f / renderSize.Value.Width : value.Width;
                 var height = HeightSizeMode == LayerSizeMode.Percent && renderSize.HasValue && renderSize.Value.Height > 0
@@ -416,7 +416,7 @@ namespace GalriTia.GrfX.Framework.Composition
             }
 
             var size = rectangle.Size;
-            var renderSize = RenderContext?.RenderSize;
+            var renderSize = GetRenderSizeForPercent();
             if (renderSize.HasValue)
             {
                 if (WidthSizeMode == LayerSizeMode.Percent)
@@ -433,6 +433,15 @@ namespace GalriTia.GrfX.Framework.Composition
             }
 
             return new RectangleF(rectangle.Location, size);
+        }
+
+        /// <summary>
+        /// The render size, read only for a size in percent: the editor's render size measures the
+        /// layers sized in pixels, so reading it for them would not end.
+        /// </summary>
+        private SizeF? GetRenderSizeForPercent()
+        {
+            return WidthSizeMode == LayerSizeMode.Percent || HeightSizeMode == LayerSizeMode.Percent ? RenderContext?.RenderSize : null;
         }
 
         protected virtual void OnUpdatePlaceholder(Placeholder placeholder)

@@ -1,7 +1,7 @@
 namespace GalriTia.GrfX.Framework.Composition
 {
     /// <summary>
-    /// No explicit values, so members number 0 to 3 in declared order; reordering changes them.
+    /// Members number 0 to 4 in declared order (reordering changes them); Visible is Available.
     /// </summary>
     public enum LayerState
     {
@@ -19,8 +19,9 @@ namespace GalriTia.GrfX.Framework.Composition
         Available,
 
         /// <summary>
-        /// Placed on the profile and shown.
+        /// Placed on the profile and shown: the settled state, so the same value as Available (a
+        /// new layer can be added only while every layer is Available).
         /// </summary>
-        Visible
+        Visible = Available
     };
 }

@@ -49,13 +49,11 @@ namespace GalriTia.GrfX.Framework.Composition
         public static void SetSelectorPoints(this IProfileEditorCompositionObject compositionObject, IEnumerable<PointF> points)
         {
             points = points.ToList();
-            // Rotating back yields an axis-aligned box; points 0, 1 and 2 must be top-left,
-            // top-middle and top-right.
+            // Rotating back yields an axis-aligned box; the points are in the order of
+            // GetSelectorPoints, so 0, 2 and 6 are top-left, top-right and bottom-left.
             var rotatedPoints = compositionObject.RotatePoints(points, false, null).ToArray();
-            var width = rotatedPoints[1].X - rotatedPoints[0].X;
-            // Index 2 is the top-right handle, which shares Y with index 0, so the height comes
-            // out as 0 unless the points are rotated.
-            var height = rotatedPoints[2].Y - rotatedPoints[0].Y;
+            var width = rotatedPoints[2].X - rotatedPoints[0].X;
+            var height = rotatedPoints[6].Y - rotatedPoints[0].Y;
             // Widths under 1 fall back to the current size instead of collapsing the object.
             if (width < 1)
                 width = compositionObject.Rectangle.Width;
