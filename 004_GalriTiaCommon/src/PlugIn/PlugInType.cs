@@ -10,12 +10,12 @@ namespace GalriTia.Common.PlugIn
     Factory,
 
     /// <summary>
-    /// Names used by the plug-in bases: Base (readers and writers) shares one instance, the others
-    /// (layers, image effects, expression contexts) get a new instance each time.
+    /// Names used by the plug-in bases: Base (readers and writers) and InProcess (expression
+    /// contexts) share one instance, the others (layers, image effects) get a new instance each time.
     /// </summary>
     Base = Singleton,
     Component = Factory,
     ImageEffect = Factory,
-    InProcess = Factory
+    InProcess = Singleton
   }
 }

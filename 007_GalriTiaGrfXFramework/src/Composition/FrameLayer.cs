@@ -157,9 +157,9 @@ namespace GalriTia.GrfX.Framework.Composition
             // Order is left, top, right, bottom; OnUpdatePlaceholder uses indexes 1 and 3.
             var frameRectangles = new[]
                 {
-                    new RectangleF(0f, rectangle.Y, rectangle.X, rectangle.Y + rectangle.Height),
+                    new RectangleF(0f, rectangle.Y, rectangle.X, rectangle.Height),
                     new RectangleF(0f, 0f, size.Width, rectangle.Y),
-                    new RectangleF(rectangle.X + rectangle.Width, rectangle.Y, size.Width - rectangle.X - rectangle.Width, rectangle.Y + rectangle.Height),
+                    new RectangleF(rectangle.X + rectangle.Width, rectangle.Y, size.Width - rectangle.X - rectangle.Width, rectangle.Height),
                     new RectangleF(0f, rectangle.Y + rectangle.Height, size.Width, size.Height - rectangle.Y - rectangle.Height)
                 };
             return frameRectangles;

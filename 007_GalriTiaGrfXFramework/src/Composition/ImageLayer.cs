@@ -77,6 +77,7 @@ namespace GalriTia.GrfX.Framework.Composition
                 ActualWidth = value.Width;
                 ActualHeight = value.Height;
                 _image = value;
+                _originalImageSize = value.Size;
                 ImageSourceType = ImageSourceType.Embedded;
             }
         }

@@ -25,7 +25,7 @@ namespace GalriTia.GrfX.Framework.PlugIns.Layers
             var attribute = (LayerTemplateAttribute)this.GetType().GetCustomAttributes(typeof(LayerTemplateAttribute), false).SingleOrDefault();
             if (attribute == null)
             {
-                throw new InvalidOperationException("Only a single LayerTemplateAttribute is allowed.");
+                throw new InvalidOperationException("A LayerTemplateAttribute is required.");
             }
 
             XmlDocument templatesDocument = null;
