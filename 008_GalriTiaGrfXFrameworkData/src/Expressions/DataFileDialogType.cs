@@ -1,16 +1,6 @@
-using Excel;
-using Microsoft.VisualBasic.FileIO;
-using GalriTia.Common.Data;
-using GalriTia.Common.DataBindings;
-using GalriTia.Common.IO;
 using GalriTia.Common.Localization;
 using GalriTia.Common.UI.FileDialog;
-using GalriTia.GrfX.Core.ComponentModels;
-using GalriTia.GrfX.Core.Shapes;
-using GalriTia.GrfX.Framework.Data.ImportExport;
-using GalriTia.GrfX.Framework.Data.Properties;
 using GalriTia.GrfX.Framework.PlugIns.Expressions;
-using GalriTia.GrfX.Framework.Shapes;
 using System.Xml.Serialization;
 
 namespace GalriTia.GrfX.Framework.Data.Expressions

@@ -20,7 +20,7 @@ namespace GalriTia.GrfX.Framework.IO.InputReaders
 		protected override Bitmap OnRead(Stream inputStream, IInputReaderSettings inputReaderSettings)
 		{
 			Bitmap result = base.OnRead(inputStream, inputReaderSettings);
-			if (inputReaderSettings.AutoRotate)
+			if (inputReaderSettings != null && inputReaderSettings.AutoRotate)
 			{
 				// Rotates the returned bitmap in place. Cases that include a 90- or 270-degree
 				// turn swap its width and height.

@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
-using System.Runtime.InteropServices;
 
 namespace GalriTia.GrfX.Framework.IO.OutputWriters
 {
@@ -10,62 +9,24 @@ namespace GalriTia.GrfX.Framework.IO.OutputWriters
 	[System.Xml.Serialization.XmlType("EmfOutputWriter")]
 	public class EmfOutputWriter : ImageOutputWriter<OutputWriterSettings>
 	{
-		[Flags]
-		private enum EmfToWmfBitsFlags
-		{
-			EmfToWmfBitsFlagsDefault = 0,
-			EmfToWmfBitsFlagsEmbedEmf = 1,
-			EmfToWmfBitsFlagsIncludePlaceable = 2,
-			EmfToWmfBitsFlagsNoXORClip = 4
-		}
-
-		private static int MM_ISOTROPIC = 7;
-
-		private static int MM_ANISOTROPIC = 8;
-
 		protected override ImageFormat ImageFormat => ImageFormat.Emf;
-
-		[DllImport("gdiplus.dll")]
-		private static extern uint GdipEmfToWmfBits(IntPtr _hEmf, uint _bufferSize, byte[] _buffer, int _mappingMode, EmfToWmfBitsFlags _flags);
-
-		[DllImport("gdi32.dll")]
-		private static extern IntPtr SetMetaFileBitsEx(uint _bufferSize, byte[] _buffer);
-
-		[DllImport("gdi32.dll")]
-		private static extern IntPtr CopyMetaFile(IntPtr hWmf, string filename);
-
-		[DllImport("gdi32.dll")]
-		private static extern bool DeleteMetaFile(IntPtr hWmf);
-
-		[DllImport("gdi32.dll")]
-		private static extern bool DeleteEnhMetaFile(IntPtr hEmf);
 
 		protected override void OnWrite(Image image, Stream outputStream, OutputWriterSettings outputWriterSettings)
 		{
-			Metafile metafile = null;
 			using (Graphics graphics = Graphics.FromImage(image))
 			{
 				// The image's device context serves only as the reference for creating the
-				// metafile and is released as soon as the metafile exists.
+				// metafile, which records straight into the output stream.
 				IntPtr hdc = graphics.GetHdc();
-				metafile = new Metafile(hdc, EmfType.EmfOnly);
-				graphics.ReleaseHdc(hdc);
+				using (Metafile metafile = new Metafile(outputStream, hdc, EmfType.EmfOnly))
+				{
+					graphics.ReleaseHdc(hdc);
+					using (Graphics graphics2 = Graphics.FromImage(metafile))
+					{
+						graphics2.DrawImage(image, 0, 0);
+					}
+				}
 			}
-			using (Graphics graphics2 = Graphics.FromImage(metafile))
-			{
-				graphics2.DrawImage(image, 0, 0);
-			}
-			IntPtr henhmetafile = metafile.GetHenhmetafile();
-			// Called first with a null buffer and zero size to get the number of bytes needed; the
-			// second call fills a buffer of that size.
-			uint num = GdipEmfToWmfBits(henhmetafile, 0u, null, MM_ANISOTROPIC, EmfToWmfBitsFlags.EmfToWmfBitsFlagsDefault);
-			byte[] array = new byte[num];
-			GdipEmfToWmfBits(henhmetafile, num, array, MM_ANISOTROPIC, EmfToWmfBitsFlags.EmfToWmfBitsFlagsDefault);
-			// The handle is deleted only after both conversion calls, which depend on it.
-			DeleteEnhMetaFile(henhmetafile);
-			outputStream.Write(array, 0, (int)num);
-			// Rewinds the output so callers read the result from the start.
-			outputStream.Seek(0L, SeekOrigin.Begin);
 		}
 	}
 }

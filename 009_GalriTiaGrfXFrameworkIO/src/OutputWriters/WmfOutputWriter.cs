@@ -1,4 +1,8 @@
+using System;
+using System.Drawing;
 using System.Drawing.Imaging;
+using System.IO;
+using System.Runtime.InteropServices;
 using System.Xml.Serialization;
 
 namespace GalriTia.GrfX.Framework.IO.OutputWriters
@@ -11,6 +15,19 @@ namespace GalriTia.GrfX.Framework.IO.OutputWriters
     [IOFileExtensions("wmf")]
     public class WmfOutputWriter : ImageOutputWriter
     {
+        [Flags]
+        private enum EmfToWmfBitsFlags
+        {
+            EmfToWmfBitsFlagsDefault = 0,
+            EmfToWmfBitsFlagsEmbedEmf = 1,
+            EmfToWmfBitsFlagsIncludePlaceable = 2,
+            EmfToWmfBitsFlagsNoXORClip = 4
+        }
+
+        private static int MM_ISOTROPIC = 7;
+
+        private static int MM_ANISOTROPIC = 8;
+
         /// <summary>
         /// Supplies the GDI+ format the base image writer saves with; only this and the "wmf"
         /// extension attribute distinguish this writer.
@@ -18,6 +35,49 @@ namespace GalriTia.GrfX.Framework.IO.OutputWriters
         protected override ImageFormat ImageFormat
         {
             get { return ImageFormat.Wmf; }
+        }
+
+        [DllImport("gdiplus.dll")]
+        private static extern uint GdipEmfToWmfBits(IntPtr _hEmf, uint _bufferSize, byte[] _buffer, int _mappingMode, EmfToWmfBitsFlags _flags);
+
+        [DllImport("gdi32.dll")]
+        private static extern IntPtr SetMetaFileBitsEx(uint _bufferSize, byte[] _buffer);
+
+        [DllImport("gdi32.dll")]
+        private static extern IntPtr CopyMetaFile(IntPtr hWmf, string filename);
+
+        [DllImport("gdi32.dll")]
+        private static extern bool DeleteMetaFile(IntPtr hWmf);
+
+        [DllImport("gdi32.dll")]
+        private static extern bool DeleteEnhMetaFile(IntPtr hEmf);
+
+        protected override void OnWrite(Image image, Stream outputStream, OutputWriterSettings outputWriterSettings)
+        {
+            Metafile metafile = null;
+            using (Graphics graphics = Graphics.FromImage(image))
+            {
+                // The image's device context serves only as the reference for creating the
+                // metafile and is released as soon as the metafile exists.
+                IntPtr hdc = graphics.GetHdc();
+                metafile = new Metafile(hdc, EmfType.EmfOnly);
+                graphics.ReleaseHdc(hdc);
+            }
+            using (Graphics graphics2 = Graphics.FromImage(metafile))
+            {
+                graphics2.DrawImage(image, 0, 0);
+            }
+            IntPtr henhmetafile = metafile.GetHenhmetafile();
+            // Called first with a null buffer and zero size to get the number of bytes needed; the
+            // second call fills a buffer of that size.
+            uint num = GdipEmfToWmfBits(henhmetafile, 0u, null, MM_ANISOTROPIC, EmfToWmfBitsFlags.EmfToWmfBitsFlagsDefault);
+            byte[] array = new byte[num];
+            GdipEmfToWmfBits(henhmetafile, num, array, MM_ANISOTROPIC, EmfToWmfBitsFlags.EmfToWmfBitsFlagsDefault);
+            // The handle is deleted only after both conversion calls, which depend on it.
+            DeleteEnhMetaFile(henhmetafile);
+            outputStream.Write(array, 0, (int)num);
+            // Rewinds the output so callers read the result from the start.
+            outputStream.Seek(0L, SeekOrigin.Begin);
         }
     }
 

@@ -1,6 +1,7 @@
 using GalriTia.Common.Localization;
 using GalriTia.Common.PlugIn;
 using GalriTia.GrfX.Framework.IO.InputReaders;
+using GalriTia.GrfX.Framework.PlugIns.IO;
 
 namespace GalriTia.GrfX.Framework.IO.PlugIns.InputReaders
 {
