@@ -3,7 +3,6 @@ using GalriTia.GrfX.Framework.IO.FreeImage.PlugIns.InputReaders;
 
 using System.Xml.Serialization;
 using GalriTia.Common.PlugIn;
-using GalriTia.Common.Xml;
 
 namespace GalriTia.GrfX.Framework.IO.FreeImage.InputReaders
 {

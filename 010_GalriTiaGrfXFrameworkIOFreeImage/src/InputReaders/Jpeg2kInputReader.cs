@@ -19,7 +19,7 @@ namespace GalriTia.GrfX.Framework.IO.FreeImage.InputReaders
 		{
 			// With AutoRotate on, EXIF rotation replaces the base flags rather than being combined
 			// with them.
-			if (inputReaderSettings.AutoRotate)
+			if (inputReaderSettings != null && inputReaderSettings.AutoRotate)
 				return FREE_IMAGE_LOAD_FLAGS.JPEG_EXIFROTATE;
 
 			// Without AutoRotate, the base reader's flags apply unchanged.

@@ -11,7 +11,7 @@ namespace GalriTia.GrfX.Framework.IO.FreeImage.InputReaders
 		{
 			// With AutoRotate, FreeImage applies the EXIF orientation while loading; otherwise the
 			// unrotated base flags apply.
-			if (inputReaderSettings.AutoRotate)
+			if (inputReaderSettings != null && inputReaderSettings.AutoRotate)
 			{
 				return FREE_IMAGE_LOAD_FLAGS.JPEG_EXIFROTATE;
 			}

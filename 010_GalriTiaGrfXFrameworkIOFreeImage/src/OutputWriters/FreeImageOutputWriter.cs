@@ -1,3 +1,4 @@
+using System;
 using System.Drawing;
 using System.IO;
 using FreeImageAPI;
@@ -15,9 +16,15 @@ namespace GalriTia.GrfX.Framework.IO.FreeImage.OutputWriters
             // Resolution is truncated to whole DPI, e.g. 96.7 becomes 96.
             FreeImageAPI.FreeImage.SetResolutionX(fi, (uint) bitmap.HorizontalResolution);
             FreeImageAPI.FreeImage.SetResolutionY(fi, (uint) bitmap.VerticalResolution);
-            Write(fi, outputStream, outputWriterSettings);
-            // Runs after Write returns, so overrides must not keep the handle beyond that call.
-            FreeImageAPI.FreeImage.UnloadEx(ref fi);
+            try
+            {
+                Write(fi, outputStream, outputWriterSettings);
+            }
+            finally
+            {
+                // Runs after Write returns or throws, so overrides must not keep the handle beyond that call.
+                FreeImageAPI.FreeImage.UnloadEx(ref fi);
+            }
         }
 
 		/// <summary>
@@ -27,8 +34,18 @@ namespace GalriTia.GrfX.Framework.IO.FreeImage.OutputWriters
 		/// </summary>
 		protected virtual void Write(FIBITMAP freeImageBitmap, Stream outputStream, T outputWriterSettings)
         {
-            FreeImageAPI.FreeImage.SaveToStream(ref freeImageBitmap, outputStream, ImageFormat , false);
+            EnsureSaved(FreeImageAPI.FreeImage.SaveToStream(ref freeImageBitmap, outputStream, ImageFormat , false));
         }
+
+		/// <summary>
+		/// FreeImage refuses a save it cannot do (e.g. a colour depth the format does not take) by
+		/// returning false and writing nothing; that is reported instead of leaving an empty file.
+		/// </summary>
+		protected void EnsureSaved(bool saved)
+		{
+			if (!saved)
+				throw new InvalidOperationException(string.Format("FreeImage could not save the image as {0}.", ImageFormat));
+		}
 
 		protected abstract FREE_IMAGE_FORMAT ImageFormat { get; }
 	}

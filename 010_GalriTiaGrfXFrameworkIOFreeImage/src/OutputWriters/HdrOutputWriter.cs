@@ -3,7 +3,6 @@ using GalriTia.GrfX.Framework.IO.FreeImage.PlugIns.OutputWriters;
 
 using System.Xml.Serialization;
 using GalriTia.Common.PlugIn;
-using GalriTia.Common.Xml;
 using FreeImageAPI;
 
 namespace GalriTia.GrfX.Framework.IO.FreeImage.OutputWriters

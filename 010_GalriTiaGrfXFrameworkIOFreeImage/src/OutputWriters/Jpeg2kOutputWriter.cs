@@ -44,7 +44,7 @@ namespace GalriTia.GrfX.Framework.IO.FreeImage.OutputWriters
 			// Compression is used as the raw save-flag value. Null settings fall back to
 			// JPEG_QUALITYNORMAL.
 			var saveFlags = (FREE_IMAGE_SAVE_FLAGS) ((outputWriterSettings == null) ? (int) FREE_IMAGE_SAVE_FLAGS.JPEG_QUALITYNORMAL : outputWriterSettings.Compression);
-            FreeImageAPI.FreeImage.SaveToStream(freeImageBitmap, outputStream, ImageFormat, saveFlags);
+            EnsureSaved(FreeImageAPI.FreeImage.SaveToStream(freeImageBitmap, outputStream, ImageFormat, saveFlags));
         }
 	}
 
@@ -59,7 +59,7 @@ namespace GalriTia.GrfX.Framework.IO.FreeImage.OutputWriters
 		protected override void Write(FIBITMAP freeImageBitmap , System.IO.Stream outputStream , Jpeg2kOutputWriterSettings outputWriterSettings)
 		{
             // Unlike the JPEG writer, settings must be non-null here.
-            FreeImageAPI.FreeImage.SaveToStream(freeImageBitmap, outputStream, ImageFormat, (FREE_IMAGE_SAVE_FLAGS)outputWriterSettings.Compression);
+            EnsureSaved(FreeImageAPI.FreeImage.SaveToStream(freeImageBitmap, outputStream, ImageFormat, (FREE_IMAGE_SAVE_FLAGS)outputWriterSettings.Compression));
 		}
 	}
 }

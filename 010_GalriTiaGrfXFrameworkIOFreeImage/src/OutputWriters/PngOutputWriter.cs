@@ -57,8 +57,8 @@ namespace GalriTia.GrfX.Framework.IO.FreeImage.OutputWriters
         protected override void Write(FIBITMAP freeImageBitmap, System.IO.Stream outputStream, TgaOutputWriterSettings outputWriterSettings)
         {
             // true selects RLE; false saves uncompressed with default flags.
-            FreeImageAPI.FreeImage.SaveToStream(freeImageBitmap, outputStream, ImageFormat,
-                outputWriterSettings.Compression ? FREE_IMAGE_SAVE_FLAGS.TARGA_SAVE_RLE : FREE_IMAGE_SAVE_FLAGS.DEFAULT);
+            EnsureSaved(FreeImageAPI.FreeImage.SaveToStream(freeImageBitmap, outputStream, ImageFormat,
+                outputWriterSettings.Compression ? FREE_IMAGE_SAVE_FLAGS.TARGA_SAVE_RLE : FREE_IMAGE_SAVE_FLAGS.DEFAULT));
         }
     }
 
@@ -106,7 +106,7 @@ namespace GalriTia.GrfX.Framework.IO.FreeImage.OutputWriters
                 saveFlags |= FREE_IMAGE_SAVE_FLAGS.PNG_INTERLACED;
             }
 
-            FreeImageAPI.FreeImage.SaveToStream(freeImageBitmap, outputStream, ImageFormat, saveFlags);
+            EnsureSaved(FreeImageAPI.FreeImage.SaveToStream(freeImageBitmap, outputStream, ImageFormat, saveFlags));
         }
 
         // Maps each PngCompression to its zlib level flag. A value outside the listed cases gets
@@ -148,7 +148,7 @@ namespace GalriTia.GrfX.Framework.IO.FreeImage.OutputWriters
                 saveFlags |= FREE_IMAGE_SAVE_FLAGS.TIFF_CMYK;
             }
 
-            FreeImageAPI.FreeImage.SaveToStream(freeImageBitmap, outputStream, ImageFormat, saveFlags);
+            EnsureSaved(FreeImageAPI.FreeImage.SaveToStream(freeImageBitmap, outputStream, ImageFormat, saveFlags));
         }
 
         // Maps each TiffCompression to its TIFF save flag. Default and any value outside the

@@ -29,7 +29,7 @@ namespace GalriTia.GrfX.Framework.IO.FreeImage.OutputWriters
 		{
 			// Compression is cast straight into the save flags with no range check. For example,
 			// 80 reaches FreeImage as flag value 80.
-			FreeImageAPI.FreeImage.SaveToStream(freeImageBitmap, outputStream, ImageFormat, (FREE_IMAGE_SAVE_FLAGS)outputWriterSettings.Compression);
+			EnsureSaved(FreeImageAPI.FreeImage.SaveToStream(freeImageBitmap, outputStream, ImageFormat, (FREE_IMAGE_SAVE_FLAGS)outputWriterSettings.Compression));
 		}
 
 		#endregion Methods

@@ -1,10 +1,8 @@
 using GalriTia.Common.Localization;
-using GalriTia.Common.PlugConfig;
 using GalriTia.Common.PlugIn;
 using GalriTia.GrfX.Framework.PlugIns.IO;
 using GalriTia.GrfX.Framework.IO.FreeImage.OutputWriters;
 using GalriTia.GrfX.Framework.IO.FreeImage.UserControls;
-using GalriTia.GrfX.Framework.IO.TemplateSelectors;
 
 namespace GalriTia.GrfX.Framework.IO.FreeImage.PlugIns.OutputWriters
 {
