@@ -189,6 +189,11 @@ namespace GalriTia.bulkWaterMark.App {
 			}
 
 			if (!showUi) {
+				// A silent run (profile, output folder and input paths) watermarks and exits here.
+				if (!string.IsNullOrEmpty(_options.WatermarkOutputFolder)) {
+					Singleton<LocalizationHelper>.Instance.LoadAssembly(typeof(WatermarkProfile).Assembly);
+					Singleton<CommandLineHelper>.Instance.RunUICommandLineArguments(_options, null);
+				}
 				// Maintenance-only runs execute here, before any WPF objects exist.
 				Singleton<CommandLineHelper>.Instance.RunMaintenanceCommandLineArguments(_options);
 			}
@@ -205,14 +210,14 @@ namespace GalriTia.bulkWaterMark.App {
 					Singleton<Logger>.Instance.Info("Activating key...");
 					LicenseInfo licenseInfo;
 					var activationResult = Singleton<LicenseHelper>.Instance.ActivateKey(licenseCommandLineOptions.ActivateKey, out licenseInfo);
-					Singleton<Logger>.Instance.Info("Successfully activated key.");
+					Singleton<Logger>.Instance.Info(activationResult ? "Successfully activated key." : "Activating key failed.");
 					// Exit code is 0 on success, otherwise the numeric licence type.
 					Environment.Exit(activationResult ? 0 : (int) licenseInfo.LicenseType);
 				}
 				else if (licenseCommandLineOptions.ReleaseKey) {
 					Singleton<Logger>.Instance.Info("Releasing key...");
 					var releaseResult = Singleton<LicenseHelper>.Instance.ReleaseKey();
-					Singleton<Logger>.Instance.Info("Successfully released key.");
+					Singleton<Logger>.Instance.Info(releaseResult == ReleaseResult.Success ? "Successfully released key." : "Releasing key failed.");
 					Environment.Exit((releaseResult == ReleaseResult.Success) ? 0 : 1);
 				}
 			}

@@ -178,6 +178,8 @@ namespace GalriTia.bulkWaterMark.App.Helpers
         /// </summary>
         public bool RunUICommandLineArguments(CommandLineOptions options, Func<MainWindow> mainWindowResolver)
         {
+            // The input readers and the other plug-ins are needed by the wizard and the silent run.
+            LoadPlugInsFromStandardFolder();
             bool hasOutputFolder = !string.IsNullOrEmpty(options.WatermarkOutputFolder);
             bool hasProfile = !string.IsNullOrEmpty(options.OpenProfile);
 

@@ -15,7 +15,7 @@ namespace GalriTia.bulkWaterMark.App.Helpers
     /// <summary>
     /// Returns null when the profile cannot be loaded, after queuing a warning on the UI thread.
     /// </summary>
-    public static WatermarkProfile LoadProfileFromFile(string filename)
+    public static WatermarkProfile LoadProfileFromFile(this string filename)
     {
       Action al = null;
 

@@ -9,7 +9,6 @@ namespace GalriTia.bulkWaterMark.App.ViewModels
     using GalriTia.bulkWaterMark.App.Helpers;
 
     using GalriTia.Common.Base;
-    using GalriTia.Common.Delegates;
     using GalriTia.Common.Extensions;
     using GalriTia.Common.Localization;
     using GalriTia.Common.Threading;

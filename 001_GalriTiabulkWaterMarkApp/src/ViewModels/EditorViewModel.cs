@@ -305,7 +305,7 @@ namespace GalriTia.bulkWaterMark.App.ViewModels
 			{
 				Content = layerPlugIn.DisplayName,
 				ImageSource = layerPlugIn.IconImageSource,
-				Margin = new Thickness( 3 ),
+				Margin = new System.Windows.Thickness( 3 ),
 				Command = AddLayerCommand,
 				CommandParameter = layerPlugIn,
 				ToolTip = string.Format( Singleton<LocalizationHelper>.Instance.ResolveLocalization( "bulkWaterMarkApp", "ProfileEditor.AddLayer" ), layerPlugIn.DisplayName ),
@@ -322,7 +322,7 @@ namespace GalriTia.bulkWaterMark.App.ViewModels
 			var button = new DropDownSelectionButton
 			{
 				Content = templateableLayerPlugIn.DisplayName,
-				Margin = new Thickness( 3 ),
+				Margin = new System.Windows.Thickness( 3 ),
 				Command = AddLayerTemplateCommand,
 				ToolTip = string.Format( Singleton<LocalizationHelper>.Instance.ResolveLocalization( "bulkWaterMarkApp", "ProfileEditor.AddLayer" ), templateableLayerPlugIn.DisplayName ), 
 			};

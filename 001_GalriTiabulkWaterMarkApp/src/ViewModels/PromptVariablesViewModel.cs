@@ -56,7 +56,7 @@ namespace GalriTia.bulkWaterMark.App.ViewModels
         private void OnExecuteOpenFileCommand(PromptVariableValue promptVariableValue)
         {
             // Only file-name variables open a dialog; any other type ignores the command.
-            if (promptVariableValue.Type != PromptVariableType.FileName)
+            if (promptVariableValue.Type != PromptVariableType.FileDialog)
             {
                 return;
             }

@@ -1,0 +1,3 @@
+using GalriTia.Common.Localization;
+
+[assembly: LocalizedAssembly("bulkWaterMarkApp", "bulkWaterMarkApp", "bulkWaterMarkAppHelp")]

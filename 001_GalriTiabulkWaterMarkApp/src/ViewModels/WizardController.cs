@@ -1,0 +1,179 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.ComponentModel;
+using System.Linq;
+using System.Windows;
+using GalriTia.bulkWaterMark.App.Helpers;
+using GalriTia.bulkWaterMark.App.Windows;
+using GalriTia.bulkWaterMark.Core.Composition;
+using GalriTia.Common.Base;
+using GalriTia.Common.Threading;
+using GalriTia.GrfX.Helpers;
+
+namespace GalriTia.bulkWaterMark.App.ViewModels
+{
+    /// <summary>
+    /// Drives the wizard: the profile and batch list shared by its pages, the current page with the
+    /// history behind it, and the main window's visibility.
+    /// </summary>
+    public class WizardController : Singleton<WizardController>, INotifyPropertyChanged
+    {
+        private readonly Dictionary<Type, IWizardViewModel> _viewModels = new Dictionary<Type, IWizardViewModel>();
+        private readonly Stack<IWizardViewModel> _history = new Stack<IWizardViewModel>();
+        private readonly ObservableCollection<BatchImageViewModel> _batchImages = new ObservableCollection<BatchImageViewModel>();
+        private WatermarkProfile _profile;
+        private IWizardViewModel _currentViewModel;
+        private bool _isVisible = true;
+
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        public WatermarkProfile Profile
+        {
+            get { return _profile; }
+            set
+            {
+                _profile = value;
+                OnNotifyPropertyChanged("Profile");
+                // Pages already added rebuild what they took from the former profile.
+                foreach (IWizardViewModel viewModel in _viewModels.Values)
+                    viewModel.OnProfileChanged();
+            }
+        }
+
+        public ObservableCollection<BatchImageViewModel> BatchImages
+        {
+            get { return _batchImages; }
+        }
+
+        public IWizardViewModel CurrentViewModel
+        {
+            get { return _currentViewModel; }
+            private set
+            {
+                _currentViewModel = value;
+                OnNotifyPropertyChanged("CurrentViewModel");
+            }
+        }
+
+        public Window Window { get; set; }
+
+        public bool IsVisible
+        {
+            get { return _isVisible; }
+            set
+            {
+                _isVisible = value;
+                OnNotifyPropertyChanged("IsVisible");
+            }
+        }
+
+        /// <summary>
+        /// The trial page while unlicensed and the free edition was not chosen, then the welcome
+        /// page while the tutorial is still shown on start, else the start page.
+        /// </summary>
+        public void ShowFirstViewModel()
+        {
+            if (!Singleton<LicenseHelper>.Instance.IsLicenseValid && !Singleton<AppHelper>.Instance.GetAppRegistryKeyValue("KeepFreeEdition", false))
+                ShowViewModel<TrialViewModel>();
+            else if (Singleton<AppHelper>.Instance.GetAppRegistryKeyValue("ShowHelpOnStart", true))
+                ShowViewModel<WelcomeViewModel>();
+            else
+                ShowViewModel<StartViewModel>();
+        }
+
+        /// <summary>
+        /// Each page type has one instance, added on its first showing; the page left behind goes on
+        /// the history.
+        /// </summary>
+        public void ShowViewModel<T>() where T : IWizardViewModel, new()
+        {
+            IWizardViewModel viewModel;
+            if (!_viewModels.TryGetValue(typeof(T), out viewModel))
+            {
+                viewModel = new T();
+                _viewModels.Add(typeof(T), viewModel);
+                viewModel.OnAdded();
+            }
+
+            IWizardViewModel previousViewModel = CurrentViewModel;
+            if (previousViewModel != null)
+            {
+                previousViewModel.OnDeactivated();
+                _history.Push(previousViewModel);
+            }
+            Activate(viewModel, previousViewModel);
+        }
+
+        /// <summary>
+        /// Goes back one page; with no history (a profile opened from the command line) the start
+        /// page is shown.
+        /// </summary>
+        public void ShowPreviousViewModel()
+        {
+            if (_history.Count == 0)
+            {
+                ShowViewModel<StartViewModel>();
+                _history.Clear();
+                return;
+            }
+
+            IWizardViewModel previousViewModel = CurrentViewModel;
+            previousViewModel.OnDeactivated();
+            Activate(_history.Pop(), previousViewModel);
+        }
+
+        public void ClearBatchImages()
+        {
+            foreach (BatchImageViewModel batchImage in _batchImages)
+                batchImage.BatchImage.Dispose();
+            _batchImages.Clear();
+        }
+
+        /// <summary>
+        /// Edits the current profile while the wizard is hidden; the pages take up the edited profile.
+        /// </summary>
+        public void ShowEditor()
+        {
+            IsVisible = false;
+            bool? result = new EditorWindow(Profile).ShowDialog();
+            IsVisible = true;
+            if (result == true)
+                Profile = Profile;
+        }
+
+        /// <summary>
+        /// The wizard's run (nag, prompt variables, overwrite check, progress) belongs to the issue
+        /// "Wizard pages, the watermarking run and its progress".
+        /// </summary>
+        public void DoIt(bool promptVariables)
+        {
+            throw new NotImplementedException("The wizard's watermarking run is not written yet.");
+        }
+
+        /// <summary>
+        /// Watermarks the batch list with the profile without the wizard, then ends the program.
+        /// </summary>
+        public void DoItFromShellEx()
+        {
+            var batchImages = _batchImages.Select(b => b.BatchImage).ToList();
+            ThreadingHelper.Invoke(
+                () => BatchListHelper.WatermarkBatchList(Profile, batchImages),
+                () => Application.Current.Shutdown(),
+                ex => Singleton<Logger>.Instance.Error("Error while watermarking from the shell extension.", ex));
+        }
+
+        private void Activate(IWizardViewModel viewModel, IWizardViewModel previousViewModel)
+        {
+            CurrentViewModel = viewModel;
+            viewModel.OnActivated(previousViewModel);
+        }
+
+        private void OnNotifyPropertyChanged(string propertyName)
+        {
+            PropertyChangedEventHandler handler = PropertyChanged;
+            if (handler != null)
+                handler(this, new PropertyChangedEventArgs(propertyName));
+        }
+    }
+}
