@@ -1,5 +1,7 @@
 // Stand-in for AvalonEdit's TextEditor (ICSharpCode.AvalonEdit): the editor control the expressions editor places
-// in XAML; it hosts a TextArea over its TextDocument, and raises TextChanged and mouse hover events.
+// in XAML; it hosts a TextArea over its TextDocument, and raises TextChanged and mouse hover events. Its
+// SyntaxHighlighting holds the highlighting definition; the expressions editor's definition has no rules (its
+// colours come from the line transformers), so no rule set is applied here.
 using System;
 using System.Collections;
 using System.Windows;
@@ -9,6 +11,7 @@ using System.Windows.Media;
 using System.Windows.Threading;
 using ICSharpCode.AvalonEdit.Document;
 using ICSharpCode.AvalonEdit.Editing;
+using ICSharpCode.AvalonEdit.Highlighting;
 
 namespace ICSharpCode.AvalonEdit
 {
@@ -19,6 +22,9 @@ namespace ICSharpCode.AvalonEdit
 
         public static readonly RoutedEvent MouseHoverStoppedEvent =
             EventManager.RegisterRoutedEvent("MouseHoverStopped", RoutingStrategy.Bubble, typeof(MouseEventHandler), typeof(TextEditor));
+
+        public static readonly DependencyProperty SyntaxHighlightingProperty =
+            DependencyProperty.Register("SyntaxHighlighting", typeof(IHighlightingDefinition), typeof(TextEditor));
 
         private readonly DispatcherTimer hoverTimer;
         private Point hoverStartPoint;
@@ -74,6 +80,12 @@ namespace ICSharpCode.AvalonEdit
                     Document = new TextDocument();
                 Document.Text = value;
             }
+        }
+
+        public IHighlightingDefinition SyntaxHighlighting
+        {
+            get { return (IHighlightingDefinition)GetValue(SyntaxHighlightingProperty); }
+            set { SetValue(SyntaxHighlightingProperty, value); }
         }
 
         public int CaretOffset

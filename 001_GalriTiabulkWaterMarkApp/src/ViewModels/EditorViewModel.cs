@@ -47,6 +47,10 @@ namespace GalriTia.bulkWaterMark.App.ViewModels
 
 		private ObservableCollection<ICommandSource> _addLayerButtons;
 
+		// Layer list and effects panel
+		private ProfileViewModel _profileViewModel;
+		private ImageFXViewModel _imageFXViewModel;
+
 		// Thread action handling
 		private bool _isBusy;
 
@@ -96,6 +100,7 @@ namespace GalriTia.bulkWaterMark.App.ViewModels
 			}
 
 			CreateLayerGroupCommand = new RelayCommand( ExecuteCreateLayerGroupCommand, CanExecuteCreateLayerGroupCommand );
+			ShowLayerListCommand = new RelayCommand( ExecuteShowLayerListCommand );
 			ShowHelpCommand = new RelayCommand( ExecuteShowHelpCommand );
 		}
 
@@ -108,9 +113,25 @@ namespace GalriTia.bulkWaterMark.App.ViewModels
 			get { return _profile; }
 			set
 			{
+				// The change handler moves with the profile, so New and Open keep the sidebar buttons
+				// in step with the profile shown.
+				if( _profile != null )
+				{
+					_profile.PropertyObjectChanged -= OnProfileChanged;
+				}
 				_profile = value;
+				if( _profile != null )
+				{
+					_profile.PropertyObjectChanged += OnProfileChanged;
+				}
 				OnNotifyPropertyChanged( "Profile" );
 				OnNotifyPropertyChanged( "ProfileFilename" );
+				// An open layer list is built again once the editor control shows the new profile
+				// (Open sets it on a worker thread; the binding reaches the control on the UI thread).
+				if( ProfileViewModel != null )
+				{
+					Application.Current.Dispatcher.BeginInvoke( new Action( RefreshLayerList ), DispatcherPriority.Background );
+				}
 			}
 		}
 
@@ -143,6 +164,38 @@ namespace GalriTia.bulkWaterMark.App.ViewModels
 			{
 				_selectedCompositionObject = value;
 				OnNotifyPropertyChanged( "SelectedCompositionObject" );
+				// The effects panel follows the selected layer.
+				var layer = value as Layer;
+				if( ImageFXViewModel == null || ImageFXViewModel.SelectedLayer != layer )
+				{
+					ImageFXViewModel = layer != null ? new ImageFXViewModel( layer ) : null;
+				}
+			}
+		}
+
+		/// <summary>
+		/// The layer list; null while it is hidden.
+		/// </summary>
+		public ProfileViewModel ProfileViewModel
+		{
+			get { return _profileViewModel; }
+			private set
+			{
+				_profileViewModel = value;
+				OnNotifyPropertyChanged( "ProfileViewModel" );
+			}
+		}
+
+		/// <summary>
+		/// The image effects of the selected layer; null when no layer is selected.
+		/// </summary>
+		public ImageFXViewModel ImageFXViewModel
+		{
+			get { return _imageFXViewModel; }
+			private set
+			{
+				_imageFXViewModel = value;
+				OnNotifyPropertyChanged( "ImageFXViewModel" );
 			}
 		}
 
@@ -271,7 +324,12 @@ namespace GalriTia.bulkWaterMark.App.ViewModels
 							return;
 						}
 					}
-	
+					else
+					{
+						// A cancelled Save As keeps the window open, so unsaved changes are not lost.
+						eventArgs.Cancel = true;
+						return;
+					}
 				}
 				saveAndClose = true;
 			}
@@ -339,6 +397,25 @@ namespace GalriTia.bulkWaterMark.App.ViewModels
 		}
 
 		/// <summary>
+		/// Saves the dirty profile before New or Open replaces it, through Save As when it has no file
+		/// yet. False when the save failed or the dialog was cancelled.
+		/// </summary>
+		private bool SaveProfileBeforeReplacing()
+		{
+			string fileName = null;
+			if( !Profile.HasBeenSaved && !Singleton<FileDialogHelper>.Instance.ShowDialog<ProfileFileDialogType>( FileDialogMode.Save, out fileName, Window, null ) )
+			{
+				return false;
+			}
+			if( !ProfileHelper.SaveProfile( Profile, Window, fileName ) )
+			{
+				return false;
+			}
+			RecentFileHelper.AddRecentFile( Profile.FileName );
+			return true;
+		}
+
+		/// <summary>
 		/// IsBusy is set before the action is queued. The completion callback clears it, so the
 		/// busy state spans the whole action.
 		/// </summary>
@@ -362,7 +439,11 @@ namespace GalriTia.bulkWaterMark.App.ViewModels
 
 				if( result == MessageBoxResult.Yes )
 				{
-					ExecuteSaveProfileCommand();
+					// The new profile replaces the old one only once it has been saved.
+					if( SaveProfileBeforeReplacing() )
+					{
+						Profile = new WatermarkProfile();
+					}
 					return;
 				}
 				if( result == MessageBoxResult.No )
@@ -407,11 +488,14 @@ namespace GalriTia.bulkWaterMark.App.ViewModels
 							//nothing to do here!
 							return;
 						}
-						// The dirty profile is saved first, then the chosen file is loaded, all
-						// inside one background action.
+						// The dirty profile is saved first, on the UI thread (its Save As dialog
+						// needs it), then the chosen file is loaded in a background action.
+						if( !SaveProfileBeforeReplacing() )
+						{
+							return;
+						}
 						StartThreadAction( ( ) =>
 						                   	{
-						                   		ExecuteSaveProfileCommand( );
 						                   		// A null load result returns early, so the current
 						                   		// profile stays in place and is not disposed.
 						                   		WatermarkProfile newProfile = fileName.LoadProfileFromFile( );
@@ -818,6 +902,31 @@ namespace GalriTia.bulkWaterMark.App.ViewModels
 			return Singleton<LicenseHelper>.Instance.LicenseInfo.IsFeatureEnabled( (GrfXLicenseFeatures)LicenseFeatures.LayerGroups );
 		}
 
+		/// <summary>
+		/// Shows the layer list, or hides it when it is shown. It reads the previews of the editor
+		/// control, so it is built once the control shows the profile.
+		/// </summary>
+		private void ExecuteShowLayerListCommand()
+		{
+			if( ProfileViewModel != null )
+			{
+				ProfileViewModel.Dispose();
+				ProfileViewModel = null;
+				return;
+			}
+			ProfileViewModel = new ProfileViewModel( Profile );
+		}
+
+		private void RefreshLayerList()
+		{
+			if( ProfileViewModel == null || _profile == null )
+			{
+				return;
+			}
+			ProfileViewModel.Dispose();
+			ProfileViewModel = new ProfileViewModel( Profile );
+		}
+
 		private void ExecuteShowHelpCommand()
 		{
 			Singleton<HelpWindowHelper>.Instance.Show();
@@ -848,6 +957,13 @@ namespace GalriTia.bulkWaterMark.App.ViewModels
 
 		private void DisposeProfileEditorControl()
 		{
+			// The layer list leaves the editor control's events before the control goes.
+			if( ProfileViewModel != null )
+			{
+				ProfileViewModel.Dispose();
+				ProfileViewModel = null;
+			}
+
 			// Dispose each layer
 			ProfileEditorControl profileEditorControl = Window.FindVisualChild<ProfileEditorControl>( );
 			// Disposing the editor control releases the layers it renders.

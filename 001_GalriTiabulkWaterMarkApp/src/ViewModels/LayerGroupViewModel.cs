@@ -67,10 +67,10 @@ namespace GalriTia.bulkWaterMark.App.ViewModels
             {
                 e.NewItems.OfType<Layer>().ForEach(l =>
                 {
-                    // Each new layer is inserted at the model's starting index, so several layers
-                    // in one event end up in reverse order. The index counts hidden placeholder
-                    // layers too.
-                    Layers.Insert(e.NewStartingIndex, new LayerViewModel(l));
+                    // The list leaves out layers in a placeholder, so a new layer goes after the
+                    // listed layers that come before it in the model (each new layer in turn, so
+                    // several keep their order).
+                    Layers.Insert(Model.Layers.TakeWhile(m => m != l).Count(m => !m.IsInPlaceholder), new LayerViewModel(l));
                     l.PropertyChanged -= OnLayerPropertyChanged;
                     l.PropertyChanged += OnLayerPropertyChanged;
                 });

@@ -1,5 +1,7 @@
+using GalriTia.bulkWaterMark.App.Helpers;
 using GalriTia.bulkWaterMark.App.ViewModels;
 using GalriTia.bulkWaterMark.Core.Composition;
+using GalriTia.Common.Base;
 using GalriTia.Common.UI.Base;
 
 namespace GalriTia.bulkWaterMark.App.Windows
@@ -13,6 +15,9 @@ namespace GalriTia.bulkWaterMark.App.Windows
         public EditorWindow(WatermarkProfile profile)
         {
             InitializeComponent();
+            // The help window follows this window while it is open; the tutorials wait for it
+            // (TutorialContext.CurrentWindow is EditorWindow).
+            Singleton<HelpWindowHelper>.Instance.Register(this, "HELP_TUTORIAL_PAGE");
             DataContext = new EditorViewModel(profile);
         }
     }

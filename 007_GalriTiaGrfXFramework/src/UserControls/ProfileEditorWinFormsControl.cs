@@ -142,6 +142,9 @@ namespace GalriTia.GrfX.Framework.UserControls
                 if (value != null)
                     value.IsSelected = true;
                 OnNotifyPropertyChanged("SelectedCompositionObject");
+                // The host's property hears of it too, keeping a binding set on it in XAML (which
+                // replaces the host's own binding to this control).
+                _host.SetCurrentValue(ProfileEditorControl.SelectedCompositionObjectProperty, value);
                 var handler = LayerSelectionChanged;
                 if (handler != null)
                     handler(this, new LayerSelectionChangedEventArgs(SelectedLayer));
