@@ -218,6 +218,10 @@ namespace GalriTia.bulkWaterMark.App.ViewModels
                                                                           System.Windows.Threading.DispatcherPriority.Background,
                                                                           OnTutorialTimerCall,
                                                                           _helpWindow.Dispatcher);
+
+            // A window's first Activated comes before its Loaded, so the page of the first showing
+            // is picked up here.
+            OnHelpWindowActivated(_helpWindow, EventArgs.Empty);
         }
 
         protected override void OnUnload(FrameworkElement element)
@@ -506,15 +510,15 @@ namespace GalriTia.bulkWaterMark.App.ViewModels
                     string stepDescriptionLanguageString;
                     if (paramArgs.Any())
                     {
-                        // Each parameter becomes paramN, where N is its 1-based position found
-                        // with Array.IndexOf. For example, ["spotlight:A;D1", "image:I"] gives
+                        // Each parameter becomes paramN, where N is its 1-based position. For
+                        // example, ["spotlight:A;D1", "image:I"] gives
                         // param1="spotlight:A;D1" param2="image:I".
                         stepDescriptionLanguageString =
                             string.Format("<languageString id=\"{0}\" {1} />", 
                                 step.DescriptionId, 
                                 string.Join(" ", paramArgs.Select(
-                                    a => string.Format("param{0}=\"{1}\"", 
-                                        Array.IndexOf(paramArgs, a) + 1, 
+                                    (a, i) => string.Format("param{0}=\"{1}\"", 
+                                        i + 1, 
                                         a))));
                     }
                     else

@@ -1,5 +1,7 @@
+using GalriTia.bulkWaterMark.App.Helpers;
 using GalriTia.bulkWaterMark.App.ViewModels;
 using GalriTia.bulkWaterMark.Core.Composition;
+using GalriTia.Common.Base;
 using GalriTia.Common.UI.Base;
 
 namespace GalriTia.bulkWaterMark.App.Windows
@@ -14,6 +16,8 @@ namespace GalriTia.bulkWaterMark.App.Windows
         {
             InitializeComponent();
             DataContext = new EditorViewModel(profile);
+            // The help window follows this window while it is open, and tutorial steps see it as current.
+            Singleton<HelpWindowHelper>.Instance.Register(this, "HELP_PROFILEEDITOR_PAGE");
         }
     }
 }

@@ -1,6 +1,8 @@
 using System.Windows;
+using GalriTia.bulkWaterMark.App.Helpers;
 using GalriTia.bulkWaterMark.App.ViewModels;
 using GalriTia.GrfX.Framework.Composition;
+using GalriTia.Common.Base;
 
 namespace GalriTia.bulkWaterMark.App.Windows
 {
@@ -13,6 +15,8 @@ namespace GalriTia.bulkWaterMark.App.Windows
         {
             InitializeComponent();
             DataContext = new ExpressionsEditorViewModel(layer, propertyName);
+            // The help window follows this window while it is open, and tutorial steps see it as current.
+            Singleton<HelpWindowHelper>.Instance.Register(this, "HELP_PROFILEEDITOR_EXPRESSIONS_PAGE");
         }
 
         public static bool? Show(Window owner, Layer layer, string propertyName)
