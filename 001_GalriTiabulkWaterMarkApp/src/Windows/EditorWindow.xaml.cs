@@ -15,9 +15,6 @@ namespace GalriTia.bulkWaterMark.App.Windows
         public EditorWindow(WatermarkProfile profile)
         {
             InitializeComponent();
-            // The help window follows this window while it is open; the tutorials wait for it
-            // (TutorialContext.CurrentWindow is EditorWindow).
-            Singleton<HelpWindowHelper>.Instance.Register(this, "HELP_TUTORIAL_PAGE");
             DataContext = new EditorViewModel(profile);
             // The help window follows this window while it is open, and tutorial steps see it as current.
             Singleton<HelpWindowHelper>.Instance.Register(this, "HELP_PROFILEEDITOR_PAGE");
