@@ -70,9 +70,10 @@ namespace GalriTia.bulkWaterMark.App.Helpers
 
         /// <summary>
         /// Renders every image with the profile's output settings, numbered from its start index;
-        /// errors are written to the console and the log, and the next image goes on.
+        /// errors are written to the console and the log, and the next image goes on. Each image's
+        /// result is handed to imageWatermarked (the exception, or null on success).
         /// </summary>
-        public static void WatermarkBatchList(WatermarkProfile profile, List<BatchImage> batchImages)
+        public static void WatermarkBatchList(WatermarkProfile profile, List<BatchImage> batchImages, Action<BatchImage, Exception> imageWatermarked = null)
         {
             profile.ExpressionResolver.BatchImages = batchImages;
 
@@ -81,6 +82,7 @@ namespace GalriTia.bulkWaterMark.App.Helpers
             foreach (BatchImage batchImage in batchImages)
             {
                 batchImage.RunningNumber = runningNumber++;
+                Exception error = null;
                 try
                 {
                     generator.GenerateBatchImage(batchImage);
@@ -90,11 +92,14 @@ namespace GalriTia.bulkWaterMark.App.Helpers
                 {
                     Singleton<Logger>.Instance.Error(string.Format("Error when watermarking \"{0}\".", batchImage.Filename), ex);
                     Console.WriteLine("{0}: {1}", batchImage.Filename, ex.Message);
+                    error = ex;
                 }
                 finally
                 {
                     batchImage.Reset();
                 }
+                if (imageWatermarked != null)
+                    imageWatermarked(batchImage, error);
             }
         }
 

@@ -11,6 +11,8 @@ namespace GalriTia.bulkWaterMark.App.ViewModels
         private bool _isSelected;
         private bool _isLoading;
         private bool _hasError;
+        private BatchImageResultType _result;
+        private string _resultMessage;
 
         public BatchImageViewModel(BatchImage batchImage)
         {
@@ -46,6 +48,29 @@ namespace GalriTia.bulkWaterMark.App.ViewModels
             {
                 _hasError = value;
                 OnNotifyPropertyChanged("HasError");
+            }
+        }
+
+        /// <summary>
+        /// The outcome of the last watermarking run for this image, with its message.
+        /// </summary>
+        public BatchImageResultType Result
+        {
+            get { return _result; }
+            set
+            {
+                _result = value;
+                OnNotifyPropertyChanged("Result");
+            }
+        }
+
+        public string ResultMessage
+        {
+            get { return _resultMessage; }
+            set
+            {
+                _resultMessage = value;
+                OnNotifyPropertyChanged("ResultMessage");
             }
         }
     }

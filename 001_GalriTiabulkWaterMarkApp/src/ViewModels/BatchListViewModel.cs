@@ -34,7 +34,7 @@ namespace GalriTia.bulkWaterMark.App.ViewModels
         /// Keyed by layer group and refilled on each OnAdded, so previews of groups from an earlier
         /// profile do not linger.
         /// </summary>
-        private readonly Dictionary<IProfileEditorCompositionObject, BitmapImage> _layerGroupPreviews
+        private Dictionary<IProfileEditorCompositionObject, BitmapImage> _layerGroupPreviews
             = new Dictionary<IProfileEditorCompositionObject, BitmapImage>();
 
         private bool _isPreviewExpanded = true;
@@ -192,8 +192,8 @@ namespace GalriTia.bulkWaterMark.App.ViewModels
             // hold at least one.
             this.SelectedLayerGroup = this.Controller.Profile.LayerGroups.First();
 
-            // Update layer group previews
-            this._layerGroupPreviews.Clear();
+            // Update layer group previews; the page gets them once all are rendered.
+            var layerGroupPreviews = new Dictionary<IProfileEditorCompositionObject, BitmapImage>();
 
             // Rendering runs through ThreadingHelper at background priority, so the previews can
             // arrive after the page is shown, and errors are only logged, leaving the dictionary
@@ -223,11 +223,15 @@ namespace GalriTia.bulkWaterMark.App.ViewModels
                                     bitmapImage = bitmap.ToBitmapImage();
                                 }
 
-                                this._layerGroupPreviews.Add(layerGroup, bitmapImage);
+                                layerGroupPreviews.Add(layerGroup, bitmapImage);
                             }
                         }
                     },
-                null,
+                () =>
+                    {
+                        this._layerGroupPreviews = layerGroupPreviews;
+                        this.OnNotifyPropertyChanged("LayerGroupPreviews");
+                    },
                 ex => Singleton<Logger>.Instance.Error("Error while rendering layer group previews.", ex),
                 DispatcherPriority.Background);
         }
@@ -342,7 +346,7 @@ namespace GalriTia.bulkWaterMark.App.ViewModels
         private bool CanExecuteRemoveImagesCommand(IEnumerable enumerable)
         {
             // Enabled only when at least one item is selected.
-            return enumerable.Cast<BatchImageViewModel>().Any();
+            return enumerable != null && enumerable.Cast<BatchImageViewModel>().Any();
         }
 
         private void ExecuteRemoveImagesCommand(IEnumerable enumerable)

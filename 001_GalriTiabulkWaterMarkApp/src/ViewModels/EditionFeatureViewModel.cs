@@ -25,7 +25,7 @@ namespace GalriTia.bulkWaterMark.App.ViewModels
                 iconImage.BeginInit();
                 // Loads the image from this assembly's Resources/Images folder as a pack URI. A
                 // file name that does not resolve fails when the image is loaded.
-                iconImage.UriSource = new Uri(string.Format("pack://application:,,,/{0};component/Resources/Images/{1}", GetType().Assembly.FullName, _iconSource));
+                iconImage.UriSource = new Uri(string.Format("pack://application:,,,/{0};component/Resources/Images/{1}", GetType().Assembly.GetName().Name, _iconSource));
                 iconImage.EndInit();
                 Icon = iconImage;
             }

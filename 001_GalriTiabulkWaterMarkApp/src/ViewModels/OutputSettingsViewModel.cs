@@ -8,6 +8,8 @@ using GalriTia.Common.Localization;
 using GalriTia.Common.PlugIn;
 using GalriTia.Common.UI.Base;
 using GalriTia.Common.UI.FileDialog;
+using GalriTia.bulkWaterMark.App.Windows;
+using GalriTia.GrfX.Framework.IO.OutputWriters;
 using GalriTia.GrfX.Framework.IO.OutputWriters.ImageOutputWriters;
 using GalriTia.GrfX.Framework.PlugIns.Interfaces;
 
@@ -48,6 +50,11 @@ namespace GalriTia.bulkWaterMark.App.ViewModels
 		/// Command for starting the rendering process
 		/// </summary>
 		public IRelayCommand DoItCommand { get; private set; }
+
+		/// <summary>
+		/// Command for editing the settings of the output writer
+		/// </summary>
+		public IRelayCommand ShowOutputWriterSettingsCommand { get; private set; }
 		 
 		private string _outputWriterWarning;
 
@@ -59,6 +66,7 @@ namespace GalriTia.bulkWaterMark.App.ViewModels
 			// Rendering stays disabled while the output settings report errors; the state is
 			// refreshed through RaiseCanExecuteChanged on each settings change.
 			DoItCommand = new RelayCommand(() => Controller.DoIt(true), () => !Controller.Profile.OutputSettings.HasErrors);
+			ShowOutputWriterSettingsCommand = new RelayCommand(ExecuteShowOutputWriterSettingsCommand);
 
 			_outputWriterPlugIns = Singleton<PlugInHelper>.Instance.GetPlugInsOfType<IOutputWriterPlugIn>();
 		}
@@ -107,6 +115,21 @@ namespace GalriTia.bulkWaterMark.App.ViewModels
 			// output path unchanged.
 			if (!string.IsNullOrEmpty(path) && System.IO.Directory.Exists(path))
 				Controller.Profile.OutputSettings.OutputPath = path;
+		}
+
+		/// <summary>
+		/// Edits a copy of the writer's settings, which replaces them on OK.
+		/// </summary>
+		private void ExecuteShowOutputWriterSettingsCommand()
+		{
+			var window = new OutputWriterSettingsWindow
+			             {
+			                 DataContext = Profile.OutputSettings.OutputWriterSettings.Clone(),
+			                 Owner = Controller.Window,
+			                 Title = Singleton<LocalizationHelper>.Instance.ResolveLocalization("bulkWaterMarkApp", "Settings")
+			             };
+			if (window.ShowDialog() == true)
+				Profile.OutputSettings.OutputWriterSettings = (OutputWriterSettings)window.DataContext;
 		}
 
 		private void OnOutputSettingsPropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Timers;
 using System.Windows;
 using System.Windows.Threading;
@@ -108,6 +109,14 @@ namespace GalriTia.bulkWaterMark.App.ViewModels
 		public PlugInBase SelectedPlugIn
 		{
 			get { return _selectedPlugInTreeViewItem as PlugInBase; }
+		}
+
+		/// <summary>
+		/// The plug-in categories with their plug-ins, for the plug-in tree
+		/// </summary>
+		public IEnumerable<PlugInCategory> PlugInCategories
+		{
+			get { return Singleton<PlugInHelper>.Instance.Categories.Where(c => !c.IsHidden); }
 		}
 
 		public IEnumerable<LocalizationInfo> AvailableLocalizations
@@ -350,12 +359,10 @@ namespace GalriTia.bulkWaterMark.App.ViewModels
 
 		private void OnExecuteActivateLicenseKeyCommand(Action postAction)
 		{
-			// Set before the empty check, so an empty key leaves OK and Cancel disabled until the
-			// flag is cleared by another run.
-			IsLicenseValidating = true;
-
 			if (string.IsNullOrEmpty(_licenseKey))
 				return;
+
+			IsLicenseValidating = true;
 
 			ThreadingHelper.Invoke(() =>
 			{
@@ -377,7 +384,7 @@ namespace GalriTia.bulkWaterMark.App.ViewModels
 				// it changes.
 				OnNotifyPropertyChanged("IsTrial");
 				OnNotifyPropertyChanged("HasKey");
-				OnNotifyPropertyChanged("LicenseDetails");
+				OnNotifyPropertyChanged("LicenseInfo");
 				OnNotifyPropertyChanged("ShowLicenseDetails");
 
 				IsLicenseValidating = false;
@@ -447,7 +454,7 @@ namespace GalriTia.bulkWaterMark.App.ViewModels
 						// or for an expired trial whatever its validity.
 						ShowLicenseDetails = IsLicenseValid.Value && licenseType != LicenseType.KeyNeedsActivation || licenseType == LicenseType.KeyExpired;
 
-						OnNotifyPropertyChanged("LicenseDetails");
+						OnNotifyPropertyChanged("LicenseInfo");
 					}, DispatcherPriority.Background);
 				}
 			}

@@ -7,8 +7,12 @@ using System.Windows;
 using GalriTia.bulkWaterMark.App.Helpers;
 using GalriTia.bulkWaterMark.App.Windows;
 using GalriTia.bulkWaterMark.Core.Composition;
+using GalriTia.bulkWaterMark.Core.Generators;
 using GalriTia.Common.Base;
+using GalriTia.Common.Localization;
 using GalriTia.Common.Threading;
+using GalriTia.Common.UI.FileDialog;
+using GalriTia.GrfX.Framework.Generators;
 using GalriTia.GrfX.Helpers;
 
 namespace GalriTia.bulkWaterMark.App.ViewModels
@@ -143,12 +147,29 @@ namespace GalriTia.bulkWaterMark.App.ViewModels
         }
 
         /// <summary>
-        /// The wizard's run (nag, prompt variables, overwrite check, progress) belongs to the issue
-        /// "Wizard pages, the watermarking run and its progress".
+        /// Watermarks the batch list with the profile. The free edition shows the nag page first
+        /// (its OK comes back here); a profile with prompt variables shows their page first, which
+        /// comes back with false. The wizard is hidden while the run's progress shows.
         /// </summary>
         public void DoIt(bool promptVariables)
         {
-            throw new NotImplementedException("The wizard's watermarking run is not written yet.");
+            if (promptVariables && !Singleton<LicenseHelper>.Instance.IsLicenseValid && !(CurrentViewModel is NagViewModel))
+            {
+                ShowViewModel<NagViewModel>();
+                return;
+            }
+            if (promptVariables && Profile.PromptVariableValues.Any())
+            {
+                ShowViewModel<PromptVariablesViewModel>();
+                return;
+            }
+
+            var batchImages = _batchImages.Select(b => b.BatchImage).ToList();
+            if (!PrepareRun(batchImages, Window))
+                return;
+
+            IsVisible = false;
+            Run(batchImages, () => IsVisible = true);
         }
 
         /// <summary>
@@ -157,10 +178,72 @@ namespace GalriTia.bulkWaterMark.App.ViewModels
         public void DoItFromShellEx()
         {
             var batchImages = _batchImages.Select(b => b.BatchImage).ToList();
+            if (PrepareRun(batchImages, null))
+                Run(batchImages, () => Application.Current.Shutdown());
+            else
+                Application.Current.Shutdown();
+        }
+
+        /// <summary>
+        /// Asks for the output folder when the profile says so, and whether originals may be
+        /// overwritten; false when the user cancels.
+        /// </summary>
+        private bool PrepareRun(List<BatchImage> batchImages, Window owner)
+        {
+            if (Profile.OutputSettings.FileMode == OutputFileMode.Prompt)
+            {
+                string path;
+                if (!Singleton<FileDialogHelper>.Instance.ShowFolderDialog(out path, Singleton<LocalizationHelper>.Instance.ResolveLocalization("bulkWaterMarkApp", "Wizard.Output.Folder"), "OutputPathDialog", owner))
+                    return false;
+                Profile.OutputSettings.OutputPath = path;
+            }
+
+            IEnumerable<BatchImage> overwrites;
+            if (BatchImageGeneratorHelpers.CheckAccidentallyBatchImageOverwrites(Profile, batchImages, out overwrites))
+                return true;
+            string message = Singleton<LocalizationHelper>.Instance.ResolveLocalization("bulkWaterMarkApp", "Wizard.Run.OverwriteOriginals",
+                string.Join(Environment.NewLine, overwrites.Select(b => b.Filename)));
+            return (owner != null ? MessageBox.Show(owner, message, Singleton<AppHelper>.Instance.Title, MessageBoxButton.YesNo, MessageBoxImage.Warning, MessageBoxResult.No)
+                                  : MessageBox.Show(message, Singleton<AppHelper>.Instance.Title, MessageBoxButton.YesNo, MessageBoxImage.Warning, MessageBoxResult.No)) == MessageBoxResult.Yes;
+        }
+
+        /// <summary>
+        /// Runs the batch off the UI thread with the progress window shown; each image's result
+        /// goes to its item of the batch list.
+        /// </summary>
+        private void Run(List<BatchImage> batchImages, Action finished)
+        {
+            foreach (BatchImageViewModel batchImage in _batchImages)
+            {
+                batchImage.IsLoading = true;
+                batchImage.HasError = false;
+            }
+
+            var progress = new ProgressViewModel(batchImages.Count);
+            var progressWindow = new ProgressWindow(progress);
+            progressWindow.Show();
+
+            WatermarkProfile profile = Profile;
             ThreadingHelper.Invoke(
-                () => BatchListHelper.WatermarkBatchList(Profile, batchImages),
-                () => Application.Current.Shutdown(),
-                ex => Singleton<Logger>.Instance.Error("Error while watermarking from the shell extension.", ex));
+                () => BatchListHelper.WatermarkBatchList(profile, batchImages, (image, ex) => ThreadingHelper.InvokeInUi(() =>
+                {
+                    BatchImageViewModel batchImage = _batchImages.FirstOrDefault(b => b.BatchImage == image);
+                    if (batchImage != null)
+                    {
+                        batchImage.IsLoading = false;
+                        batchImage.HasError = ex != null;
+                        batchImage.Result = ex != null ? BatchImageResultType.Error : BatchImageResultType.Success;
+                        batchImage.ResultMessage = ex != null ? ex.Message : null;
+                    }
+                    progress.Done++;
+                    progress.Filename = image.Filename;
+                })),
+                () =>
+                {
+                    progressWindow.Close();
+                    finished();
+                },
+                ex => Singleton<Logger>.Instance.Error("Error while watermarking the batch list.", ex));
         }
 
         private void Activate(IWizardViewModel viewModel, IWizardViewModel previousViewModel)
