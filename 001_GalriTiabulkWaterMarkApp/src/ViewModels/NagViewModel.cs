@@ -12,7 +12,7 @@ namespace GalriTia.bulkWaterMark.App.ViewModels
         /// </summary>
         private int _leftSeconds;
         /// <summary>
-        /// Once set, the timer loop stops on its next pass and does not start again.
+        /// Once set, the timer loop stops on its next pass; the next activation clears it.
         /// </summary>
         private bool _cancel;
 
@@ -53,6 +53,8 @@ namespace GalriTia.bulkWaterMark.App.ViewModels
         {
             // Resets on every activation, so returning to this page restarts the full 30 seconds.
             LeftSeconds = 0;
+            // Back stopped the former countdown for good; a new visit counts again.
+            _cancel = false;
             StartNagTimer();
         }
 

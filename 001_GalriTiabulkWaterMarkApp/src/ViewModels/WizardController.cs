@@ -240,6 +240,9 @@ namespace GalriTia.bulkWaterMark.App.ViewModels
                 })),
                 () =>
                 {
+                    // Images the run did not reach (it stopped on an error) are loading no more.
+                    foreach (BatchImageViewModel batchImage in _batchImages)
+                        batchImage.IsLoading = false;
                     progressWindow.Close();
                     finished();
                 },
