@@ -73,7 +73,7 @@ namespace GalriTia.Tests.Framework
 		}
 
 		[Fact]
-		public void AutoSize_TakesTheContentSize_AndIsSwitchedOnByItsProperties()
+		public void AutoSize_TakesTheContentSize_OnWithItsProperties_OffWithASizeByHand()
 		{
 			var layer = new BoxLayer { ContentSize = new SizeF(30f, 12f) };
 			layer.StoredRectangle = new RectangleF(5f, 5f, 100f, 100f);
@@ -83,6 +83,11 @@ namespace GalriTia.Tests.Framework
 
 			Assert.True(layer.AutoSize);
 			Assert.Equal(new RectangleF(5f, 5f, 30f, 12f), layer.Rectangle);
+
+			layer.Size = new SizeF(60f, 20f);
+
+			Assert.False(layer.AutoSize);
+			Assert.Equal(new RectangleF(5f, 5f, 60f, 20f), layer.Rectangle);
 		}
 
 		[Fact]

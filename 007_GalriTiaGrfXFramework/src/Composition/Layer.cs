@@ -84,6 +84,9 @@ namespace GalriTia.GrfX.Framework.Composition
             get { return OnGetRectangle(GetProperty<RectangleF>("Rectangle")); }
             set
             {
+                // A size given by hand, as the editor's handles give it, ends the auto size.
+                if (AutoSize && value.Size != Rectangle.Size)
+                    AutoSize = false;
                 var renderSize = GetRenderSizeForPercent();
                 var width = WidthSizeMode == LayerSizeMode.Percent && renderSize.HasValue && renderSize.Value.Width > 0
                     ? value.Width * 100f / renderSize.Value.Width : value.Width;
