@@ -140,10 +140,19 @@ namespace GalriTia.bulkWaterMark.App.ViewModels
         public void ShowEditor()
         {
             IsVisible = false;
-            bool? result = new EditorWindow(Profile).ShowDialog();
+            var editorWindow = new EditorWindow(Profile);
+            // New and Open in the editor replace (and dispose) the profile: the wizard goes on with
+            // the last one the editor showed.
+            var profile = Profile;
+            ((EditorViewModel)editorWindow.DataContext).PropertyChanged += (sender, e) =>
+            {
+                if (e.PropertyName == "Profile" && ((EditorViewModel)sender).Profile != null)
+                    profile = ((EditorViewModel)sender).Profile;
+            };
+            bool? result = editorWindow.ShowDialog();
             IsVisible = true;
-            if (result == true)
-                Profile = Profile;
+            if (result == true || profile != Profile)
+                Profile = profile;
         }
 
         /// <summary>
