@@ -4,6 +4,7 @@ using System.Collections.ObjectModel;
 using System.Collections.Specialized;
 using System.Linq;
 using GalriTia.Common.Base;
+using GalriTia.Common.Extensions;
 using Xunit;
 
 namespace GalriTia.Tests.Common
@@ -231,6 +232,27 @@ namespace GalriTia.Tests.Common
 			Assert.Single(recorder.AnyChanged);
 			Assert.Null(first.Parent);
 			Assert.True(first.IsDisposed);
+		}
+
+		[Fact]
+		public void RemoveAllEventHandlersLetsGoOfSubscribersButKeepsChildrenBubbling()
+		{
+			var parent = new Item();
+			var child = new Item();
+			parent.Items.Add(child);
+			var before = new Recorder(parent);
+
+			// As Profile.DisposeCaches does with the profile and its layers.
+			parent.RemoveAllEventHandlers();
+			parent.Items.RemoveAllEventHandlers();
+			var after = new Recorder(parent);
+			child.Count = 2;
+			parent.Items.Add(new Item());
+
+			Assert.Empty(before.ObjectChanged);
+			Assert.Empty(before.PropertyChanged);
+			Assert.Same(child, after.ObjectChanged[0].Object);
+			Assert.Equal(PropertyObjectChangedSenderType.Collection, after.ObjectChanged[1].Type);
 		}
 
 		[Fact]

@@ -267,6 +267,7 @@ namespace GalriTia.bulkWaterMark.App.ViewModels
         {
             // A new profile brings new layer groups, so the selection and previews are rebuilt the
             // same way as when the step is added.
+            base.OnProfileChanged();
             this.OnAdded();
         }
         #endregion

@@ -225,9 +225,14 @@ namespace GalriTia.bulkWaterMark.App.ViewModels
 
         void OnControlIsVisibleChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
-            // The timer runs only while the control is visible.
+            // The timer runs only while the control is visible. The profile editor, which hides the
+            // wizard, lets go of the profile's subscribers when it closes: the preview follows it again.
             if ((bool)e.NewValue)
+            {
+                _profile.PropertyObjectChanged -= OnProfileChanged;
+                _profile.PropertyObjectChanged += OnProfileChanged;
                 _timer.Start();
+            }
             else
                 _timer.Stop();
 

@@ -94,6 +94,7 @@ namespace GalriTia.bulkWaterMark.App.ViewModels
 
         public virtual void OnProfileChanged()
         {
+            OnNotifyPropertyChanged("Profile");
         }
         #endregion
 

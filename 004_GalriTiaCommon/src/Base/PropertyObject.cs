@@ -261,6 +261,15 @@ namespace GalriTia.Common.Base
 			return ((MemberExpression)property.Body).Member.Name;
 		}
 
+		/// <summary>
+		/// Whether the handler is one through which a PropertyObject follows a child or a stored
+		/// collection of its own (attached in Attach).
+		/// </summary>
+		internal static bool IsOwnHandler(Delegate handler)
+		{
+			return handler.Target is PropertyObject && handler.Method.GetBaseDefinition().DeclaringType == typeof(PropertyObject);
+		}
+
 		private object GetStoredValue(string propertyName)
 		{
 			object value;

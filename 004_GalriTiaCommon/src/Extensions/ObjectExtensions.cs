@@ -1,6 +1,8 @@
 using System;
 using System.Collections;
+using System.Linq;
 using System.Reflection;
+using GalriTia.Common.Base;
 
 namespace GalriTia.Common.Extensions
 {
@@ -8,7 +10,8 @@ namespace GalriTia.Common.Extensions
     {
         /// <summary>
         /// Detaches every handler from the field-backed events of the object, declared on its class
-        /// or any base class. For a sequence the events of each item are cleared as well.
+        /// or any base class, but those through which a PropertyObject follows its own children and
+        /// stored collections. For a sequence the events of each item are cleared as well.
         /// </summary>
         public static void RemoveAllEventHandlers(this object obj)
         {
@@ -18,8 +21,8 @@ namespace GalriTia.Common.Extensions
                 {
                     // A field-like event is stored in a private delegate field of the same name.
                     var field = type.GetField(eventInfo.Name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                    if (field != null && typeof(Delegate).IsAssignableFrom(field.FieldType))
-                        field.SetValue(obj, null);
+                    if (field != null && typeof(Delegate).IsAssignableFrom(field.FieldType) && field.GetValue(obj) != null)
+                        field.SetValue(obj, Delegate.Combine(((Delegate)field.GetValue(obj)).GetInvocationList().Where(PropertyObject.IsOwnHandler).ToArray()));
                 }
             }
 
