@@ -39,7 +39,8 @@ namespace GalriTia.bulkWaterMark.App.Helpers
       // Only a requested state that differs from the installed one counts as a change.
       bool shellRegistrationChanged = registerShellExtensions.HasValue && registerShellExtensions != shellExtensionsResister;
 
-      if (registerShellExtensions == shellExtensionsResister && fileAssociationMode == activeFileAssociationMode)
+      // A part not requested (null) counts as unchanged.
+      if (!shellRegistrationChanged && (fileAssociationMode ?? activeFileAssociationMode) == activeFileAssociationMode)
         return;
 
       // Associations are removed before any change, since the definition list depends on whether
