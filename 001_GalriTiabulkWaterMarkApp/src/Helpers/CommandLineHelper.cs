@@ -239,11 +239,12 @@ namespace GalriTia.bulkWaterMark.App.Helpers
                         Singleton<WizardController>.Instance.BatchImages.Add(new BatchImageViewModel(batchImage));
                     }
 
-                    // A profile plus images from the shell extension goes straight to processing,
-                    // so the normal UI flow stops.
+                    // A profile plus images from the shell extension is run as from the wizard; the
+                    // main window shows only for the nag and prompt variables pages.
                     if (hasProfile && options.CalledFromShellExtension)
                     {
-                        Singleton<WizardController>.Instance.DoItFromShellEx();
+                        if (Singleton<WizardController>.Instance.DoItFromShellEx())
+                            mainWindowResolver().Show();
                         return false;
                     }
                 }

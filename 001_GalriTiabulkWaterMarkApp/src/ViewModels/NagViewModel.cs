@@ -12,9 +12,9 @@ namespace GalriTia.bulkWaterMark.App.ViewModels
         /// </summary>
         private int _leftSeconds;
         /// <summary>
-        /// Once set, the timer loop stops on its next pass; the next activation clears it.
+        /// Counts the deactivations; a timer loop stops once the visit it was started for is over.
         /// </summary>
-        private bool _cancel;
+        private int _visit;
 
         /// <summary>
         /// Both commands share one gate, so neither OK nor Back works until the countdown ends.
@@ -23,10 +23,7 @@ namespace GalriTia.bulkWaterMark.App.ViewModels
             : base(false)
         {
             OkCommand = new RelayCommand(ExecuteOkCommand, CanExecuteCommands);
-            BackCommand = new RelayCommand(() => {
-                _cancel = true;
-                Controller.ShowPreviousViewModel();
-            }, CanExecuteCommands);
+            BackCommand = new RelayCommand(() => Controller.ShowPreviousViewModel(), CanExecuteCommands);
         }
 
         #region Properties
@@ -53,9 +50,13 @@ namespace GalriTia.bulkWaterMark.App.ViewModels
         {
             // Resets on every activation, so returning to this page restarts the full 30 seconds.
             LeftSeconds = 0;
-            // Back stopped the former countdown for good; a new visit counts again.
-            _cancel = false;
             StartNagTimer();
+        }
+
+        public override void OnDeactivated()
+        {
+            // Leaving by any path (Back, Enter licence key, the run) ends this visit's countdown.
+            _visit++;
         }
 
         private void ExecuteOkCommand()
@@ -70,17 +71,17 @@ namespace GalriTia.bulkWaterMark.App.ViewModels
 
         private void StartNagTimer()
         {
+            int visit = _visit;
             ThreadingHelper.Invoke(() =>
             {
                 // Reads the field from the worker thread while the UI thread increments it; one
                 // extra tick can be queued before the loop sees 30.
-                while (_leftSeconds < 30)
+                while (_leftSeconds < 30 && visit == _visit)
                 {
-                    if (_cancel)
-                        return;
                     Thread.Sleep(1000);
                     ThreadingHelper.InvokeInUi(() => {
-                        LeftSeconds = LeftSeconds + 1;
+                        if (visit == _visit)
+                            LeftSeconds = LeftSeconds + 1;
                     });
                 }
             });

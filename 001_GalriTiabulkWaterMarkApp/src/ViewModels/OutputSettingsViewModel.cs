@@ -66,7 +66,8 @@ namespace GalriTia.bulkWaterMark.App.ViewModels
 			// Rendering stays disabled while the output settings report errors; the state is
 			// refreshed through RaiseCanExecuteChanged on each settings change.
 			DoItCommand = new RelayCommand(() => Controller.DoIt(true), () => !Controller.Profile.OutputSettings.HasErrors);
-			ShowOutputWriterSettingsCommand = new RelayCommand(ExecuteShowOutputWriterSettingsCommand);
+			// Only writers with settings of their own have any to edit.
+			ShowOutputWriterSettingsCommand = new RelayCommand(ExecuteShowOutputWriterSettingsCommand, () => Profile.OutputSettings.OutputWriterSettings != null);
 
 			_outputWriterPlugIns = Singleton<PlugInHelper>.Instance.GetPlugInsOfType<IOutputWriterPlugIn>();
 		}
@@ -134,11 +135,12 @@ namespace GalriTia.bulkWaterMark.App.ViewModels
 
 		private void OnOutputSettingsPropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
 		{
-			// Every settings change re-queries all three commands, since their CanExecute depends
-			// on FileMode and HasErrors, not only on the writer.
+			// Every settings change re-queries all four commands, since their CanExecute depends
+			// on FileMode, HasErrors and the writer's settings, not only on the writer.
 			OpenWatermarkDialogCommand.RaiseCanExecuteChanged();
 			ShowOutputFolderDialogCommand.RaiseCanExecuteChanged();
 			DoItCommand.RaiseCanExecuteChanged();
+			ShowOutputWriterSettingsCommand.RaiseCanExecuteChanged();
 
 			if (e.PropertyName != "OutputWriter")
 				return;

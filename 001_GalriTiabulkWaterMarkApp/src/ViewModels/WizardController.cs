@@ -29,6 +29,7 @@ namespace GalriTia.bulkWaterMark.App.ViewModels
         private WatermarkProfile _profile;
         private IWizardViewModel _currentViewModel;
         private bool _isVisible = true;
+        private bool _shutdownAfterRun;
 
         public event PropertyChangedEventHandler PropertyChanged;
 
@@ -158,7 +159,8 @@ namespace GalriTia.bulkWaterMark.App.ViewModels
         /// <summary>
         /// Watermarks the batch list with the profile. The free edition shows the nag page first
         /// (its OK comes back here); a profile with prompt variables shows their page first, which
-        /// comes back with false. The wizard is hidden while the run's progress shows.
+        /// comes back with false. The wizard is hidden while the run's progress shows; after a run
+        /// through the nag page it shows the page the nag was reached from, so each run waits again.
         /// </summary>
         public void DoIt(bool promptVariables)
         {
@@ -178,19 +180,32 @@ namespace GalriTia.bulkWaterMark.App.ViewModels
                 return;
 
             IsVisible = false;
-            Run(batchImages, () => IsVisible = true);
+            Run(batchImages, () =>
+            {
+                while (CurrentViewModel is NagViewModel || _history.OfType<NagViewModel>().Any())
+                    ShowPreviousViewModel();
+                if (_shutdownAfterRun)
+                    Application.Current.Shutdown();
+                else
+                    IsVisible = true;
+            });
         }
 
         /// <summary>
-        /// Watermarks the batch list with the profile without the wizard, then ends the program.
+        /// Watermarks the batch list with the profile as DoIt does; true when the nag or prompt
+        /// variables page waits in the wizard. A program started for this run (no window yet) ends
+        /// after it, or at once when it is cancelled; a running one it was handed to stays open.
         /// </summary>
-        public void DoItFromShellEx()
+        public bool DoItFromShellEx()
         {
-            var batchImages = _batchImages.Select(b => b.BatchImage).ToList();
-            if (PrepareRun(batchImages, null))
-                Run(batchImages, () => Application.Current.Shutdown());
-            else
+            _shutdownAfterRun = Application.Current.MainWindow == null;
+            IWizardViewModel viewModel = CurrentViewModel;
+            DoIt(true);
+            if (CurrentViewModel != viewModel)
+                return true;
+            if (_shutdownAfterRun && IsVisible)
                 Application.Current.Shutdown();
+            return false;
         }
 
         /// <summary>
