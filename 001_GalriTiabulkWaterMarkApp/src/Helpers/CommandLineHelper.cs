@@ -192,6 +192,10 @@ namespace GalriTia.bulkWaterMark.App.Helpers
                     if (profile == null)
                     {
                         Console.WriteLine(Singleton<LocalizationHelper>.Instance.ResolveLocalization("bulkWaterMarkApp", "CommandLine.Errors.ProfileInvalid"));
+                        // A program started with it has no window to show, so it ends; a running
+                        // one it was handed to stays open.
+                        if (System.Windows.Application.Current.MainWindow == null)
+                            System.Windows.Application.Current.Shutdown();
                         return false;
                     }
 
