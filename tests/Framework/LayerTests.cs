@@ -5,6 +5,7 @@ using System.Linq;
 using System.Xml.Serialization;
 using GalriTia.GrfX;
 using GalriTia.GrfX.Framework.Composition;
+using GalriTia.GrfX.ImageFX;
 using GalriTia.GrfX.Interfaces;
 using Xunit;
 
@@ -123,6 +124,20 @@ namespace GalriTia.Tests.Framework
 			var placeholder = loaded.Placeholders.Single();
 			Assert.Equal("Inner", placeholder.ContentLayer.Name);
 			Assert.True(placeholder.SupportsContentType(typeof(BoxLayer)));
+		}
+
+		[Fact]
+		public void Clone_HasItsOwnCopiesOfTheEffectsAndPlaceholders()
+		{
+			var band = new BandLayer();
+			band.ImageFX.Add(new BlurImageEffect { Blur = 4 });
+
+			var clone = (BandLayer)band.Clone();
+
+			var effect = Assert.IsType<BlurImageEffect>(Assert.Single(clone.ImageFX));
+			Assert.Equal(4, effect.Blur);
+			Assert.NotSame(band.ImageFX[0], effect);
+			Assert.Equal("Top", Assert.Single(clone.Placeholders).Id);
 		}
 
 		[Fact]

@@ -514,7 +514,8 @@ namespace GalriTia.GrfX.Framework.Composition
         }
 
         /// <summary>
-        /// A clone is a renderable of its own.
+        /// A clone is a renderable of its own. Clone hands the stored collections back new and empty,
+        /// so the effects and placeholders are cloned into them here; the expression maps are its own.
         /// </summary>
         protected override void OnCloning(PropertyObject cloningObject)
         {
@@ -522,6 +523,12 @@ namespace GalriTia.GrfX.Framework.Composition
             var layer = (Layer)cloningObject;
             layer._renderableId = Guid.NewGuid();
             layer._imageAttributes = null;
+            layer.Expressions = new Dictionary<string, string>(Expressions);
+            layer.ExpressionExceptions = new Dictionary<string, ExpressionException>(ExpressionExceptions);
+            foreach (var imageEffect in ImageFX)
+                layer.ImageFX.Add((ImageEffectBase)imageEffect.Clone());
+            foreach (var placeholder in Placeholders)
+                layer.Placeholders.Add((Placeholder)placeholder.Clone());
         }
 
         private static List<PropertyAttributeInfo> GetPropertyAttributes(Type type)
