@@ -15,17 +15,25 @@ namespace GalriTia.bulkWaterMark.App.Expressions
   public class ExpressionContextCompletionData : ICompletionData
   {
     public ExpressionContextCompletionData(ExpressionContext expressionContext)
+      : this(expressionContext, expressionContext.Name, expressionContext.Description)
+    {
+    }
+
+    /// <summary>
+    /// An entry under the context's plug-in icon with the given name and description.
+    /// </summary>
+    protected ExpressionContextCompletionData(ExpressionContext expressionContext, string name, string description)
     {
       Image = Singleton<PlugInHelper>.Instance
                                      .GetPlugInFromFactoryType(expressionContext.GetType())
                                      .IconImageSource;
-      Content = Text = expressionContext.Name;
-      Description = expressionContext.Description;
+      Content = Text = name;
+      Description = description;
     }
 
     public void Complete(TextArea textArea, ISegment completionSegment, EventArgs insertionRequestEventArgs)
     {
-      // Replaces the typed segment with the context name as it stands.
+      // Replaces the typed segment with the entry's name as it stands.
       textArea.Document.Replace(completionSegment, Text);
     }
 

@@ -21,8 +21,9 @@ namespace GalriTia.Common.Extensions
                 {
                     // A field-like event is stored in a private delegate field of the same name.
                     var field = type.GetField(eventInfo.Name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                    if (field != null && typeof(Delegate).IsAssignableFrom(field.FieldType) && field.GetValue(obj) != null)
-                        field.SetValue(obj, Delegate.Combine(((Delegate)field.GetValue(obj)).GetInvocationList().Where(PropertyObject.IsOwnHandler).ToArray()));
+                    var handlers = field != null ? field.GetValue(obj) as Delegate : null;
+                    if (handlers != null)
+                        field.SetValue(obj, Delegate.Combine(handlers.GetInvocationList().Where(PropertyObject.IsOwnHandler).ToArray()));
                 }
             }
 
