@@ -26,7 +26,7 @@ namespace GalriTia.bulkWaterMark.App.Helpers
         Description = Singleton<LocalizationHelper>.Instance.ResolveLocalization("bulkWaterMarkApp", "Profile"),
         Verb = "open",
         DefaultIcon = Assembly.GetExecutingAssembly().Location + ",1",
-        Command = Assembly.GetExecutingAssembly().Location + " -o \"%1\"",
+        Command = "\"" + Assembly.GetExecutingAssembly().Location + "\" -o \"%1\"",
       };
     }
 
@@ -94,7 +94,7 @@ namespace GalriTia.bulkWaterMark.App.Helpers
             Description = inputReader.DisplayName,
             Verb = "protectWithbulkWaterMark",
             VerbDescription = Singleton<LocalizationHelper>.Instance.ResolveLocalization("bulkWaterMarkApp", "ExplorerIntegration.ProtectWithbulkWaterMark"),
-            Command = Assembly.GetExecutingAssembly().Location + " \"%1\""
+            Command = "\"" + Assembly.GetExecutingAssembly().Location + "\" \"%1\""
           };
         }
       }
