@@ -54,8 +54,8 @@ namespace GalriTia.bulkWaterMark.App.ViewModels
                 return;
 
             Placeholder placeholder = (Placeholder)sender;
-            // A null content layer means the placeholder was emptied; a non-null one adds a row
-            // each time it is set.
+            // A null content layer means the placeholder was emptied; a non-null one replaces the
+            // placeholder's row.
             if (placeholder.ContentLayer == null)
             {
                 PlaceholderLayerViewModel viewModel = PlaceholderLayers.SingleOrDefault(p => p.Placeholder == placeholder);
@@ -66,6 +66,7 @@ namespace GalriTia.bulkWaterMark.App.ViewModels
             }
             else
             {
+                PlaceholderLayers.Where(p => p.Placeholder == placeholder).ToList().ForEach(p => PlaceholderLayers.DisposeAndRemove(p));
                 PlaceholderLayers.Add(new PlaceholderLayerViewModel(placeholder));
             }
         }
