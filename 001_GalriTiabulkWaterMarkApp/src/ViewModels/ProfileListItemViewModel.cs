@@ -145,7 +145,10 @@ namespace GalriTia.bulkWaterMark.App.ViewModels
             StartViewModel.RefreshRecentProfiles(_filename);
             // Always loads the file again, so the batch page gets the version now on disk.
             LoadProfile();
-            Controller.Profile = Profile;
+            WatermarkProfile profile = Profile;
+            if (profile == null || profile.IsDisposed)
+                return;
+            Controller.Profile = profile;
             Controller.ShowViewModel<BatchListViewModel>();
         }
 
