@@ -330,9 +330,10 @@ namespace GalriTia.bulkWaterMark.App.ViewModels
 
         bool CanExecuteShowPreviewWindow()
         {
-            // With only the transparent placeholder, the window needs at least one selected batch
-            // image.
-            if (_originalPreviewImage == _transparentPreviewImage)
+            // With only the transparent placeholder or an image without a file, the window needs
+            // at least one selected batch image.
+            if (_originalPreviewImage == _transparentPreviewImage ||
+                (_originalPreviewImage != null && string.IsNullOrEmpty(_originalPreviewImage.Filename)))
             {
                 if (_control.BatchImageViewModels != null)
                     return _control.BatchImageViewModels.Any(b => b.IsSelected);
@@ -408,8 +409,7 @@ namespace GalriTia.bulkWaterMark.App.ViewModels
                             }
                             else
                             {
-                                found.Size = PreviewSize;
-                                p = found;
+                                p = new BatchImage(found.Filename) { AutoRotate = true, Size = PreviewSize };
                             }
                         }
                         else
