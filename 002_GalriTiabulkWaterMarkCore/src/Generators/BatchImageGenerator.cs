@@ -101,13 +101,13 @@ namespace GalriTia.bulkWaterMark.Core.Generators
 
 			var useMetadata = _profile.OutputSettings.KeepExifData && _profile.OutputSettings.OutputWriter.SupportsMetadata;
 
-			FileStream fileStreamOrigin = null;
+			Stream fileStreamOrigin = null;
 
 			if (useMetadata)
 			{
-				// The source is opened before the reset so its metadata can be read after the
-				// in-memory image is released.
-				fileStreamOrigin = new FileStream(batchImage.Filename, FileMode.Open, FileAccess.Read);
+				// The source is read into memory before the reset so its metadata can be read after the
+				// in-memory image is released and the source file is overwritten.
+				fileStreamOrigin = new MemoryStream(File.ReadAllBytes(batchImage.Filename));
 			}
 			
 			// Releases the loaded image, which is needed when the output overwrites the source
