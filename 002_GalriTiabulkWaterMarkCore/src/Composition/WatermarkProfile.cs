@@ -128,6 +128,7 @@ namespace GalriTia.bulkWaterMark.Core.Composition
                     return null;
 
                 var resizedImage = renderedImage.Resize(50, 50, BitmapResizeMode.DrawToFit, InterpolationMode.HighQualityBicubic);
+                renderedImage.Dispose();
 
                 // DrawToFit keeps the aspect ratio, so one side is 50 and the other may be
                 // shorter. Square results are returned as they are.

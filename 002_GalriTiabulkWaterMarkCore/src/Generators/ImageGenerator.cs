@@ -174,7 +174,9 @@ namespace GalriTia.bulkWaterMark.Core.Generators
             {
                 // With a replacement layer the rendered group is stretched to the output size,
                 // ignoring aspect ratio.
-                watermark = watermark.Resize(batchImage.Size.Width, batchImage.Size.Height, BitmapResizeMode.FillExact, InterpolationMode.HighQualityBicubic);   
+                var resized = watermark.Resize(batchImage.Size.Width, batchImage.Size.Height, BitmapResizeMode.FillExact, InterpolationMode.HighQualityBicubic);
+                watermark.Dispose();
+                watermark = resized;
             }
 
             var settings = (WatermarkSettings) group.Settings;
@@ -200,7 +202,9 @@ namespace GalriTia.bulkWaterMark.Core.Generators
                     // Scale value to original image size
                     var width = watermark.Size.Width / PreviewFactor / batchImage.Size.Width * batchImage.OriginalSize.Width;
                     var height = watermark.Size.Height / PreviewFactor / batchImage.Size.Height * batchImage.OriginalSize.Height;
-                    watermark = watermark.Resize((int)width, (int)height, BitmapResizeMode.FillExact, interpolationMode);
+                    var resized = watermark.Resize((int)width, (int)height, BitmapResizeMode.FillExact, interpolationMode);
+                    watermark.Dispose();
+                    watermark = resized;
                 }
             }
 
@@ -243,14 +247,17 @@ namespace GalriTia.bulkWaterMark.Core.Generators
                 var height = (int) (watermark.Height*scaleFactorHeight);
 
                 // A watermark that would shrink below one pixel is skipped instead of drawn.
-                if (width < 1 || height < 1) return;
+                if (width < 1 || height < 1) { watermark.Dispose(); return; }
 
                 try
                 {
-                    watermark = watermark.Resize(width, height, BitmapResizeMode.FillExact, interpolationMode);
+                    var resized = watermark.Resize(width, height, BitmapResizeMode.FillExact, interpolationMode);
+                    watermark.Dispose();
+                    watermark = resized;
                 }
                 catch (Exception)
                 {
+                    watermark.Dispose();
                     return;
                 }
 
@@ -271,14 +278,17 @@ namespace GalriTia.bulkWaterMark.Core.Generators
                 var width = (int)(watermark.Width * textureScaleFactorWidth);
                 var height = (int)(watermark.Height * textureScaleFactorHeight);
 
-                if (width < 1 || height < 1) return;
+                if (width < 1 || height < 1) { watermark.Dispose(); return; }
 
                 try
                 {
-                    watermark = watermark.Resize(width, height, BitmapResizeMode.FillExact, interpolationMode);
+                    var resized = watermark.Resize(width, height, BitmapResizeMode.FillExact, interpolationMode);
+                    watermark.Dispose();
+                    watermark = resized;
                 }
                 catch (Exception)
                 {
+                    watermark.Dispose();
                     return;
                 }
 
@@ -417,6 +427,8 @@ namespace GalriTia.bulkWaterMark.Core.Generators
             {
                 imageAttributes.Dispose();
             }
+
+            watermark.Dispose();
         }
 
         private void RenderWatermark(Graphics graphics, Image watermark, Point position, int angle, ImageAttributes imageAttributes)

@@ -140,6 +140,7 @@ namespace GalriTia.GrfX.Framework.Generators
                 // KeepRatio may make the result smaller than the requested box, which is why the
                 // Size getter reports the resized bitmap's own size and not the stored value.
                 _resizedImage = cloneImage.Resize((int) width, (int) height, _keepRatio ? BitmapResizeMode.KeepRatio : BitmapResizeMode.Exact, InterpolationMode.HighQualityBicubic);
+                cloneImage.Dispose();
                 _size = value;
             }
         }
