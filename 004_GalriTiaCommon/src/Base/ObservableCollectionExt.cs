@@ -19,12 +19,14 @@ namespace GalriTia.Common.Base
 			// Throws if a CollectionChanged handler is changing the collection during
 			// notification.
 			CheckReentrancy();
-			items.ForEach(i => Items.Remove(i));
+			var removed = new List<T>();
+			items.ForEach(i => { if (Items.Remove(i)) removed.Add(i); });
+			if (removed.Count == 0)
+				return;
 			OnPropertyChanged(new PropertyChangedEventArgs("Count"));
 			OnPropertyChanged(new PropertyChangedEventArgs("Item[]"));
-			// Items are enumerated again here, so a lazy sequence must yield the same items as
-			// during removal.
-			OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Remove, items.ToList()));
+			// Only the items found are reported; owners read them from OldItems.
+			OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Remove, removed));
 		}
 
 		/// <summary>
