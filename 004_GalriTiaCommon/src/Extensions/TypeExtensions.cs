@@ -35,7 +35,7 @@ namespace GalriTia.Common.Extensions
 
     public static Type GetBaseTypeOfType<T> (this Type type)
     {
-      return GetBaseTypeOfType (type, typeof (T));
+      return GetBaseTypeOfType (type, typeof (T).IsGenericType ? typeof (T).GetGenericTypeDefinition() : typeof (T));
     }
 
     /// <summary>
