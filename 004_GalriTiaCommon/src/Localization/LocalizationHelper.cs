@@ -273,9 +273,8 @@ namespace GalriTia.Common.Localization
 
       var localizationInfos = new List<LocalizationInfoPart>();
 
-      // The cast throws for non-element children such as comments, which makes the whole document
-      // fail.
-      foreach (XmlElement localizationModuleBlockNode in xmlDocument.DocumentElement.ChildNodes)
+      // Non-element children such as comments are skipped.
+      foreach (XmlElement localizationModuleBlockNode in xmlDocument.DocumentElement.ChildNodes.OfType<XmlElement>())
         localizationInfos.Add (ParseLocalizationModule (localizationModuleBlockNode));
 
       return localizationInfos;
@@ -326,8 +325,8 @@ namespace GalriTia.Common.Localization
 
       // keys are now format "[moduleName]_$_[id]"
       var moduleStrings = new Dictionary<string, string>();
-      // Same cast rule as in ParseXml; unknown element names are skipped.
-      foreach (XmlElement localizationStringNode in localizationModuleBlockNode.ChildNodes)
+      // Non-element children are skipped as in ParseXml; unknown element names are skipped.
+      foreach (XmlElement localizationStringNode in localizationModuleBlockNode.ChildNodes.OfType<XmlElement>())
       {
         if (localizationStringNode.Name.ToLowerInvariant() == "localizationstring")
         {
