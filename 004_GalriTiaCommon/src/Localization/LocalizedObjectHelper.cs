@@ -11,11 +11,11 @@ namespace GalriTia.Common.Localization
     {
       /// <summary>
       /// Only a weak reference is held, so registration does not keep the object alive; the module
-      /// is recomputed from the type here.
+      /// is the one the object was localized with.
       /// </summary>
-      public CachedLocalizedObject (object obj, string localizationIdPrefix, params string[] ignoredPropertyNames)
+      public CachedLocalizedObject (object obj, string module, string localizationIdPrefix, params string[] ignoredPropertyNames)
       {
-        Module = LocalizationHelper.Instance.GetModuleNameForType(obj.GetType());
+        Module = module;
         Reference = new WeakReference (obj);
         LocalizationIdPrefix = localizationIdPrefix;
         IgnoredPropertyNames = ignoredPropertyNames;
@@ -85,7 +85,7 @@ namespace GalriTia.Common.Localization
 
       // Objects without localized properties returned above and are never registered for refresh.
       if (!LocalizedObjects.ContainsKey (obj.GetHashCode()))
-        LocalizedObjects.Add (obj.GetHashCode(), new CachedLocalizedObject (obj, localizationIdPrefix, ignoredPropertyNames));
+        LocalizedObjects.Add (obj.GetHashCode(), new CachedLocalizedObject (obj, module, localizationIdPrefix, ignoredPropertyNames));
     }
 
     public static void Refresh()
