@@ -23,7 +23,7 @@ namespace GalriTia.Common.PlugIn
       var attribute = (PlugInCategoryInterfaceAttribute)plugInBaseInterfaceType.GetCustomAttributes (typeof(PlugInCategoryInterfaceAttribute), true).Single();
 
       if (!string.IsNullOrEmpty (attribute.CategoryNameLocalizationId))
-        LocalizationHelper.Instance.LocalizeObject (this, LocalizationHelper.Instance.GetModuleNameForType (plugInBaseInterfaceType), attribute.CategoryNameLocalizationId);
+        LocalizationHelper.Instance.LocalizeObject (this, string.IsNullOrEmpty (attribute.LocalizationModule) ? LocalizationHelper.Instance.GetModuleNameForType (plugInBaseInterfaceType) : attribute.LocalizationModule, attribute.CategoryNameLocalizationId);
       else
         Name = attribute.CategoryName;
 
