@@ -39,13 +39,13 @@ namespace GalriTia.Common.Setup
       [In, Out] RM_PROCESS_INFO[] rgAffectedApps, out uint lpdwRebootReasons);
 
     /// <summary>
-    /// Declared Cdecl to match the status callback signature; the callback is always passed as null
+    /// Declared with the default platform calling convention; the callback is always passed as null
     /// here, so no delegate lifetime has to be managed.
     /// </summary>
-    [DllImport("Rstrtmgr.dll", CallingConvention = CallingConvention.Cdecl)]
-    private static extern uint RmShutdown(uint dwSessionHandle, ulong lActionFlags, RM_WRITE_STATUS_CALLBACK fnStatus);
+    [DllImport("Rstrtmgr.dll")]
+    private static extern uint RmShutdown(uint dwSessionHandle, uint lActionFlags, RM_WRITE_STATUS_CALLBACK fnStatus);
 
-    [DllImport("Rstrtmgr.dll", CallingConvention = CallingConvention.Cdecl)]
+    [DllImport("Rstrtmgr.dll")]
     private static extern uint RmRestart(uint dwSessionHandle, uint dwRestartFlags, RM_WRITE_STATUS_CALLBACK fnStatus);
 
     private enum RM_APP_TYPE
