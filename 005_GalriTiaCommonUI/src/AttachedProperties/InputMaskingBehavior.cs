@@ -159,7 +159,11 @@ namespace GalriTia.Common.UI.AttachedProperties
                 var comboBox = (ComboBox)frameworkElement;
                 // For a ComboBox the handlers go on the template's editable text box; a
                 // non-editable ComboBox template may not have this part.
-                textBox = (TextBox)comboBox.Template.FindName("PART_EditableTextBox", comboBox);
+                textBox = comboBox.Template.FindName("PART_EditableTextBox", comboBox) as TextBox;
+                if (textBox == null)
+                {
+                    return;
+                }
             }
             else
             {
