@@ -14,7 +14,7 @@ namespace GalriTia.Common.UI.Converters
         public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
             var strParam = parameter as string;
-            if (string.IsNullOrEmpty(strParam))
+            if (string.IsNullOrEmpty(strParam) || value == null)
             {
                 return DependencyProperty.UnsetValue;
             }
