@@ -18,8 +18,8 @@ namespace GalriTia.Common.UI.FileDialog
 
         public string FileName
         {
-            // Both accessors need PropertyInfo and Instance set, which only happens in
-            // FileDialogHelper; an instance made from the string conversion has neither.
+            // Both accessors need PropertyInfo and Instance set, which happens in
+            // FileDialogHelper or in the string conversion.
             get { return this.PropertyInfo.GetValue(this.Instance, null) as string; }
             set
             {
@@ -61,13 +61,23 @@ namespace GalriTia.Common.UI.FileDialog
 
         /// <summary>
         /// This conversion calls the FileName setter, which goes through PropertyInfo; PropertyInfo
-        /// is still null at that point.
+        /// and Instance point at a private holder set just before.
         /// </summary>
         public static implicit operator FileDialogFilename(string fileName)
         {
-            FileDialogFilename fileDialogFilename = new FileDialogFilename { FileName = fileName };
+            FileDialogFilename fileDialogFilename = new FileDialogFilename
+            {
+                Instance = new FileNameHolder(),
+                PropertyInfo = typeof(FileNameHolder).GetProperty("Value"),
+                FileName = fileName
+            };
 
             return fileDialogFilename;
+        }
+
+        private class FileNameHolder
+        {
+            public string Value { get; set; }
         }
     }
 }
