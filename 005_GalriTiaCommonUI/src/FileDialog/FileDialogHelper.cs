@@ -19,8 +19,7 @@ namespace GalriTia.Common.UI.FileDialog
     public class FileDialogHelper : Singleton<FileDialogHelper>
     {
         /// <summary>
-        /// Keyed by the instance type only, so the first property looked up for a type is reused
-        /// for every later call, whatever expression is passed.
+        /// Keyed by the instance type only, so each type holds the last property looked up for it.
         /// </summary>
         private Dictionary<Type, FileDialogFilenamePropertyInfo> _fileDialogFilenamePropertyInfos;
         private RegistryKey _fileDialogRegistryKey;
@@ -64,10 +63,9 @@ namespace GalriTia.Common.UI.FileDialog
             Type type = instance.GetType();
 
             FileDialogFilenamePropertyInfo fileDialogFilenamePropertyInfo;
-            if (!this._fileDialogFilenamePropertyInfos.TryGetValue(type, out fileDialogFilenamePropertyInfo))
+            MemberExpression memberExpression = property.Body as MemberExpression;
+            if (!this._fileDialogFilenamePropertyInfos.TryGetValue(type, out fileDialogFilenamePropertyInfo) || memberExpression == null || memberExpression.Member.Name != fileDialogFilenamePropertyInfo.PropertyInfo.Name)
             {
-                MemberExpression memberExpression = property.Body as MemberExpression;
-
                 if (memberExpression == null)
                 {
                     throw new ArgumentException(string.Format("Expression '{0}' refers to a method, not a property.", property));
@@ -85,7 +83,7 @@ namespace GalriTia.Common.UI.FileDialog
 
                 fileDialogFilenamePropertyInfo = new FileDialogFilenamePropertyInfo { FileDialogType = fileDialogFilenameAttribute.FileDialogType, PropertyInfo = propertyInfo };
 
-                this._fileDialogFilenamePropertyInfos.Add(type, fileDialogFilenamePropertyInfo);
+                this._fileDialogFilenamePropertyInfos[type] = fileDialogFilenamePropertyInfo;
             }
 
             // A new type instance is made on each call, so localized titles and filters follow the
@@ -316,14 +314,11 @@ namespace GalriTia.Common.UI.FileDialog
                 return 1;
             }
             string extensionTemplate1 = string.Format(".{0}", extension.ToLowerInvariant());
-            // The second template adds nothing: any string containing ".xml;" also contains
-            // ".xml".
-            string extensionTemplate2 = string.Format(".{0};", extension.ToLowerInvariant());
             string[] components = filter.Split('|');
             // Even index = descriptions
             // Odd index = filter strings
             List<string> xyz = components.Where((x, i) => i % 2 != 0).Select(f => f.ToLowerInvariant()).ToList();
-            string selectedExtension = xyz.FirstOrDefault(e => e.Contains(extensionTemplate1) || e.Contains(extensionTemplate2));
+            string selectedExtension = xyz.FirstOrDefault(e => e.Split(';').Any(p => p.Trim().EndsWith(extensionTemplate1, StringComparison.Ordinal)));
             int index = xyz.IndexOf(selectedExtension);
 
             return index + 1;
