@@ -102,11 +102,11 @@ namespace GalriTia.Common.UI.Help
             {
                 SpotlightAdorner spotlightAdorner;
                 // A null Id makes this lookup throw.
-                if (!SpotlightAdorners.TryGetValue(id, out spotlightAdorner))
+                if (!SpotlightAdorners.TryGetValue(id, out spotlightAdorner) || VisualTreeHelper.GetParent(spotlightAdorner) != adornerLayer)
                 {
                     spotlightAdorner = new SpotlightAdorner(frameworkElement) { Mode = GetMode(frameworkElement) };
                     adornerLayer.Add(spotlightAdorner);
-                    SpotlightAdorners.Add(id, spotlightAdorner);
+                    SpotlightAdorners[id] = spotlightAdorner;
                 }
                 else
                 {
