@@ -54,7 +54,7 @@ namespace GalriTia.GrfX.Framework.Composition {
                                     break;
                                 }
                             }
-                            SetBrush(new System.Drawing.SolidBrush(ColorExtensions.ToGDIColor(startStop.Color)));
+                            SetBrush(new System.Drawing.SolidBrush(startStop != null ? ColorExtensions.ToGDIColor(startStop.Color) : Color));
                         } else {
                             SetBrush(new System.Drawing.SolidBrush(Color));
                         }
@@ -132,10 +132,13 @@ namespace GalriTia.GrfX.Framework.Composition {
         protected void SetBrush(System.Drawing.Brush brush) {
             System.Drawing.SolidBrush solidBrush = brush as System.Drawing.SolidBrush;
             System.Drawing.Drawing2D.LinearGradientBrush linearGradientBrush = brush as System.Drawing.Drawing2D.LinearGradientBrush;
+            System.Drawing.Drawing2D.PathGradientBrush radialGradientBrush = brush as System.Drawing.Drawing2D.PathGradientBrush;
             if (solidBrush != null) {
                 SetSolidBrush(solidBrush);
             } else if (linearGradientBrush != null) {
                 SetLinearBrush(linearGradientBrush);
+            } else if (radialGradientBrush != null) {
+                SetRadialBrush(radialGradientBrush);
             }
             this.OnNotifyPropertyChanged("Brush");
         }
