@@ -210,6 +210,9 @@ namespace GalriTia.GrfX.Framework.Composition
             // or a missing file is an error.
             if (_image == null)
             {
+                // A linked file that has appeared since the name was set is loaded now
+                if (!String.IsNullOrEmpty(ImageFileName) && File.Exists(ImageFileName))
+                    OnImageFileNameChanged(ImageFileName);
                 // Check whether all resources are available
                 if (String.IsNullOrEmpty(fileName))
                     throw new RenderableException(
