@@ -573,14 +573,26 @@ namespace GalriTia.GrfX.Framework.Composition
 
 		protected byte[] SaveToBytes<T>() where T : Profile
 		{
-			// Sets ResolveExpressions to false on every layer and never sets it back to true.
+			// Sets ResolveExpressions to false on every layer while serializing; the layers that
+			// resolved before (not those of a Save in progress) resolve again afterwards.
+			List<Layer> resolvingLayers = Layers.Where(l => l.ResolveExpressions).ToList();
 			Layers.ForEach(delegate(Layer l)
 			{
 				l.ResolveExpressions = false;
 			});
 			XmlSerializer serializer = SerializationHelper.GetSerializer<T>();
 			MemoryStream memoryStream = new MemoryStream();
-			serializer.Serialize(memoryStream, this);
+			try
+			{
+				serializer.Serialize(memoryStream, this);
+			}
+			finally
+			{
+				resolvingLayers.ForEach(delegate(Layer l)
+				{
+					l.ResolveExpressions = true;
+				});
+			}
 			memoryStream.Flush();
 			return memoryStream.ToArray();
 		}
