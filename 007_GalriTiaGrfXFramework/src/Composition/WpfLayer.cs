@@ -31,15 +31,18 @@ namespace GalriTia.GrfX.Framework.Composition
             var encoder = new PngBitmapEncoder();
             encoder.Frames.Add(BitmapFrame.Create(bitmap));
 
-            var memoryStream = new MemoryStream();
-            encoder.Save(memoryStream);
-            // Rewound so Image.FromStream reads from the beginning.
-            memoryStream.Position = 0;
-            var image = Image.FromStream(memoryStream);
-
-            // The destination is rounded up while the source keeps fractional size, so 10.7 maps
-            // to an 11-pixel-wide target.
-            graphics.DrawImage(image, new Rectangle(0, 0, ActualWidth.CastToIntAndCeil(), ActualHeight.CastToIntAndCeil()), 0, 0, ActualWidth, ActualHeight, GraphicsUnit.Pixel, this.ImageAttributes);
+            using (var memoryStream = new MemoryStream())
+            {
+                encoder.Save(memoryStream);
+                // Rewound so Image.FromStream reads from the beginning.
+                memoryStream.Position = 0;
+                using (var image = Image.FromStream(memoryStream))
+                {
+                    // The destination is rounded up while the source keeps fractional size, so 10.7 maps
+                    // to an 11-pixel-wide target.
+                    graphics.DrawImage(image, new Rectangle(0, 0, ActualWidth.CastToIntAndCeil(), ActualHeight.CastToIntAndCeil()), 0, 0, ActualWidth, ActualHeight, GraphicsUnit.Pixel, this.ImageAttributes);
+                }
+            }
         }
     }
 }
