@@ -6,6 +6,6 @@ namespace GalriTia.GrfX.Framework.Helpers.Exif
     internal enum ColorSpace : ushort
     {
         sRGB = 1,
-        Uncalibrated = 4095
+        Uncalibrated = 65535
     };
 }
