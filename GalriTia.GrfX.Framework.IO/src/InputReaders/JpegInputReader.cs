@@ -14,8 +14,8 @@ namespace GalriTia.GrfX.Framework.IO.InputReaders
 		/// <summary>
 		/// Property IDs checked for an orientation value.
 		/// </summary>
-		private const int OrientationId1 = 274;
-		private const int OrientationId2 = 20521;
+		private const int OrientationTagId = 274;
+		private const int ThumbnailOrientationTagId = 20521;
 
 		protected override Bitmap OnRead(Stream inputStream, IInputReaderSettings inputReaderSettings)
 		{
@@ -33,14 +33,14 @@ namespace GalriTia.GrfX.Framework.IO.InputReaders
 		{
 			// The first matching ID in the image's property list is used, so if both IDs are
 			// present, the earlier one wins.
-			int? val = bitmap.PropertyIdList.Cast<int?>().FirstOrDefault(new Func<int?, bool>((int? i) => (i.GetValueOrDefault() == OrientationId1 && i.HasValue) || (i.GetValueOrDefault() == OrientationId2 && i.HasValue)));
-			if (val.HasValue)
+			int? tagId = bitmap.PropertyIdList.Cast<int?>().FirstOrDefault(new Func<int?, bool>((int? i) => (i.GetValueOrDefault() == OrientationTagId && i.HasValue) || (i.GetValueOrDefault() == ThumbnailOrientationTagId && i.HasValue)));
+			if (tagId.HasValue)
 			{
-				PropertyItem propertyItem = bitmap.GetPropertyItem(val.Value);
+				PropertyItem propertyItem = bitmap.GetPropertyItem(tagId.Value);
 				// Only the first byte of the value is read. Values 1 to 8 select a rotation or
 				// flip, 1 leaves the image as is, and any other value changes nothing.
-				byte b = propertyItem.Value.First();
-				switch (b)
+				byte orientation = propertyItem.Value.First();
+				switch (orientation)
 				{
 				case 1:
 					bitmap.RotateFlip(RotateFlipType.RotateNoneFlipNone);
