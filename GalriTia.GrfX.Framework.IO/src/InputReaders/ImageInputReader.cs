@@ -12,15 +12,15 @@ namespace GalriTia.GrfX.Framework.IO.InputReaders
 			// Rewinds first so the whole stream is read even if the caller already advanced it; an
 			// empty stream returns null.
 			inputStream.Seek(0L, SeekOrigin.Begin);
-			long num = inputStream.Length - inputStream.Position;
-			if (num == 0)
+			long length = inputStream.Length - inputStream.Position;
+			if (length == 0)
 			{
 				return null;
 			}
-			byte[] array = new byte[num];
-			inputStream.Read(array, 0, array.Length);
+			byte[] buffer = new byte[length];
+			inputStream.Read(buffer, 0, buffer.Length);
 
-			return (Bitmap)imageConverter.ConvertFrom(array);
+			return (Bitmap)imageConverter.ConvertFrom(buffer);
 		}
 	}
 }

@@ -21,9 +21,9 @@ namespace GalriTia.GrfX.Framework.IO.OutputWriters
 				using (Metafile metafile = new Metafile(outputStream, hdc, EmfType.EmfOnly))
 				{
 					graphics.ReleaseHdc(hdc);
-					using (Graphics graphics2 = Graphics.FromImage(metafile))
+					using (Graphics metafileGraphics = Graphics.FromImage(metafile))
 					{
-						graphics2.DrawImage(image, 0, 0);
+						metafileGraphics.DrawImage(image, 0, 0);
 					}
 				}
 			}

@@ -14,10 +14,10 @@ namespace GalriTia.GrfX.Framework.IO.OutputWriters
 		{
 			// With no settings, the image is saved at quality 100 rather than the settings default
 			// of 80.
-			int num = ((outputWriterSettings != null) ? outputWriterSettings.Compression : 100);
+			int quality = ((outputWriterSettings != null) ? outputWriterSettings.Compression : 100);
 			// The parameterless constructor provides exactly one slot, which is filled at index 0.
 			EncoderParameters encoderParameters = new EncoderParameters();
-			encoderParameters.Param[0] = new EncoderParameter(System.Drawing.Imaging.Encoder.Quality, num);
+			encoderParameters.Param[0] = new EncoderParameter(System.Drawing.Imaging.Encoder.Quality, quality);
 			image.Save(outputStream, GetEncoderInfo(ImageFormat.Jpeg), encoderParameters);
 		}
 	}

@@ -63,19 +63,19 @@ namespace GalriTia.GrfX.Framework.IO.OutputWriters
                 metafile = new Metafile(hdc, EmfType.EmfOnly);
                 graphics.ReleaseHdc(hdc);
             }
-            using (Graphics graphics2 = Graphics.FromImage(metafile))
+            using (Graphics metafileGraphics = Graphics.FromImage(metafile))
             {
-                graphics2.DrawImage(image, 0, 0);
+                metafileGraphics.DrawImage(image, 0, 0);
             }
             IntPtr henhmetafile = metafile.GetHenhmetafile();
             // Called first with a null buffer and zero size to get the number of bytes needed; the
             // second call fills a buffer of that size.
-            uint num = GdipEmfToWmfBits(henhmetafile, 0u, null, MM_ANISOTROPIC, EmfToWmfBitsFlags.EmfToWmfBitsFlagsDefault);
-            byte[] array = new byte[num];
-            GdipEmfToWmfBits(henhmetafile, num, array, MM_ANISOTROPIC, EmfToWmfBitsFlags.EmfToWmfBitsFlagsDefault);
+            uint bufferSize = GdipEmfToWmfBits(henhmetafile, 0u, null, MM_ANISOTROPIC, EmfToWmfBitsFlags.EmfToWmfBitsFlagsDefault);
+            byte[] buffer = new byte[bufferSize];
+            GdipEmfToWmfBits(henhmetafile, bufferSize, buffer, MM_ANISOTROPIC, EmfToWmfBitsFlags.EmfToWmfBitsFlagsDefault);
             // The handle is deleted only after both conversion calls, which depend on it.
             DeleteEnhMetaFile(henhmetafile);
-            outputStream.Write(array, 0, (int)num);
+            outputStream.Write(buffer, 0, (int)bufferSize);
             // Rewinds the output so callers read the result from the start.
             outputStream.Seek(0L, SeekOrigin.Begin);
         }
