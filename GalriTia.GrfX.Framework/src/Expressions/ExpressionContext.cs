@@ -110,11 +110,11 @@ namespace GalriTia.GrfX.Framework.Expressions
       Name = contextName.Remove(contextName.LastIndexOf("ExpressionContext", StringComparison.InvariantCulture));
 
       ExpressionsDictionary = new Dictionary<string, IExpression>();
-      foreach (var expressionType1 in _expressionTypes.OrderBy(e => e.Name))
+      foreach (var foundExpressionType in _expressionTypes.OrderBy(e => e.Name))
       {
           // Keys are upper-case type names, so two expression types whose names differ only in
           // case make Add throw.
-          ExpressionsDictionary.Add(expressionType1.Name.ToUpperInvariant(), Activator.CreateInstance(expressionType1) as IExpression);
+          ExpressionsDictionary.Add(foundExpressionType.Name.ToUpperInvariant(), Activator.CreateInstance(foundExpressionType) as IExpression);
       }
 
       // Runs after all expressions are created, so an expression can look up others during its own
