@@ -50,7 +50,7 @@ namespace GalriTia.GrfX.Framework.Expressions
         {
           // Reading with no image set throws an Info-level expression exception instead of
           // returning null; check HasCurrentBatchImage first.
-          throw new ExpressionException(Singleton<LocalizationHelper>.Instance.ResolveLocalization("GrfX", "Expressions.Exceptions.NoBatchImageSetForPreview"), ExpressionExceptionType.Info, 1);
+          throw new ExpressionException(Singleton<LocalizationHelper>.Instance.ResolveLocalization("GrfX", "Expressions.Exceptions.NoBatchImageSetForPreview"), ExpressionExceptionType.Info, ExpressionExceptionErrorCodes.NoPreviewImageSet);
         }
 
         return _currentBatchImage;
