@@ -531,8 +531,7 @@ namespace GalriTia.Common.PlugIn
 
                 if (File.Exists(assemblyPath))
                 {
-                    var assembly = Assembly.LoadFrom(assemblyPath);
-                    return assembly;
+                    return Assembly.LoadFrom(assemblyPath);
                 }
             }
 

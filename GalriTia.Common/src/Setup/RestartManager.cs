@@ -264,15 +264,14 @@ namespace GalriTia.Common.Setup
       {
         foreach( RM_PROCESS_INFO processInfo in rgAffectedApps )
         {
-          var rmProcessInfo = processInfo;
           processInfos.Add(
             new RestartManagerProcessInfo(
-              rmProcessInfo.Process.dwProcessId,
-              rmProcessInfo.strAppName,
-              rmProcessInfo.strServiceShortName,
-              rmProcessInfo.AppStatus,
-              rmProcessInfo.TSSessionId,
-              rmProcessInfo.bRestartable ) );
+              processInfo.Process.dwProcessId,
+              processInfo.strAppName,
+              processInfo.strServiceShortName,
+              processInfo.AppStatus,
+              processInfo.TSSessionId,
+              processInfo.bRestartable ) );
         }
       }
 
