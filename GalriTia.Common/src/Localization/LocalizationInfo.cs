@@ -80,7 +80,7 @@ namespace GalriTia.Common.Localization
       // authors are appended, e.g. "Deutsch (© A, B)".
       if (_authors.Count == 1 && _authors.Single() == "GalriTia")
         return LanguageName;
-      return string.Format ("{0} (© {1})", LanguageName, _authors.Aggregate ((a1, a2) => a1 + ", " + a2));
+      return string.Format ("{0} (© {1})", LanguageName, _authors.Aggregate ((joined, author) => joined + ", " + author));
     }
   }
 }
