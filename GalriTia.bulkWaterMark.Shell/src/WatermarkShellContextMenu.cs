@@ -34,8 +34,8 @@ namespace GalriTia.bulkWaterMark.Shell
             // this runs in the static constructor.
             Singleton<AppHelper>.Instance.AppId = "bulkWaterMark";
 
-            var wrkManagerAssembly = typeof(WatermarkShellContextMenu).Assembly;
-            Singleton<LocalizationHelper>.Instance.LoadAssembly(wrkManagerAssembly);
+            var shellAssembly = typeof(WatermarkShellContextMenu).Assembly;
+            Singleton<LocalizationHelper>.Instance.LoadAssembly(shellAssembly);
             SupportedExtensions = InputReaderExtensionsHelper.Extensions;
         }
 
@@ -95,7 +95,7 @@ namespace GalriTia.bulkWaterMark.Shell
             var win10 = new Version(10, 0, 0, 0);
             // From Windows 10 on the preview is shrunk to 16x16 for the menu icon; on older
             // versions it is used at its own size.
-            var eachRecentFileHasImageIcon = Environment.OSVersion.Version >= win10;
+            var shrinkPreviewToIcon = Environment.OSVersion.Version >= win10;
 
             var mnuApplyProfile = new ToolStripMenuItem()
                                   {
@@ -114,7 +114,7 @@ namespace GalriTia.bulkWaterMark.Shell
 
                 var item = new ToolStripMenuItem();
                 var recentFileImage = WatermarkProfile.LoadPreviewImageFromFile(recentFile);
-                if (recentFileImage != null && eachRecentFileHasImageIcon)
+                if (recentFileImage != null && shrinkPreviewToIcon)
                 {
                     recentFileImage = ((Bitmap) recentFileImage).Resize(16, 16, BitmapResizeMode.Stretch, InterpolationMode.HighQualityBicubic);
                 }

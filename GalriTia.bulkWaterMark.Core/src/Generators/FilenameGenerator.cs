@@ -54,11 +54,11 @@ namespace GalriTia.bulkWaterMark.Core.Generators
 			// not shift the indexes of the runs still to be replaced.
 			foreach (Match match in matches.Cast<Match>().Reverse())
 			{
-				var n = result.Remove(match.Index, match.Length);
+				var withoutRun = result.Remove(match.Index, match.Length);
 
 				// Each run of '#' is zero-padded to its length: "###" with running number 7 gives
 				// "007".
-				result = n.Insert(match.Index, batchImage.RunningNumber.ToString(String.Format("D{0}", match.Length)));
+				result = withoutRun.Insert(match.Index, batchImage.RunningNumber.ToString(String.Format("D{0}", match.Length)));
 			}
 
 			// Step 2

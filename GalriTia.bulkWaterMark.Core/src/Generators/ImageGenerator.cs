@@ -376,7 +376,7 @@ namespace GalriTia.bulkWaterMark.Core.Generators
                     // Left and right of start pos
                     var verticalLines = new List<Point>();
 
-                    var vertical = new List<Point> { new Point(x, y) };
+                    var rowPositions = new List<Point> { new Point(x, y) };
 
                     // The step must be positive, otherwise these loops never end, so the watermark
                     // width plus offset has to be above zero. The same goes for the height in the
@@ -385,36 +385,36 @@ namespace GalriTia.bulkWaterMark.Core.Generators
                     {
                         // Each point is one step left of i, so the last one added lies before x =
                         // 0 and covers the left edge.
-                        vertical.Add(new Point(i - offset.X - watermark.Width, y));
+                        rowPositions.Add(new Point(i - offset.X - watermark.Width, y));
                     }
 
                     for (var i = x; i <= imageSize.Width; i = i + watermark.Width + offset.X)
                     {
-                        vertical.Add(new Point(i + watermark.Width + offset.X, y));
+                        rowPositions.Add(new Point(i + watermark.Width + offset.X, y));
                     }
 
                     // Above and below
-                    var horizontalLines = new List<Point>();
+                    var columnPositions = new List<Point>();
 
-                    foreach (var p in vertical)
+                    foreach (var p in rowPositions)
                     {
                         // Rows are added above and below each column point; the start row is
-                        // already in the vertical list.
+                        // already in rowPositions.
                         for (var i = y; i >= 0; i = i - offset.Y - watermark.Height)
                         {
-                            horizontalLines.Add(new Point(p.X, i - offset.Y - watermark.Height));
+                            columnPositions.Add(new Point(p.X, i - offset.Y - watermark.Height));
                         }
 
                         for (var i = y; i <= imageSize.Height; i = i + watermark.Height + offset.Y)
                         {
-                            horizontalLines.Add(new Point(p.X, i + watermark.Height + offset.Y));
+                            columnPositions.Add(new Point(p.X, i + watermark.Height + offset.Y));
                         }
                     }
 
                     var positions = new List<Point>();
 
-                    positions.AddRange(vertical);
-                    positions.AddRange(horizontalLines);
+                    positions.AddRange(rowPositions);
+                    positions.AddRange(columnPositions);
 
                     foreach (var position in positions)
                     {
