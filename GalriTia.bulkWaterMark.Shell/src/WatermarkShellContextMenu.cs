@@ -116,7 +116,7 @@ namespace GalriTia.bulkWaterMark.Shell
                 var recentFileImage = WatermarkProfile.LoadPreviewImageFromFile(recentFile);
                 if (recentFileImage != null && shrinkPreviewToIcon)
                 {
-                    recentFileImage = ((Bitmap) recentFileImage).Resize(16, 16, BitmapResizeMode.Stretch, InterpolationMode.HighQualityBicubic);
+                    recentFileImage = recentFileImage.Resize(16, 16, BitmapResizeMode.Stretch, InterpolationMode.HighQualityBicubic);
                 }
 
                 item.Image = recentFileImage;

@@ -242,9 +242,7 @@ namespace GalriTia.bulkWaterMark.Core.Composition
             }
 
             var randomIndex = _random.Next(0, possibleCornerPositions.Count);
-            var randomCornerPosition = possibleCornerPositions[randomIndex];
-
-            _randomCornerPositionPropertyName = randomCornerPosition;
+            _randomCornerPositionPropertyName = possibleCornerPositions[randomIndex];
         }
 
         /// <summary>

@@ -84,8 +84,7 @@ namespace GalriTia.bulkWaterMark.Core.Generators
                 image.SetResolution(batchImage.Image.HorizontalResolution, batchImage.Image.VerticalResolution);
             
                 // Set render context
-                var renderContext = new WatermarkRenderContext(batchImage, IsPreview);
-                _watermarkGenerator.RenderContext = renderContext;
+                _watermarkGenerator.RenderContext = new WatermarkRenderContext(batchImage, IsPreview);
 
                 // Set current batch image for expressions
                 if (batchImage.FileInfo != null)
@@ -374,8 +373,6 @@ namespace GalriTia.bulkWaterMark.Core.Generators
                     var y = start.Y;
 
                     // Left and right of start pos
-                    var verticalLines = new List<Point>();
-
                     var rowPositions = new List<Point> { new Point(x, y) };
 
                     // The step must be positive, otherwise these loops never end, so the watermark

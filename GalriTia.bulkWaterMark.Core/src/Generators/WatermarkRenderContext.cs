@@ -43,8 +43,7 @@ namespace GalriTia.bulkWaterMark.Core.Generators
                 // flag has no effect.
                 if (_batchImage == null) return _size;
                 if (!_isPreview) return _batchImage.Size;
-                var size = _batchImage.Size;
-                return new SizeF(size.Width * PreviewFactor, _batchImage.Size.Height * PreviewFactor);
+                return new SizeF(_batchImage.Size.Width * PreviewFactor, _batchImage.Size.Height * PreviewFactor);
             } 
         }
     }
