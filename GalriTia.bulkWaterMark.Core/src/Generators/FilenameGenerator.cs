@@ -61,7 +61,6 @@ namespace GalriTia.bulkWaterMark.Core.Generators
 				result = withoutRun.Insert(match.Index, batchImage.RunningNumber.ToString(String.Format("D{0}", match.Length)));
 			}
 
-			// Step 2
 			// Insert general variables
 
 			if (batchImage.FileInfo != null)
