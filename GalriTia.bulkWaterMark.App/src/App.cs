@@ -92,9 +92,9 @@ namespace GalriTia.bulkWaterMark.App {
 			// A profile that failed to load is attached from its file on disk, because it never
 			// became a loaded profile that could be serialized.
 			if (ex is GrfX.Framework.Composition.ProfileLoadException) {
-				var castedException = ex as GrfX.Framework.Composition.ProfileLoadException;
-				if (File.Exists(castedException.FileName)) {
-					var data = File.ReadAllBytes(castedException.FileName);
+				var profileLoadException = ex as GrfX.Framework.Composition.ProfileLoadException;
+				if (File.Exists(profileLoadException.FileName)) {
+					var data = File.ReadAllBytes(profileLoadException.FileName);
 					Singleton<ManagedCrashRpt>.Instance.AddFile(data, "Profile.bwm", "bulkWaterMark Profile");
 				}
 			}

@@ -183,7 +183,7 @@ namespace GalriTia.bulkWaterMark.App.Expressions
             completionWindow.Show();
             // Clearing the field stops OnTextAreaTextEntering from forwarding keys to a closed
             // window.
-            completionWindow.Closed += (param0, param1) => completionWindow = null;
+            completionWindow.Closed += (closedWindow, closedArgs) => completionWindow = null;
         }
 
         private void OnTextAreaTextEntering(object sender, TextCompositionEventArgs e)
@@ -268,20 +268,20 @@ namespace GalriTia.bulkWaterMark.App.Expressions
             stackPanel.Children.Add(new Image { Source = imageSource, Margin = new Thickness(2) });
             stackPanel.Children.Add(new TextBlock { Text = text, Margin = new Thickness(2) });
 
-            var stackPanel2 = new StackPanel();
-            stackPanel2.Children.Add(stackPanel);
+            var toolTipStackPanel = new StackPanel();
+            toolTipStackPanel.Children.Add(stackPanel);
 
             if (!string.IsNullOrEmpty(description))
             {
-                stackPanel2.Children.Add(new TextBlock { Text = description, Margin = new Thickness(2), FontFamily = fontFamily });
+                toolTipStackPanel.Children.Add(new TextBlock { Text = description, Margin = new Thickness(2), FontFamily = fontFamily });
             }
 
             if (!string.IsNullOrEmpty(usage))
             {
-                stackPanel2.Children.Add(new TextBlock { Text = usage, Margin = new Thickness(2) });
+                toolTipStackPanel.Children.Add(new TextBlock { Text = usage, Margin = new Thickness(2) });
             }
 
-            return stackPanel2;
+            return toolTipStackPanel;
         }
 
         /// <summary>
@@ -376,8 +376,8 @@ namespace GalriTia.bulkWaterMark.App.Expressions
                             for (var i = 0; i < parameterAttributes.Length; i++)
                             {
                                 var p = parameterAttributes[i];
-                                var textPart1 = p.SupportsMultipleValues ? string.Format("{0}...", p.Name) : p.Name;
-                                var finalText = p.IsMandatory ? textPart1 : string.Format("[{0}]", textPart1);
+                                var nameText = p.SupportsMultipleValues ? string.Format("{0}...", p.Name) : p.Name;
+                                var finalText = p.IsMandatory ? nameText : string.Format("[{0}]", nameText);
 
                                 // The current parameter is bold. A multi-value parameter stays
                                 // bold for every later index too.
@@ -400,10 +400,10 @@ namespace GalriTia.bulkWaterMark.App.Expressions
 
                             if (selectedParameterAttribute != null && !string.IsNullOrEmpty(selectedParameterAttribute.Description))
                             {
-                                var binStackPanel = new StackPanel { Orientation = Orientation.Horizontal };
-                                binStackPanel.Children.Add(new TextBlock { Text = selectedParameterAttribute.Name + ":", Margin = new Thickness(2), FontWeight = FontWeights.Bold });
-                                binStackPanel.Children.Add(new TextBlock { Text = selectedParameterAttribute.Description, Margin = new Thickness(2), FontFamily = fontFamily });
-                                toolTipStackPanel.Children.Add(binStackPanel);
+                                var parameterDescriptionStackPanel = new StackPanel { Orientation = Orientation.Horizontal };
+                                parameterDescriptionStackPanel.Children.Add(new TextBlock { Text = selectedParameterAttribute.Name + ":", Margin = new Thickness(2), FontWeight = FontWeights.Bold });
+                                parameterDescriptionStackPanel.Children.Add(new TextBlock { Text = selectedParameterAttribute.Description, Margin = new Thickness(2), FontFamily = fontFamily });
+                                toolTipStackPanel.Children.Add(parameterDescriptionStackPanel);
                             }
 
                             var parameterInfoToolTip = new System.Windows.Controls.ToolTip { Content = toolTipStackPanel, Placement = System.Windows.Controls.Primitives.PlacementMode.Relative };

@@ -11,7 +11,7 @@ namespace GalriTia.bulkWaterMark.App.Expressions
   {
     protected override void ColorizeLine(ICSharpCode.AvalonEdit.Document.DocumentLine line)
     {
-      int openBrackers = 0;
+      int openBrackets = 0;
       int openParameterBrackets = 0;
       string expressionString = CurrentContext.Document.Text;
 
@@ -19,12 +19,12 @@ namespace GalriTia.bulkWaterMark.App.Expressions
       int? endIndex = null;
 
       // Offset just past the last character of this line; scanning stops there.
-      int startOffset = line.Offset + line.Length;
+      int lineEndOffset = line.Offset + line.Length;
 
-      for (int i = 0; i < startOffset; i++)
+      for (int i = 0; i < lineEndOffset; i++)
       {
         // A doubled bracket is a literal character, so both characters are skipped.
-        if (IsEscapedBracket(expressionString, i, openBrackers, openParameterBrackets))
+        if (IsEscapedBracket(expressionString, i, openBrackets, openParameterBrackets))
         {
           i++;
           continue;
@@ -33,23 +33,23 @@ namespace GalriTia.bulkWaterMark.App.Expressions
         // A new '{' restarts the coloured span at the brace.
         if (expressionString[i] == '{')
         {
-          openBrackers++;
+          openBrackets++;
           startIndex = i;
           endIndex = null;
         }
-        if (expressionString[i] == '}' && openBrackers != 0)
+        if (expressionString[i] == '}' && openBrackets != 0)
         {
-          openBrackers--;
+          openBrackets--;
           endIndex = i;
         }
         // Inside a placeholder, '(' ends the coloured part so the parameters stay uncoloured.
-        if (expressionString[i] == '(' && openBrackers != 0)
+        if (expressionString[i] == '(' && openBrackets != 0)
         {
           openParameterBrackets++;
           endIndex = i;
         }
         // ')' restarts colouring at the bracket so the rest up to '}' is coloured.
-        if (expressionString[i] == ')' && openBrackers != 0 && openParameterBrackets != 0)
+        if (expressionString[i] == ')' && openBrackets != 0 && openParameterBrackets != 0)
         {
           openParameterBrackets--;
           startIndex = i;
@@ -58,7 +58,7 @@ namespace GalriTia.bulkWaterMark.App.Expressions
 
         // A placeholder still open at the end of the document is coloured through to the last
         // character.
-        if (i == expressionString.Length - 1 && openBrackers > 0)
+        if (i == expressionString.Length - 1 && openBrackets > 0)
           endIndex = i;
 
         if (!startIndex.HasValue || !endIndex.HasValue) continue;

@@ -15,7 +15,7 @@ namespace GalriTia.bulkWaterMark.App.Helpers
     /// </summary>
     public static bool SaveProfile(this Profile profile, Window window, string path = null)
     {
-      Action a = null;
+      Action showWarning = null;
 
       try
       {
@@ -33,9 +33,9 @@ namespace GalriTia.bulkWaterMark.App.Helpers
       }
       catch (System.UnauthorizedAccessException)
       {
-        if (a == null)
+        if (showWarning == null)
         {
-          a = () => MessageBox.Show(window, Singleton<LocalizationHelper>.
+          showWarning = () => MessageBox.Show(window, Singleton<LocalizationHelper>.
               Instance.ResolveLocalization("bulkWaterMarkApp",
               "ProfileEditor.UnauthorizedAccessOnSave", (string.
               IsNullOrEmpty(path)) ? profile.FileName : path),
@@ -43,7 +43,7 @@ namespace GalriTia.bulkWaterMark.App.Helpers
               OK, MessageBoxImage.Warning);
         }
 
-        ThreadingHelper.InvokeInUi(a, DispatcherPriority.Background, false);
+        ThreadingHelper.InvokeInUi(showWarning, DispatcherPriority.Background, false);
       }
 
       return false;

@@ -33,11 +33,11 @@ namespace GalriTia.bulkWaterMark.App.Helpers
 
     public static void Setup(bool? registerShellExtensions, FileAssociationMode? fileAssociationMode)
     {
-      bool? shellExtensionsResister = ShellExtensionDefinitions.IsEnabled;
+      bool? shellExtensionsInstalled = ShellExtensionDefinitions.IsEnabled;
       FileAssociationMode activeFileAssociationMode = FileAssociationDefinitions.CurrentFileAssociationMode;
 
       // Only a requested state that differs from the installed one counts as a change.
-      bool shellRegistrationChanged = registerShellExtensions.HasValue && registerShellExtensions != shellExtensionsResister;
+      bool shellRegistrationChanged = registerShellExtensions.HasValue && registerShellExtensions != shellExtensionsInstalled;
 
       // A part not requested (null) counts as unchanged.
       if (!shellRegistrationChanged && (fileAssociationMode ?? activeFileAssociationMode) == activeFileAssociationMode)
@@ -52,7 +52,7 @@ namespace GalriTia.bulkWaterMark.App.Helpers
       }
 
       // With an unknown install state (null) the assembly is neither installed nor removed.
-      if (shellRegistrationChanged && shellExtensionsResister != null)
+      if (shellRegistrationChanged && shellExtensionsInstalled != null)
       {
         if (registerShellExtensions == false)
         {

@@ -17,7 +17,7 @@ namespace GalriTia.bulkWaterMark.App.Helpers
     /// </summary>
     public static WatermarkProfile LoadProfileFromFile(this string filename)
     {
-      Action al = null;
+      Action showWarning = null;
 
       try
       {
@@ -25,9 +25,9 @@ namespace GalriTia.bulkWaterMark.App.Helpers
       }
       catch (ProfileLoadException)
       {
-        if (al == null)
+        if (showWarning == null)
         {
-          al = () =>
+          showWarning = () =>
             {
               string message = Singleton<LocalizationHelper>.Instance.ResolveLocalization("bulkWaterMarkApp", "Profile.LoadingError", filename);
 
@@ -42,7 +42,7 @@ namespace GalriTia.bulkWaterMark.App.Helpers
             };
         }
         // Runs on the UI thread so this method can be called from worker threads.
-        ThreadingHelper.InvokeInUi(al, DispatcherPriority.Normal, false);
+        ThreadingHelper.InvokeInUi(showWarning, DispatcherPriority.Normal, false);
       }
       return null;
     }

@@ -344,17 +344,17 @@ namespace GalriTia.bulkWaterMark.App.ViewModels
             return this.Controller.BatchImages.Any();
         }
 
-        private bool CanExecuteRemoveImagesCommand(IEnumerable enumerable)
+        private bool CanExecuteRemoveImagesCommand(IEnumerable selectedItems)
         {
             // Enabled only when at least one item is selected.
-            return enumerable != null && enumerable.Cast<BatchImageViewModel>().Any();
+            return selectedItems != null && selectedItems.Cast<BatchImageViewModel>().Any();
         }
 
-        private void ExecuteRemoveImagesCommand(IEnumerable enumerable)
+        private void ExecuteRemoveImagesCommand(IEnumerable selectedItems)
         {
             // The selection is copied first because removing items changes the collection it comes
             // from.
-            BatchImageViewModel[] array = enumerable.Cast<BatchImageViewModel>().ToArray();
+            BatchImageViewModel[] selectedBatchImages = selectedItems.Cast<BatchImageViewModel>().ToArray();
 
             // Clearing every selection before removal lets no selection state outlive the removed
             // items.
@@ -363,7 +363,7 @@ namespace GalriTia.bulkWaterMark.App.ViewModels
                 batchImage.IsSelected = false;
             }
 
-            foreach (BatchImageViewModel batchImage in array)
+            foreach (BatchImageViewModel batchImage in selectedBatchImages)
             {
                 // The image is disposed before it leaves the list, since after removal nothing
                 // here refers to it.

@@ -73,11 +73,11 @@ namespace GalriTia.bulkWaterMark.App.ViewModels
 
 			// The batch image current when the dialog opened is kept so it is never disposed here
 			// and can stay current after closing.
-			var pbi = _originalPreviewBatchImage = Layer.Profile.ExpressionResolver.CurrentBatchImage;
-			if (pbi != null)
+			var previewBatchImage = _originalPreviewBatchImage = Layer.Profile.ExpressionResolver.CurrentBatchImage;
+			if (previewBatchImage != null)
 			{
-				TestImageFilenames = new[] { pbi.Filename };
-				TestImageMetadata = ExifExpressionContext.GetMetadata(pbi.Filename);
+				TestImageFilenames = new[] { previewBatchImage.Filename };
+				TestImageMetadata = ExifExpressionContext.GetMetadata(previewBatchImage.Filename);
 			}
 		}
 
@@ -257,11 +257,11 @@ namespace GalriTia.bulkWaterMark.App.ViewModels
 			{
 				if (value != null)
 				{
-					var bi = new BatchImage(value);
+					var batchImage = new BatchImage(value);
 					// The image is loaded before it becomes current, so expressions can read it
 					// straight away.
-					bi.Load();
-					Layer.Profile.ExpressionResolver.CurrentBatchImage = bi;
+					batchImage.Load();
+					Layer.Profile.ExpressionResolver.CurrentBatchImage = batchImage;
 					TestImageMetadata = ExifExpressionContext.GetMetadata(value);
 				}
 				else

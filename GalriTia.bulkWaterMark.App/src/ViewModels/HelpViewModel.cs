@@ -422,13 +422,13 @@ namespace GalriTia.bulkWaterMark.App.ViewModels
                     // Expression plug-ins are listed with their descriptions instead of as links.
                     if (categoryInterfaceName == "IExpressionsPlugIn")
                     {
-                        foreach (IPlugIn pplugIn in plugInsForGroup.OrderBy(p => p.DisplayName))
+                        foreach (IPlugIn plugIn in plugInsForGroup.OrderBy(p => p.DisplayName))
                         {
-                            ExpressionContext context = pplugIn.GetInstance<ExpressionContext>();
+                            ExpressionContext context = plugIn.GetInstance<ExpressionContext>();
                             if (String.IsNullOrEmpty(context.Description))
-                                plugInHelpPageLinks += String.Format("<h5>{0}</h5>\n", pplugIn.DisplayName);
+                                plugInHelpPageLinks += String.Format("<h5>{0}</h5>\n", plugIn.DisplayName);
                             else
-                                plugInHelpPageLinks += String.Format("<h5>{0}</h5>\n{1}<br /><br />\n", pplugIn.DisplayName, context.Description);
+                                plugInHelpPageLinks += String.Format("<h5>{0}</h5>\n{1}<br /><br />\n", plugIn.DisplayName, context.Description);
                         }
                     }
                     else

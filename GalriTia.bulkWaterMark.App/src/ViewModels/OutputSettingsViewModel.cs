@@ -156,13 +156,13 @@ namespace GalriTia.bulkWaterMark.App.ViewModels
 			// writer clears the warning.
 			if (outputWriter is AutoOutputWriter)
 			{
-				IEnumerable<IInputReaderPlugIn> outputWriterPlugIns;
+				IEnumerable<IInputReaderPlugIn> inputReaderPlugIns;
 				// The out sequence lists the reader plug-ins of the sources; when they are not
 				// compatible its display names fill the warning, one per line.
-				var areCompatible = BatchImageGeneratorHelpers.AreBatchImagesCompatibleForAutoOutputWriter(Controller.BatchImages.Select(b => b.BatchImage), out outputWriterPlugIns);
+				var areCompatible = BatchImageGeneratorHelpers.AreBatchImagesCompatibleForAutoOutputWriter(Controller.BatchImages.Select(b => b.BatchImage), out inputReaderPlugIns);
 				if (!areCompatible)
 				{
-					var plugInNames = string.Join(Environment.NewLine, outputWriterPlugIns.Select(p => p.DisplayName));
+					var plugInNames = string.Join(Environment.NewLine, inputReaderPlugIns.Select(p => p.DisplayName));
 					OutputWriterWarning = Singleton<LocalizationHelper>.Instance.ResolveLocalization("bulkWaterMarkApp", "Wizard.Output.ImageFormat.ReadOnly", plugInNames).Trim();
 				}
 				else

@@ -390,7 +390,7 @@ namespace GalriTia.bulkWaterMark.App.ViewModels
             ThreadingHelper.Invoke(
                 () =>
                     {
-                        BatchImage p;
+                        BatchImage previewImage;
                         BatchImage found = WizardController.Instance.BatchImages.Select(b => b.BatchImage).FirstOrDefault(
                             b=>b.Filename == filename);
                         if (found != null)
@@ -400,7 +400,7 @@ namespace GalriTia.bulkWaterMark.App.ViewModels
                                 // A clone is used so disposing the preview leaves the batch
                                 // image's own bitmap alive.
                                 Bitmap clone = (Bitmap) found.OriginalImage.Clone();
-                                p =
+                                previewImage =
                                     new BatchImage(clone, found.Filename)
                                         {
                                             AutoRotate = true,
@@ -409,19 +409,19 @@ namespace GalriTia.bulkWaterMark.App.ViewModels
                             }
                             else
                             {
-                                p = new BatchImage(found.Filename) { AutoRotate = true, Size = PreviewSize };
+                                previewImage = new BatchImage(found.Filename) { AutoRotate = true, Size = PreviewSize };
                             }
                         }
                         else
                         {
-                            p = new BatchImage(filename) { AutoRotate = true, Size = PreviewSize };
+                            previewImage = new BatchImage(filename) { AutoRotate = true, Size = PreviewSize };
                         }
-                        _profile.ExpressionResolver.CurrentBatchImage = p;
-                        return p;
+                        _profile.ExpressionResolver.CurrentBatchImage = previewImage;
+                        return previewImage;
                     },
-                p =>
+                previewImage =>
                     {
-                        OriginalPreviewImage = p;
+                        OriginalPreviewImage = previewImage;
                         RefreshCommands();
                         if (_profile.ProfileEditorContext != null)
                             _profile.ProfileEditorContext.Invalidate();

@@ -21,7 +21,7 @@ namespace GalriTia.bulkWaterMark.App.Views
             ExpressionTextBox.TextArea.TextView.LineTransformers.Add(errorColoringTransformer);
             // The view model arrives through DataContext, which is only known at Loaded; Loaded
             // can fire more than once, so the handler is detached before it is attached again.
-            Loaded += (s1, e1) =>
+            Loaded += (sender, e) =>
             {
                 viewModel = DataContext as ExpressionsEditorViewModel;
                 if (viewModel != null)
@@ -30,7 +30,7 @@ namespace GalriTia.bulkWaterMark.App.Views
                     viewModel.RefreshTextBox += OnRefreshTextBox;
                     // First paint uses the view model's current error range before any refresh
                     // event arrives.
-                    OnRefreshTextBox(s1, e1);
+                    OnRefreshTextBox(sender, e);
                 }
             };
         }
