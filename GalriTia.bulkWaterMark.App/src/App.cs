@@ -9,7 +9,6 @@ using System.Windows.Threading;
 using GalriTia.bulkWaterMark.App.Helpers;
 using GalriTia.bulkWaterMark.App.ViewModels;
 using GalriTia.bulkWaterMark.Core.Composition;
-using GalriTia.GrfX.Framework.Composition;
 using GalriTia.bulkWaterMark.App.Windows;
 using GalriTia.GrfX.Helpers;
 using GalriTia.Common.Base;
@@ -109,13 +108,13 @@ namespace GalriTia.bulkWaterMark.App {
 		private static void AddLoadedProfilesToCrashRpt() {
 			if (Singleton<WizardController>.Instance.Profile != null) {
 				Singleton<ManagedCrashRpt>.Instance.AddFile(
-					((Profile) Singleton<WizardController>.Instance.Profile).SaveToBytes(), "Profile.bwm", "bulkWaterMark Profile");
+					Singleton<WizardController>.Instance.Profile.SaveToBytes(), "Profile.bwm", "bulkWaterMark Profile");
 			}
 			else {
 				foreach (WatermarkProfile profile in
 					GalriTia.GrfX.Framework.UserControls.ProfileEditorControl.CurrentlyLoadedProfiles.
 						OfType<WatermarkProfile>()) {
-					Singleton<ManagedCrashRpt>.Instance.AddFile(((Profile) profile).SaveToBytes(), "Profile.bwm",
+					Singleton<ManagedCrashRpt>.Instance.AddFile(profile.SaveToBytes(), "Profile.bwm",
 					                                            "bulkWaterMark Profile");
 				}
 			}

@@ -6,7 +6,6 @@ namespace GalriTia.bulkWaterMark.App.Converters
     using System.Linq;
     using System.Windows.Data;
 
-    using Common.PlugIn;
     using GrfX.Framework.PlugIns.Interfaces;
     using GrfX.ImageFX;
 
@@ -28,7 +27,7 @@ namespace GalriTia.bulkWaterMark.App.Converters
             }
 
             // Null when no effect in the collection has that type.
-            return imageEffects.FirstOrDefault(i => i.GetType() == ((IPlugIn)currentPlugIn).FactoryType);
+            return imageEffects.FirstOrDefault(i => i.GetType() == currentPlugIn.FactoryType);
         }
 
         public object[] ConvertBack(object value, Type[] targetTypes, object parameter, CultureInfo culture)
