@@ -25,8 +25,7 @@ namespace GalriTia.bulkWaterMark.App.Expressions
     {
       get
       {
-        HighlightingRuleSet ocs = new HighlightingRuleSet();
-        return ocs;
+        return new HighlightingRuleSet();
       }
     }
 

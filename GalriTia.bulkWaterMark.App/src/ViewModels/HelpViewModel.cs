@@ -354,8 +354,7 @@ namespace GalriTia.bulkWaterMark.App.ViewModels
 
             IsBusy = true;
 
-            var moduleName = _moduleName;
-            var sourcePath = string.Format("res://{0}/{1}", moduleName, pageName);
+            var sourcePath = string.Format("res://{0}/{1}", _moduleName, pageName);
 
             Singleton<Logger>.Instance.InfoFormat("Help: Navigating to page {0}.", sourcePath);
             _webBrowser.Navigate(sourcePath);

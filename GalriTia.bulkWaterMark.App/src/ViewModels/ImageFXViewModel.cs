@@ -68,10 +68,8 @@ namespace GalriTia.bulkWaterMark.App.ViewModels {
 		public ImageEffectBase SelectedImageEffect {
 			get {
 				if (_selectedImageEffectPlugIn != null) {
-					var selectedImageEffect = _selectedLayer.ImageFX.FirstOrDefault(
+					return _selectedLayer.ImageFX.FirstOrDefault(
 							i => i.GetType() == _selectedImageEffectPlugIn.FactoryType);
-
-					return selectedImageEffect;
 				}
 				return null;
 			}

@@ -56,11 +56,10 @@ namespace GalriTia.bulkWaterMark.App.ViewModels
             {
                 return layerViewModel;
             }
-            var placeholderLayerViewModel = LayerGroups
+            return LayerGroups
                 .SelectMany(g => g.Layers
                     .SelectMany(l => l.PlaceholderLayers))
                 .SingleOrDefault(l => l.Model == compositionObject);
-            return placeholderLayerViewModel;
         }
 
         private void OnLayerGroupsChanged(object sender, NotifyCollectionChangedEventArgs e)
