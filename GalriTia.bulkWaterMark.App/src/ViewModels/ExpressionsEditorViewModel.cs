@@ -370,13 +370,13 @@ namespace GalriTia.bulkWaterMark.App.ViewModels
 
 			// Error code 1 opens the test image picker; code 2 opens the settings of the context
 			// named in the failing expression.
-			if (_expressionException.ErrorCode == 1 && _expressionException.ErrorCode != null)
+			if (_expressionException.ErrorCode == ExpressionExceptionErrorCodes.NoPreviewImageSet && _expressionException.ErrorCode != null)
 			{
 				SetPreviewImage();
 				return;
 			}
 
-			if (_expressionException.ErrorCode == 2 && _expressionException.ErrorCode != null)
+			if (_expressionException.ErrorCode == ExpressionExceptionErrorCodes.ContextSettingsIncorrect && _expressionException.ErrorCode != null)
 			{
 				// The error span is cut from the text, and the part before the first dot is
 				// matched case-insensitively to a context name. Single throws if none or several

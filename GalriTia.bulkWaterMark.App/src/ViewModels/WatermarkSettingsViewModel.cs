@@ -151,7 +151,7 @@ namespace GalriTia.bulkWaterMark.App.ViewModels
                 _timer.Start();
 
             // Same 175 x 140 size as PreviewSize, so the empty preview matches a loaded one.
-            _transparentPreviewImage = new BatchImage(new Bitmap(175, 140, PixelFormat.Format32bppPArgb), "");
+            _transparentPreviewImage = new BatchImage(new Bitmap(PreviewSize.Width, PreviewSize.Height, PixelFormat.Format32bppPArgb), "");
             PreviewImage = _transparentPreviewImage.Image.ToBitmapImage();
           
             // Has no effect unless the control is already loaded and its window is active.
