@@ -9,7 +9,6 @@ using System.Windows.Threading;
 using GalriTia.bulkWaterMark.App.Helpers;
 using GalriTia.bulkWaterMark.App.ViewModels;
 using GalriTia.bulkWaterMark.Core.Composition;
-using GalriTia.GrfX.Framework.Composition;
 using GalriTia.bulkWaterMark.App.Windows;
 using GalriTia.GrfX.Helpers;
 using GalriTia.Common.Base;
@@ -92,9 +91,9 @@ namespace GalriTia.bulkWaterMark.App {
 			// A profile that failed to load is attached from its file on disk, because it never
 			// became a loaded profile that could be serialized.
 			if (ex is GrfX.Framework.Composition.ProfileLoadException) {
-				var castedException = ex as GrfX.Framework.Composition.ProfileLoadException;
-				if (File.Exists(castedException.FileName)) {
-					var data = File.ReadAllBytes(castedException.FileName);
+				var profileLoadException = ex as GrfX.Framework.Composition.ProfileLoadException;
+				if (File.Exists(profileLoadException.FileName)) {
+					var data = File.ReadAllBytes(profileLoadException.FileName);
 					Singleton<ManagedCrashRpt>.Instance.AddFile(data, "Profile.bwm", "bulkWaterMark Profile");
 				}
 			}
@@ -109,13 +108,13 @@ namespace GalriTia.bulkWaterMark.App {
 		private static void AddLoadedProfilesToCrashRpt() {
 			if (Singleton<WizardController>.Instance.Profile != null) {
 				Singleton<ManagedCrashRpt>.Instance.AddFile(
-					((Profile) Singleton<WizardController>.Instance.Profile).SaveToBytes(), "Profile.bwm", "bulkWaterMark Profile");
+					Singleton<WizardController>.Instance.Profile.SaveToBytes(), "Profile.bwm", "bulkWaterMark Profile");
 			}
 			else {
 				foreach (WatermarkProfile profile in
 					GalriTia.GrfX.Framework.UserControls.ProfileEditorControl.CurrentlyLoadedProfiles.
 						OfType<WatermarkProfile>()) {
-					Singleton<ManagedCrashRpt>.Instance.AddFile(((Profile) profile).SaveToBytes(), "Profile.bwm",
+					Singleton<ManagedCrashRpt>.Instance.AddFile(profile.SaveToBytes(), "Profile.bwm",
 					                                            "bulkWaterMark Profile");
 				}
 			}
