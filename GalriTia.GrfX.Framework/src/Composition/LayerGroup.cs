@@ -197,15 +197,15 @@ namespace GalriTia.GrfX.Framework.Composition
             {
                 var points = layer.GetRotatedRectangle().ToList();
                 float rectMinX = float.MinValue, rectMaxX = float.MinValue, rectMinY = float.MinValue, rectMaxY = float.MinValue;
-                for (int point = 0; point < 4; point++) {
-                    if (rectMinX == float.MinValue || points[point].X < rectMinX)
-                        rectMinX = points[point].X;
-                    if (rectMaxX == float.MinValue || points[point].X > rectMaxX)
-                        rectMaxX = points[point].X;
-                    if(rectMinY == float.MinValue || points[point].Y < rectMinY)
-                        rectMinY = points[point].Y;
-                    if(rectMaxY == float.MinValue || points[point].Y > rectMaxY)
-                        rectMaxY = points[point].Y;
+                for (int i = 0; i < 4; i++) {
+                    if (rectMinX == float.MinValue || points[i].X < rectMinX)
+                        rectMinX = points[i].X;
+                    if (rectMaxX == float.MinValue || points[i].X > rectMaxX)
+                        rectMaxX = points[i].X;
+                    if(rectMinY == float.MinValue || points[i].Y < rectMinY)
+                        rectMinY = points[i].Y;
+                    if(rectMaxY == float.MinValue || points[i].Y > rectMaxY)
+                        rectMaxY = points[i].Y;
                 }
                 if (minX == float.MinValue || minX > rectMinX)
                     minX = rectMinX;

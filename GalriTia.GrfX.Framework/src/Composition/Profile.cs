@@ -389,15 +389,15 @@ namespace GalriTia.GrfX.Framework.Composition
 				// lets an unrotated rectangle test stand in for a rotated one.
 				if (layer.Angle != 0)
 				{
-					Point[] array = new Point[1]
+					Point[] points = new Point[1]
 					{
 						point
 					};
 					Matrix matrix = new Matrix();
 					matrix.RotateAt((float)(-layer.Angle), new PointF(layer.Center.X, layer.Center.Y));
-					matrix.TransformPoints(array);
+					matrix.TransformPoints(points);
 					matrix.Dispose();
-					point = array[0];
+					point = points[0];
 				}
 				RectangleF rectangle = layer.Rectangle;
 				if ((float)point.X >= rectangle.X && (float)point.X <= rectangle.X + (float)layer.ActualWidth && (float)point.Y >= rectangle.Y && (float)point.Y <= rectangle.Y + (float)layer.ActualHeight)
@@ -448,16 +448,16 @@ namespace GalriTia.GrfX.Framework.Composition
 				if (layer.GetType() == typeof(TextLayer))
 				{
 					TextLayer textLayer = (TextLayer)layer;
-					bool flag = false;
+					bool fontFound = false;
 					FontFamily[] families = FontFamily.Families;
 					for (int i = 0; i < families.Length; i++)
 					{
 						if (families[i].Name == textLayer.FontName)
 						{
-							flag = true;
+							fontFound = true;
 						}
 					}
-					if (!flag)
+					if (!fontFound)
 					{
 						MessageBox.Show(textLayer.FontName + " not found.", "waterMark", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 						textLayer.FontName = "Arial";
@@ -556,10 +556,10 @@ namespace GalriTia.GrfX.Framework.Composition
 				_grfXVersion = typeof(T).Assembly.GetName().Version.ToString();
 				serializer.Serialize(streamWriter, this);
 				streamWriter.Close();
-				foreach (Layer layer2 in Layers)
+				foreach (Layer layer in Layers)
 				{
-					layer2.ResolveExpressions = true;
-					layer2.IsDirty = false;
+					layer.ResolveExpressions = true;
+					layer.IsDirty = false;
 				}
 				IsDirty = false;
 				// Saving to a new path makes that path the profile's file name for later

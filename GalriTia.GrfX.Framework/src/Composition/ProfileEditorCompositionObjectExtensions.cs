@@ -96,12 +96,12 @@ namespace GalriTia.GrfX.Framework.Composition
                     center = compositionObject.Center;
                 // Counter-clockwise undoes the object's own rotation.
                 var correctAngle = clockwise ? compositionObject.Angle : compositionObject.Angle * -1;
-                var m = new Matrix();
-                m.RotateAt(correctAngle, center.Value);
-                var ps = points.ToArray();
-                m.TransformPoints(ps);
-                points = ps.ToList();
-                m.Dispose();
+                var matrix = new Matrix();
+                matrix.RotateAt(correctAngle, center.Value);
+                var pointArray = points.ToArray();
+                matrix.TransformPoints(pointArray);
+                points = pointArray.ToList();
+                matrix.Dispose();
             }
             return points;
         }

@@ -92,8 +92,8 @@ namespace GalriTia.GrfX.Framework.Composition
       get
       {
         #region Pre Condition
-        LayerSizeMode width = WidthSizeMode;
-        LayerSizeMode height = HeightSizeMode;
+        LayerSizeMode widthSizeMode = WidthSizeMode;
+        LayerSizeMode heightSizeMode = HeightSizeMode;
 
         // With auto font size off, or nothing to measure, the stored size is returned unchanged.
         if (!AutoFontSize || string.IsNullOrEmpty(Text))
@@ -113,10 +113,10 @@ namespace GalriTia.GrfX.Framework.Composition
 
         // When only one axis is a percentage, that axis alone drives the size; otherwise the
         // tighter axis wins so the text fits both ways.
-        if (width == LayerSizeMode.Percent && height == LayerSizeMode.Pixel)
+        if (widthSizeMode == LayerSizeMode.Percent && heightSizeMode == LayerSizeMode.Pixel)
           return (float)Math.Floor(20f * stretchX);
 
-        if (width == LayerSizeMode.Pixel && height == LayerSizeMode.Percent)
+        if (widthSizeMode == LayerSizeMode.Pixel && heightSizeMode == LayerSizeMode.Percent)
           return (float)Math.Floor(20f * stretchY);
 
         return (float)Math.Floor(stretchX < stretchY ? 20f * stretchX : 20f * stretchY);

@@ -36,10 +36,10 @@ namespace GalriTia.GrfX.Framework.Converters
 
       var tooltip = Singleton<LocalizationHelper>.Instance.ResolveLocalization("GrfX", "ExpressionButtonErrorToolTip");
 
-      var exceptions = exception.Message;
+      var message = exception.Message;
 
       // The error heading is followed on the next line by the exception message.
-      return string.Format("{0}{1}{2}", tooltip, Environment.NewLine, exceptions);
+      return string.Format("{0}{1}{2}", tooltip, Environment.NewLine, message);
     }
 
     public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)

@@ -27,8 +27,8 @@ namespace GalriTia.GrfX.Framework.Generators
         /// Property ids that Rotate strips before rotating, so a stale orientation tag is not
         /// written along with the already rotated pixels.
         /// </summary>
-        private const int OrientationId1 = 0x0112;
-        private const int OrientationId2 = 0x5029;
+        private const int OrientationTagId = 0x0112;
+        private const int ThumbnailOrientationTagId = 0x5029;
 
         private string _filename;
         private Bitmap _image;
@@ -267,7 +267,7 @@ namespace GalriTia.GrfX.Framework.Generators
                     Load();
                 }
 
-                var orientationId = _image.PropertyIdList.Cast<int?>().FirstOrDefault(i => (i ?? 0) == OrientationId1 || (i ?? 0) == OrientationId2);
+                var orientationId = _image.PropertyIdList.Cast<int?>().FirstOrDefault(i => (i ?? 0) == OrientationTagId || (i ?? 0) == ThumbnailOrientationTagId);
                 if (orientationId.HasValue)
                 {
                     var propertyItem = _image.GetPropertyItem(orientationId.Value);

@@ -297,18 +297,18 @@ namespace GalriTia.GrfX.Framework.UserControls
             if (!(e.Source is Thumb))
                 return;
 
-            var t = (e.Source as Thumb).DataContext as XGradientStop;
+            var gradientStop = (e.Source as Thumb).DataContext as XGradientStop;
             // End stops, and stops outside 0..1, are never removed by right-click.
-            if (t == null || t.Offset <= 0 || t.Offset >= 1)
+            if (gradientStop == null || gradientStop.Offset <= 0 || gradientStop.Offset >= 1)
                 return;
 
             // выберем следующий в списке GradientStop - как ближайший, потом удалим из бруша елемент
             SelectedGradientStop = SelectedBrush.GradientStops
                                     .OrderBy(g => g.Offset)
-                                    .SkipWhile(g => g != t)
+                                    .SkipWhile(g => g != gradientStop)
                                     .Skip(1).FirstOrDefault();
 
-            SelectedBrush.GradientStops.Remove(t);
+            SelectedBrush.GradientStops.Remove(gradientStop);
         }
 
         protected override void OnKeyDown(KeyEventArgs e)

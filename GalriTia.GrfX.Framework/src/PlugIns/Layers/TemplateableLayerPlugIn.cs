@@ -56,14 +56,14 @@ namespace GalriTia.GrfX.Framework.PlugIns.Layers
             foreach (XmlElement xmlElement in nodeList.Cast<XmlElement>())
             {
                 var template = new LayerTemplate<TLayer>();
-                var attributes = new XmlDocument();
+                var xmlTemplate = new XmlDocument();
                 // Only the first child is copied, so whitespace or a comment before the layer
                 // element would be taken instead.
-                attributes.AppendChild(attributes.ImportNode(xmlElement.FirstChild, true));
+                xmlTemplate.AppendChild(xmlTemplate.ImportNode(xmlElement.FirstChild, true));
                 // The xsi and xsd namespaces are declared so xsi:type and similar attributes in
                 // the template resolve when deserialized.
-                attributes.DocumentElement.SetAttribute("xmlns:xsi", "http://www.w3.org/2001/XMLSchema-instance");
-                attributes.DocumentElement.SetAttribute("xmlns:xsd", "http://www.w3.org/2001/XMLSchema");
+                xmlTemplate.DocumentElement.SetAttribute("xmlns:xsi", "http://www.w3.org/2001/XMLSchema-instance");
+                xmlTemplate.DocumentElement.SetAttribute("xmlns:xsd", "http://www.w3.org/2001/XMLSchema");
 
                 if (!xmlElement.HasAttribute("Name"))
                 {
@@ -75,7 +75,7 @@ namespace GalriTia.GrfX.Framework.PlugIns.Layers
                     throw new InvalidOperationException(string.Format("Icon not defined for layer template of PlugIn \"{0}\".", DisplayName));
                 }
 
-                template.Initialize(xmlElement.GetAttribute("Name"), ConvertPackUriToImageSource(xmlElement.GetAttribute("Icon")), attributes);
+                template.Initialize(xmlElement.GetAttribute("Name"), ConvertPackUriToImageSource(xmlElement.GetAttribute("Icon")), xmlTemplate);
 
                 _templates.Add(template);
             }
