@@ -155,14 +155,13 @@ namespace GalriTia.GrfX.Framework.Composition
             var size = Size;
             var rectangle = OnGetReplacementRectangle();
             // Order is left, top, right, bottom; OnUpdatePlaceholder uses indexes 1 and 3.
-            var frameRectangles = new[]
+            return new[]
                 {
                     new RectangleF(0f, rectangle.Y, rectangle.X, rectangle.Height),
                     new RectangleF(0f, 0f, size.Width, rectangle.Y),
                     new RectangleF(rectangle.X + rectangle.Width, rectangle.Y, size.Width - rectangle.X - rectangle.Width, rectangle.Height),
                     new RectangleF(0f, rectangle.Y + rectangle.Height, size.Width, size.Height - rectangle.Y - rectangle.Height)
                 };
-            return frameRectangles;
         }
 
         #endregion

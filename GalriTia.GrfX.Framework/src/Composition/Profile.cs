@@ -394,13 +394,13 @@ namespace GalriTia.GrfX.Framework.Composition
 						point
 					};
 					Matrix matrix = new Matrix();
-					matrix.RotateAt((float)(-layer.Angle), new PointF(layer.Center.X, layer.Center.Y));
+					matrix.RotateAt(-layer.Angle, new PointF(layer.Center.X, layer.Center.Y));
 					matrix.TransformPoints(points);
 					matrix.Dispose();
 					point = points[0];
 				}
 				RectangleF rectangle = layer.Rectangle;
-				if ((float)point.X >= rectangle.X && (float)point.X <= rectangle.X + (float)layer.ActualWidth && (float)point.Y >= rectangle.Y && (float)point.Y <= rectangle.Y + (float)layer.ActualHeight)
+				if (point.X >= rectangle.X && point.X <= rectangle.X + layer.ActualWidth && point.Y >= rectangle.Y && point.Y <= rectangle.Y + layer.ActualHeight)
 				{
 					yield return layer;
 				}

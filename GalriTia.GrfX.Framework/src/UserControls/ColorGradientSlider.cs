@@ -133,7 +133,7 @@ namespace GalriTia.GrfX.Framework.UserControls
             {
                 // Matches by DataContext, so a thumb goes away only if its own stop object is
                 // among the removed items.
-                var thumbsToRemove = _dragCanvas.Children.OfType<Thumb>().Where(t => e.OldItems.Contains((t as Thumb).DataContext)).ToList();
+                var thumbsToRemove = _dragCanvas.Children.OfType<Thumb>().Where(t => e.OldItems.Contains(t.DataContext)).ToList();
 
                 foreach (var t in thumbsToRemove)
                 {

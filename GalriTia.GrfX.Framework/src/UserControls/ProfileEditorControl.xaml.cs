@@ -180,9 +180,9 @@ namespace GalriTia.GrfX.Framework.UserControls
         {
             if (_profileEditorWinFormsControl == null)
                 return;
-            ((System.ComponentModel.Component)_profileEditorWinFormsControl).Dispose();
+            _profileEditorWinFormsControl.Dispose();
             _profileEditorWinFormsControl = null;
-            ((System.Windows.Interop.HwndHost)this.Host).Dispose();
+            this.Host.Dispose();
         }
     }
 }
