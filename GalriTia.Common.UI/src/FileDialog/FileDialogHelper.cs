@@ -313,13 +313,13 @@ namespace GalriTia.Common.UI.FileDialog
             {
                 return 1;
             }
-            string extensionTemplate1 = string.Format(".{0}", extension.ToLowerInvariant());
+            string extensionSuffix = string.Format(".{0}", extension.ToLowerInvariant());
             string[] components = filter.Split('|');
             // Even index = descriptions
             // Odd index = filter strings
-            List<string> xyz = components.Where((x, i) => i % 2 != 0).Select(f => f.ToLowerInvariant()).ToList();
-            string selectedExtension = xyz.FirstOrDefault(e => e.Split(';').Any(p => p.Trim().EndsWith(extensionTemplate1, StringComparison.Ordinal)));
-            int index = xyz.IndexOf(selectedExtension);
+            List<string> filterPatterns = components.Where((x, i) => i % 2 != 0).Select(f => f.ToLowerInvariant()).ToList();
+            string matchingFilterPattern = filterPatterns.FirstOrDefault(e => e.Split(';').Any(p => p.Trim().EndsWith(extensionSuffix, StringComparison.Ordinal)));
+            int index = filterPatterns.IndexOf(matchingFilterPattern);
 
             return index + 1;
         }
