@@ -141,7 +141,7 @@ namespace GalriTia.Common.UI.AttachedProperties
                 RoutedEventHandler eventHandler = null;
                 // The handler removes itself so the mask is applied only once per change, not on
                 // every later reload.
-                eventHandler = (param0, param1) =>
+                eventHandler = (sender, args) =>
                 {
                     SetOnMaskChanged(frameworkElement, (string)e.NewValue);
                     frameworkElement.Loaded -= eventHandler;
@@ -227,8 +227,8 @@ namespace GalriTia.Common.UI.AttachedProperties
                 return;
             }
             // ReSharper disable once AssignNullToNotNullAttribute
-            string str = GetProposedText(textBox, e.Text);
-            if (regex.IsMatch(str) == false)
+            string proposedText = GetProposedText(textBox, e.Text);
+            if (regex.IsMatch(proposedText) == false)
             {
                 e.Handled = true;
             }
@@ -283,9 +283,9 @@ namespace GalriTia.Common.UI.AttachedProperties
                 // ReSharper disable once AssignNullToNotNullAttribute
                 var pastedText = e.DataObject.GetData(typeof(string)) as string;
 
-                string str = GetProposedText(textBox, pastedText);
+                string proposedText = GetProposedText(textBox, pastedText);
 
-                if (regex.IsMatch(str) == false)
+                if (regex.IsMatch(proposedText) == false)
                 {
                     e.CancelCommand();
                 }

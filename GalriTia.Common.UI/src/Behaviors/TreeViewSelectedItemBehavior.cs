@@ -14,8 +14,8 @@ namespace GalriTia.Common.UI.Behaviors
 
         private static void OnSelectedItemChanged(DependencyObject sender, DependencyPropertyChangedEventArgs e)
         {
-            var item = (TreeViewSelectedItemBehavior)sender;
-            item.ChangeSelectedItem(e.NewValue);
+            var behavior = (TreeViewSelectedItemBehavior)sender;
+            behavior.ChangeSelectedItem(e.NewValue);
         }
         
         public object SelectedItem
@@ -81,18 +81,18 @@ namespace GalriTia.Common.UI.Behaviors
             }
         }
 
-        private TreeViewItem GetTreeViewItem(ItemContainerGenerator itemContainerGenerator, ItemCollection items, object p)
+        private TreeViewItem GetTreeViewItem(ItemContainerGenerator itemContainerGenerator, ItemCollection items, object selectedItem)
         {
             foreach (var item in items)
             {
                 // Only searches below containers that already exist. Virtualized or unexpanded
                 // branches are never reached.
-                var tv = itemContainerGenerator.ContainerFromItem(item) as TreeViewItem;
-                if (tv != null)
+                var treeViewItem = itemContainerGenerator.ContainerFromItem(item) as TreeViewItem;
+                if (treeViewItem != null)
                 {
-                    var child = tv.ItemContainerGenerator.ContainerFromItem(p);
+                    var child = treeViewItem.ItemContainerGenerator.ContainerFromItem(selectedItem);
                     if (child != null) return child as TreeViewItem;
-                    child = GetTreeViewItem(tv.ItemContainerGenerator, tv.Items, p);
+                    child = GetTreeViewItem(treeViewItem.ItemContainerGenerator, treeViewItem.Items, selectedItem);
                     if (child != null) return child as TreeViewItem;
                 }
             }

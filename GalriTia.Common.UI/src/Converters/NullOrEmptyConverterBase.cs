@@ -32,17 +32,17 @@ namespace GalriTia.Common.UI.Converters
             }
 
             // ICollection is checked first so counted collections are not enumerated.
-            var c = value as ICollection;
-            if (c != null && c.Count == 0)
+            var collection = value as ICollection;
+            if (collection != null && collection.Count == 0)
             {
                 return GetFinalResult(true);
             }
 
-            var i = value as IEnumerable;
+            var enumerable = value as IEnumerable;
             // Other sequences are fully enumerated into an array, which can be costly and runs any
             // lazy query; a string that is not empty still counts as a sequence of its characters,
             // so it is not empty.
-            if (i != null && i.OfType<object>().ToArray().Any() == false)
+            if (enumerable != null && enumerable.OfType<object>().ToArray().Any() == false)
             {
                 return GetFinalResult(true);
             }

@@ -71,8 +71,8 @@ namespace GalriTia.Common.UI.Help
 
         private static void OnFrameworkElementLoaded(object sender, System.EventArgs e)
         {
-            FrameworkElement s = (FrameworkElement)sender;
-            ToggleSpotlight(s);
+            FrameworkElement frameworkElement = (FrameworkElement)sender;
+            ToggleSpotlight(frameworkElement);
         }
 
         private static void ToggleSpotlight(FrameworkElement frameworkElement)
