@@ -65,14 +65,12 @@ namespace GalriTia.Common.UI.FileDialog
         /// </summary>
         public static implicit operator FileDialogFilename(string fileName)
         {
-            FileDialogFilename fileDialogFilename = new FileDialogFilename
+            return new FileDialogFilename
             {
                 Instance = new FileNameHolder(),
                 PropertyInfo = typeof(FileNameHolder).GetProperty("Value"),
                 FileName = fileName
             };
-
-            return fileDialogFilename;
         }
 
         private class FileNameHolder

@@ -94,9 +94,7 @@ namespace GalriTia.Common.UI.FileDialog
                 throw new InvalidOperationException(string.Format("{0} does not implement IFileDialogType.", fileDialogFilenamePropertyInfo.FileDialogType.Name));
             }
 
-            bool? result = this.ShowDialog(fileDialogFilename, mode, owner);
-
-            return result;
+            return this.ShowDialog(fileDialogFilename, mode, owner);
         }
 
         /// <summary>
@@ -145,9 +143,7 @@ namespace GalriTia.Common.UI.FileDialog
 
         public bool ShowDialog(Type fileDialogType, FileDialogMode mode, out string[] filenames, Window owner = null, string selectedFilterExtension = null)
         {
-            bool result = this.ShowDialog(fileDialogType, mode, out filenames, true, owner, selectedFilterExtension);
-
-            return result;
+            return this.ShowDialog(fileDialogType, mode, out filenames, true, owner, selectedFilterExtension);
         }
 
         public bool ShowDialog<T>(FileDialogMode mode, out string fileName, Window owner = null, string selectedFilterExtension = null)

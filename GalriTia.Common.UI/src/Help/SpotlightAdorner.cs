@@ -102,14 +102,12 @@ namespace GalriTia.Common.UI.Help
             // cut from what is left.
             foreach (var element in OtherAdornedElements)
             {
-                var cg2 = new CombinedGeometry
+                cg = new CombinedGeometry
                 {
                     Geometry1 = cg,
                     Geometry2 = CreateSpotlight(element, Spotlight.GetMode(element)),
                     GeometryCombineMode = GeometryCombineMode.Exclude
                 };
-
-                cg = cg2;
             }
             return cg;
         }
