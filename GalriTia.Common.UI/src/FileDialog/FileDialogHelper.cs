@@ -94,9 +94,7 @@ namespace GalriTia.Common.UI.FileDialog
                 throw new InvalidOperationException(string.Format("{0} does not implement IFileDialogType.", fileDialogFilenamePropertyInfo.FileDialogType.Name));
             }
 
-            bool? result = this.ShowDialog(fileDialogFilename, mode, owner);
-
-            return result;
+            return this.ShowDialog(fileDialogFilename, mode, owner);
         }
 
         /// <summary>
@@ -145,9 +143,7 @@ namespace GalriTia.Common.UI.FileDialog
 
         public bool ShowDialog(Type fileDialogType, FileDialogMode mode, out string[] filenames, Window owner = null, string selectedFilterExtension = null)
         {
-            bool result = this.ShowDialog(fileDialogType, mode, out filenames, true, owner, selectedFilterExtension);
-
-            return result;
+            return this.ShowDialog(fileDialogType, mode, out filenames, true, owner, selectedFilterExtension);
         }
 
         public bool ShowDialog<T>(FileDialogMode mode, out string fileName, Window owner = null, string selectedFilterExtension = null)
@@ -313,13 +309,13 @@ namespace GalriTia.Common.UI.FileDialog
             {
                 return 1;
             }
-            string extensionTemplate1 = string.Format(".{0}", extension.ToLowerInvariant());
+            string extensionSuffix = string.Format(".{0}", extension.ToLowerInvariant());
             string[] components = filter.Split('|');
             // Even index = descriptions
             // Odd index = filter strings
-            List<string> xyz = components.Where((x, i) => i % 2 != 0).Select(f => f.ToLowerInvariant()).ToList();
-            string selectedExtension = xyz.FirstOrDefault(e => e.Split(';').Any(p => p.Trim().EndsWith(extensionTemplate1, StringComparison.Ordinal)));
-            int index = xyz.IndexOf(selectedExtension);
+            List<string> filterPatterns = components.Where((x, i) => i % 2 != 0).Select(f => f.ToLowerInvariant()).ToList();
+            string matchingFilterPattern = filterPatterns.FirstOrDefault(e => e.Split(';').Any(p => p.Trim().EndsWith(extensionSuffix, StringComparison.Ordinal)));
+            int index = filterPatterns.IndexOf(matchingFilterPattern);
 
             return index + 1;
         }
