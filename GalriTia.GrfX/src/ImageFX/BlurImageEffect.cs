@@ -13,11 +13,10 @@ namespace GalriTia.GrfX.ImageFX
             return ImageEffectFilters.Allocate<NativeBlurImageEffect>();
         }
 
-        protected override void OnUpdateNativeImageEffect(IntPtr nativeBevelImageEffectPtr)
+        protected override void OnUpdateNativeImageEffect(IntPtr nativeBlurImageEffectPtr)
         {
-            // Offset 136 is the only field written; the parameter name is shared with the bevel
-            // effect but this is blur data.
-            Marshal.WriteInt32(nativeBevelImageEffectPtr, 136, this.Blur);
+            // Offset 136 is the only field written.
+            Marshal.WriteInt32(nativeBlurImageEffectPtr, 136, this.Blur);
         }
 
         public BlurImageEffect()

@@ -13,10 +13,10 @@ namespace GalriTia.GrfX.ImageFX
             return ImageEffectFilters.Allocate<NativeMirrorImageEffect>();
         }
 
-        protected override void OnUpdateNativeImageEffect(IntPtr nativeBevelImageEffectPtr)
+        protected override void OnUpdateNativeImageEffect(IntPtr nativeMirrorImageEffectPtr)
         {
             // Size goes to offset 136, the same slot the blur effect uses for its value.
-            Marshal.WriteInt32(nativeBevelImageEffectPtr, 136, this.Size);
+            Marshal.WriteInt32(nativeMirrorImageEffectPtr, 136, this.Size);
         }
 
         public MirrorImageEffect()

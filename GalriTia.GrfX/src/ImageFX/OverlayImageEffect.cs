@@ -21,11 +21,11 @@ namespace GalriTia.GrfX.ImageFX
         /// The pointer must address a NativeOverlayImageEffect; only the brush's native handle is
         /// copied into it.
         /// </summary>
-        protected override void OnUpdateNativeImageEffect(IntPtr nativeBevelImageEffectPtr)
+        protected override void OnUpdateNativeImageEffect(IntPtr nativeOverlayImageEffectPtr)
         {
             unsafe
             {
-                NativeOverlayImageEffect* native = (NativeOverlayImageEffect*)nativeBevelImageEffectPtr;
+                NativeOverlayImageEffect* native = (NativeOverlayImageEffect*)nativeOverlayImageEffectPtr;
                 native->brush.pCoreBrush = Brush.NativeBrush;
             }
         }

@@ -19,9 +19,9 @@ namespace GalriTia.GrfX.ImageFX
         /// Writes Noise as a 32-bit int at byte offset 136 of the native effect struct. Both the
         /// offset and the width have to match the native layout.
         /// </summary>
-        protected override void OnUpdateNativeImageEffect(IntPtr nativeBevelImageEffectPtr)
+        protected override void OnUpdateNativeImageEffect(IntPtr nativeRandomizeImageEffectPtr)
         {
-                Marshal.WriteInt32(nativeBevelImageEffectPtr
+                Marshal.WriteInt32(nativeRandomizeImageEffectPtr
             , 136
                                 , Noise);
         }

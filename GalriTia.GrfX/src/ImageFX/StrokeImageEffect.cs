@@ -19,11 +19,11 @@ namespace GalriTia.GrfX.ImageFX
         /// Every setting is rewritten on each update. Mode goes across as its Int32 value, so
         /// StrokeMode's numbering must match the renderer's.
         /// </summary>
-        protected override void OnUpdateNativeImageEffect(IntPtr nativeBevelImageEffectPtr)
+        protected override void OnUpdateNativeImageEffect(IntPtr nativeStrokeImageEffectPtr)
         {
             unsafe
             {
-                NativeStrokeImageEffect* native = (NativeStrokeImageEffect*)nativeBevelImageEffectPtr;
+                NativeStrokeImageEffect* native = (NativeStrokeImageEffect*)nativeStrokeImageEffectPtr;
                 native->strokeWidth = Width;
                 native->strokeMode = (Int32)Mode;
                 native->blur = Blur;
