@@ -73,35 +73,35 @@ namespace GalriTia.GrfX
         // Convert a System.Drawing.LinearGradientBrush to System.Windows.Media.LinearGradientBrush.
         public static System.Windows.Media.LinearGradientBrush ToWPFLinearGradientBrush(this System.Drawing.Drawing2D.LinearGradientBrush linearGradientBrush, double angle)
         {
-            System.Windows.Media.LinearGradientBrush linearGradientBrushOfSelectedBlock = new System.Windows.Media.LinearGradientBrush();
+            System.Windows.Media.LinearGradientBrush wpfLinearGradientBrush = new System.Windows.Media.LinearGradientBrush();
             // The rotation is applied through the brush transform rather than by moving the start
             // and end points.
-            linearGradientBrushOfSelectedBlock.Transform = new System.Windows.Media.RotateTransform(angle);
+            wpfLinearGradientBrush.Transform = new System.Windows.Media.RotateTransform(angle);
 
             // Colours and Positions are read pairwise, so each stop's offset comes from the same
             // index, from 0 to 1.
             for (int i = 0; i < linearGradientBrush.InterpolationColors.Colors.Length; ++i)
             {
                 System.Windows.Media.Color color = ColorExtensions.ToWPFColor(linearGradientBrush.InterpolationColors.Colors[i]);
-                linearGradientBrushOfSelectedBlock.GradientStops.Add(new System.Windows.Media.GradientStop(color, linearGradientBrush.InterpolationColors.Positions[i]));
+                wpfLinearGradientBrush.GradientStops.Add(new System.Windows.Media.GradientStop(color, linearGradientBrush.InterpolationColors.Positions[i]));
             }
 
-            return linearGradientBrushOfSelectedBlock;
+            return wpfLinearGradientBrush;
         }
 
         // Convert a System.Drawing.PathGradientBrush to System.Windows.Media.RadialGradientBrush.
         public static System.Windows.Media.RadialGradientBrush ToRadialGradientBrush(this System.Drawing.Drawing2D.PathGradientBrush pathGradientBrush)
         {
-            System.Windows.Media.RadialGradientBrush radialGradientLinkBrushOfSelectedBlock = new System.Windows.Media.RadialGradientBrush();
+            System.Windows.Media.RadialGradientBrush radialGradientBrush = new System.Windows.Media.RadialGradientBrush();
 
             // Only the interpolation colours are carried over; centre and bounds of the path brush
             // are not.
             for (int i = 0; i < pathGradientBrush.InterpolationColors.Colors.Length; ++i)
             {
                 System.Windows.Media.Color color = ColorExtensions.ToWPFColor(pathGradientBrush.InterpolationColors.Colors[i]);
-                radialGradientLinkBrushOfSelectedBlock.GradientStops.Add(new System.Windows.Media.GradientStop(color, pathGradientBrush.InterpolationColors.Positions[i]));
+                radialGradientBrush.GradientStops.Add(new System.Windows.Media.GradientStop(color, pathGradientBrush.InterpolationColors.Positions[i]));
             }
-            return radialGradientLinkBrushOfSelectedBlock;
+            return radialGradientBrush;
         }
 
         // Convert a System.Windows.Media.LinearGradientBrush to a System.Drawing.Drawing2D.LinearGradientBrush over bounds at angle.
