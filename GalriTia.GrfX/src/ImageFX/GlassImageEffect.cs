@@ -17,9 +17,9 @@ namespace GalriTia.GrfX.ImageFX
         {
             Marshal.WriteInt32(nativeBevelImageEffectPtr, 172, this.Width);
             Marshal.WriteInt32(nativeBevelImageEffectPtr, 180, this.Blur);
-            // Mode is written as the fixed value 1 here instead of a user setting, at the same
+            // Mode is written as the fixed value In here instead of a user setting, at the same
             // offset the bevel effect uses for its mode.
-            Marshal.WriteInt32(nativeBevelImageEffectPtr, 184, 1);
+            Marshal.WriteInt32(nativeBevelImageEffectPtr, 184, (int)BevelMode.In);
             // Uses the same offsets as the bevel effect, so glass reuses the bevel native layout;
             // write order does not matter since the offsets differ.
             Marshal.WriteInt32(nativeBevelImageEffectPtr, 176, this.Angle);
