@@ -120,8 +120,7 @@ namespace GalriTia.GrfX.Framework.Composition
 
             set
             {
-                Color color = value.ToColor().ToWPFColor();
-                Color = color;
+                Color = value.ToColor().ToWPFColor();
             }
         }
 
