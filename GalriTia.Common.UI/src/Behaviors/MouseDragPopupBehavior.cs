@@ -30,10 +30,10 @@ namespace GalriTia.Common.UI.Behaviors
                         return;
                     }
 
-                    Point mousePosititon = e.GetPosition(null);
+                    Point mousePosition = e.GetPosition(null);
                     // The new offset is the pointer position plus the current offset minus the
                     // press position, so the popup follows the pointer by the distance moved.
-                    var mouse = new Point(mousePosititon.X + AssociatedObject.HorizontalOffset, mousePosititon.Y + AssociatedObject.VerticalOffset);
+                    var mouse = new Point(mousePosition.X + AssociatedObject.HorizontalOffset, mousePosition.Y + AssociatedObject.VerticalOffset);
                     AssociatedObject.HorizontalOffset = mouse.X - _oldMousePosition.X;
                     AssociatedObject.VerticalOffset = mouse.Y - _oldMousePosition.Y;
                 };

@@ -467,10 +467,10 @@ namespace GalriTia.GrfX.Framework.Composition
 
       // Converts points to device pixels; at 96 dpi the factor is 96/72 = 1.333, so a 12 pt font
       // is drawn at an em size of 16.
-      float dpiToPointMutliplicator = graphics.DpiY / 72;
+      float pointToPixelMultiplier = graphics.DpiY / 72;
 
       RectangleF rectangle = Rectangle;
-      SizeF size = AutoSize ? new SizeF(rectangle.Size.Width * dpiToPointMutliplicator, rectangle.Size.Height * dpiToPointMutliplicator) : rectangle.Size;
+      SizeF size = AutoSize ? new SizeF(rectangle.Size.Width * pointToPixelMultiplier, rectangle.Size.Height * pointToPixelMultiplier) : rectangle.Size;
 
       GraphicsPath path = new GraphicsPath();
 
@@ -478,7 +478,7 @@ namespace GalriTia.GrfX.Framework.Composition
       {
         // Text is drawn as a filled path instead of DrawString, so it scales with the path and
         // uses the font colour brush.
-        path.AddString(Text, Font.FontFamily, (int)Font.Style, Font.SizeInPoints * dpiToPointMutliplicator, new RectangleF(PointF.Empty, size), format);
+        path.AddString(Text, Font.FontFamily, (int)Font.Style, Font.SizeInPoints * pointToPixelMultiplier, new RectangleF(PointF.Empty, size), format);
       }
 
       graphics.FillPath(FontColor.Brush, path);

@@ -70,7 +70,7 @@ namespace GalriTia.GrfX.Helpers
         /// </summary>
         public void ReportException(Exception exception)
         {
-            RaiseCrashRptHandledCrashOccured();
+            RaiseCrashRptHandledCrashOccurred();
             Singleton<Logger>.Instance.Error("Reporting exception to CrashRpt.", exception);
 
             String reportFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData),
@@ -111,7 +111,7 @@ namespace GalriTia.GrfX.Helpers
         /// The event is raised with a null sender, so handlers cannot rely on the sender. The field
         /// is read twice, so a handler removed in between can cause a NullReferenceException.
         /// </summary>
-        internal void RaiseCrashRptHandledCrashOccured()
+        internal void RaiseCrashRptHandledCrashOccurred()
         {
             if (CrashRptHandledCrashOccurred != null)
                 CrashRptHandledCrashOccurred(null, EventArgs.Empty);
