@@ -54,21 +54,13 @@ namespace GalriTia.bulkWaterMark.App.ViewModels
                 return;
 
             Placeholder placeholder = (Placeholder)sender;
-            // A null content layer means the placeholder was emptied; a non-null one replaces the
-            // placeholder's row.
-            if (placeholder.ContentLayer == null)
-            {
-                PlaceholderLayerViewModel viewModel = PlaceholderLayers.SingleOrDefault(p => p.Placeholder == placeholder);
-                if (viewModel == null)
-                    return;
-
+            // The placeholder's row goes; a non-null content layer gets a new one, so a replaced
+            // layer is shown once.
+            PlaceholderLayerViewModel viewModel = PlaceholderLayers.SingleOrDefault(p => p.Placeholder == placeholder);
+            if (viewModel != null)
                 PlaceholderLayers.DisposeAndRemove(viewModel);
-            }
-            else
-            {
-                PlaceholderLayers.Where(p => p.Placeholder == placeholder).ToList().ForEach(p => PlaceholderLayers.DisposeAndRemove(p));
+            if (placeholder.ContentLayer != null)
                 PlaceholderLayers.Add(new PlaceholderLayerViewModel(placeholder));
-            }
         }
 
         #endregion

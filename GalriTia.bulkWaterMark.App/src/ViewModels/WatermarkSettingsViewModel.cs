@@ -393,27 +393,22 @@ namespace GalriTia.bulkWaterMark.App.ViewModels
                         BatchImage previewImage;
                         BatchImage found = WizardController.Instance.BatchImages.Select(b => b.BatchImage).FirstOrDefault(
                             b=>b.Filename == filename);
-                        if (found != null)
+                        if (found != null && found.OriginalImage != null)
                         {
-                            if (found.OriginalImage != null)
-                            {
-                                // A clone is used so disposing the preview leaves the batch
-                                // image's own bitmap alive.
-                                Bitmap clone = (Bitmap) found.OriginalImage.Clone();
-                                previewImage =
-                                    new BatchImage(clone, found.Filename)
-                                        {
-                                            AutoRotate = true,
-                                            Size = PreviewSize
-                                        };
-                            }
-                            else
-                            {
-                                previewImage = new BatchImage(found.Filename) { AutoRotate = true, Size = PreviewSize };
-                            }
+                            // A clone is used so disposing the preview leaves the batch image's
+                            // own bitmap alive.
+                            Bitmap clone = (Bitmap) found.OriginalImage.Clone();
+                            previewImage =
+                                new BatchImage(clone, found.Filename)
+                                    {
+                                        AutoRotate = true,
+                                        Size = PreviewSize
+                                    };
                         }
                         else
                         {
+                            // A batch image not loaded yet is not shared: the preview reads the
+                            // file itself.
                             previewImage = new BatchImage(filename) { AutoRotate = true, Size = PreviewSize };
                         }
                         _profile.ExpressionResolver.CurrentBatchImage = previewImage;
