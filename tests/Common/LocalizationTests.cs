@@ -27,5 +27,20 @@ namespace GalriTia.Tests.Common
 			Assert.Equal("Opens a profile.", helper.ResolveLocalization("CommonTests", "CommandLine.Open"));
 			Assert.Equal("CommonTests_$_Missing", helper.ResolveLocalization("CommonTests", "Missing"));
 		}
+
+		[LocalizedObject("CommandLine")]
+		private class HelpText
+		{
+			[LocalizedProperty(Module = "CommonTestsHelp")]
+			public string Open { get; set; }
+		}
+
+		[Fact]
+		public void LocalizedProperty_ResolvesInItsOwnModule()
+		{
+			var helpText = new HelpText();
+			CreateHelper().LocalizeObject(helpText);
+			Assert.Equal("Opens a profile in the editor.", helpText.Open);
+		}
 	}
 }

@@ -121,9 +121,9 @@ namespace GalriTia.Common.UI.AttachedProperties
             var frameworkElement = (FrameworkElement)dependencyObject;
 
             // Turning numeric-only on sets the mask to an optional minus followed by digits, so
-            // "-12" passes and "1.5" or "" do not; turning it off passes null, which removes the
-            // mask.
-            SetMask(frameworkElement, isNumericOnly ? @"^-?\d+$" : null);
+            // "-12" and a lone "-" typed first pass and "1.5" does not; turning it off passes null,
+            // which removes the mask.
+            SetMask(frameworkElement, isNumericOnly ? @"^-?\d*$" : null);
         }
 
         private static void OnMaskChanged(DependencyObject dependencyObject, DependencyPropertyChangedEventArgs e)

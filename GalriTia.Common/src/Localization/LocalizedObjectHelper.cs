@@ -79,8 +79,9 @@ namespace GalriTia.Common.Localization
         // "Cat.Web" gives id "Cat.Web".
         string id = string.Join (".", new[] { localizationIdPrefix, localizationId }.Where (s => !string.IsNullOrEmpty (s)).ToArray());
 
-        // A null module makes ResolveLocalization search all modules by id suffix.
-        propertyInfo.SetValue (obj, LocalizationHelper.Instance.ResolveLocalization (module, id), null);
+        // The property's own module, when it names one, stands before the object's. A null module
+        // makes ResolveLocalization search all modules by id suffix.
+        propertyInfo.SetValue (obj, LocalizationHelper.Instance.ResolveLocalization (localizedPropertyAttribute.Module ?? module, id), null);
       }
 
       // Objects without localized properties returned above and are never registered for refresh.

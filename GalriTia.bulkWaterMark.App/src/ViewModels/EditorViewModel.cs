@@ -745,14 +745,14 @@ namespace GalriTia.bulkWaterMark.App.ViewModels
 
 			if( outerCompositionObject is Layer )
 			{
-				// Only visible items count. The move is disabled when the selection is already the
-				// first visible item.
-				Layer firstVisibleLayer = ( (Layer)outerCompositionObject ).LayerGroup.Layers.FirstOrDefault( l => l.IsVisible );
+				// Only visible items and the selection itself count. The move is disabled when the
+				// selection is already the first of them.
+				Layer firstVisibleLayer = ( (Layer)outerCompositionObject ).LayerGroup.Layers.FirstOrDefault( l => l.IsVisible || l == outerCompositionObject );
 				return firstVisibleLayer != outerCompositionObject;
 			}
 			if( outerCompositionObject is LayerGroup )
 			{
-				LayerGroup firstVisibleLayerGroup = outerCompositionObject.Profile.LayerGroups.FirstOrDefault( l => l.IsVisible );
+				LayerGroup firstVisibleLayerGroup = outerCompositionObject.Profile.LayerGroups.FirstOrDefault( l => l.IsVisible || l == outerCompositionObject );
 				return firstVisibleLayerGroup != outerCompositionObject;
 			}
 			return false;
@@ -809,14 +809,14 @@ namespace GalriTia.bulkWaterMark.App.ViewModels
 
 			if( outerCompositionObject is Layer )
 			{
-				// The move is disabled when the selection is already the last visible item of its
-				// group.
-				Layer lastVisibleLayer = ( (Layer)outerCompositionObject ).LayerGroup.Layers.LastOrDefault( l => l.IsVisible );
+				// The move is disabled when the selection is already the last of the visible items of
+				// its group and itself.
+				Layer lastVisibleLayer = ( (Layer)outerCompositionObject ).LayerGroup.Layers.LastOrDefault( l => l.IsVisible || l == outerCompositionObject );
 				return lastVisibleLayer != outerCompositionObject;
 			}
 			if( outerCompositionObject is LayerGroup )
 			{
-				LayerGroup lastVisibleLayerGroup = outerCompositionObject.Profile.LayerGroups.LastOrDefault( l => l.IsVisible );
+				LayerGroup lastVisibleLayerGroup = outerCompositionObject.Profile.LayerGroups.LastOrDefault( l => l.IsVisible || l == outerCompositionObject );
 				return lastVisibleLayerGroup != outerCompositionObject;
 			}
 			return false;
